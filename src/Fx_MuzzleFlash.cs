@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class Fx_MuzzleFlash : MonoBehaviour
+{
+	[HideInInspector]
+	public GameObject muzzleFx;
+
+	private GameObject _muzzleFlash;
+
+	private bool _isActivate = true;
+
+	public void StartSingleShoot()
+	{
+		if (this._isActivate)
+		{
+			this.EmitMuzzleFx();
+		}
+		else
+		{
+			TestFlightUnity.PassCheckpointWithLogError("Fx_MuzzleFlash : Couldn't find prefab !");
+		}
+	}
+
+	public void StartLoopedShoot(float repeatTime)
+	{
+		if (this._isActivate)
+		{
+			base.InvokeRepeating("EmitMuzzleFx", 0f, repeatTime);
+		}
+		else
+		{
+			TestFlightUnity.PassCheckpointWithLogError("Fx_MuzzleFlash : Couldn't find prefab !");
+		}
+	}
+
+	public void StopLoopedShoot()
+	{
+		base.CancelInvoke("EmitMuzzleFx");
+	}
+
+	private void EmitMuzzleFx()
+	{
+		this._muzzleFlash.particleEmitter.Emit();
+	}
+
+	private void Awake()
+	{
+		this.SetReferences();
+	}
+
+	public void SetReferences()
+	{
+		this._muzzleFlash = this.GetChildGameObject("muzzle");
+	}
+
+	private GameObject GetChildGameObject(string name)
+	{
+		Transform[] componentsInChildren;
+		if (this.muzzleFx)
+		{
+			componentsInChildren = this.muzzleFx.gameObject.transform.GetComponentsInChildren<Transform>();
+		}
+		else
+		{
+			componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
+		}
+		Transform[] array = componentsInChildren;
+		for (int i = 0; i < array.Length; i++)
+		{
+			Transform transform = array[i];
+			if (transform.gameObject.name == name)
+			{
+				return transform.gameObject;
+			}
+		}
+		this._isActivate = false;
+		return null;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InventoryButton : MonoBehaviour
+{
+    private void OnClick()
+    {
+        PlayerManager.instance.ShowInventory();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds a scene name for other code to read.
+/// </summary>
+public class SceneSelector : MonoBehaviour {
+	public string scene;
+}

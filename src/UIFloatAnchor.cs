@@ -1,0 +1,123 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Anchors by fractions of the container instead of fixed sides. The factor per axis is
+/// anchor*anchorScale+anchorBase.
+/// </summary>
+[ExecuteInEditMode]
+[AddComponentMenu("NGUI/UI/Anchor (float)")]
+public class UIFloatAnchor : UIAnchor
+{
+	public Vector2 anchor = new Vector2(0.5f, 0.5f);
+
+	public Vector2 anchorScale = new Vector2(1f, 1f);
+
+	public Vector2 anchorBase = new Vector2(0f, 0f);
+
+	public UIFloatAnchor()
+	{
+	}
+
+	private void Update()
+	{
+		// Leaves positioning to a running animation so the two do not fight over the position.
+		if (this.mAnim != null && this.mAnim.enabled && this.mAnim.isPlaying)
+		{
+			return;
+		}
+		bool flag = false;
+		UIPanel component = base.gameObject.GetComponent<UIPanel>();
+		UIWidget component2 = base.gameObject.GetComponent<UIWidget>();
+		if (component != null)
+		{
+			if (component.clipping == UIDrawCall.Clipping.None)
+			{
+				// Sizes the rect in root-scaled units. For example, activeHeight 720 on a
+				// 1440px-high screen gives num 0.25, so a 1920-wide screen spans x from -480 to
+				// 480.
+				float num = (!(this.mRoot != null)) ? 0.5f : ((float)this.mRoot.activeHeight / (float)Screen.height * 0.5f);
+				this.mRect.xMin = (float)(-(float)Screen.width) * num;
+				this.mRect.yMin = (float)(-(float)Screen.height) * num;
+				this.mRect.xMax = -this.mRect.xMin;
+				this.mRect.yMax = -this.mRect.yMin;
+			}
+			else
+			{
+				Vector4 clipRange = component.clipRange;
+				this.mRect.x = clipRange.x - clipRange.z * 0.5f;
+				this.mRect.y = clipRange.y - clipRange.w * 0.5f;
+				this.mRect.width = clipRange.z;
+				this.mRect.height = clipRange.w;
+			}
+		}
+		else if (component2 != null)
+		{
+			Transform cachedTransform = component2.cachedTransform;
+			Vector3 localScale = cachedTransform.localScale;
+			Vector3 localPosition = cachedTransform.localPosition;
+			Vector3 vector = component2.relativeSize;
+			Vector3 vector2 = component2.pivotOffset;
+			// Shifts the pivot by one on y so the rect's y becomes its bottom edge, matching
+			// NGUI's pivot offsets.
+			vector2.y -= 1f;
+			vector2.x *= component2.relativeSize.x * localScale.x;
+			vector2.y *= component2.relativeSize.y * localScale.y;
+			this.mRect.x = localPosition.x + vector2.x;
+			this.mRect.y = localPosition.y + vector2.y;
+			this.mRect.width = vector.x * localScale.x;
+			this.mRect.height = vector.y * localScale.y;
+		}
+		else
+		{
+			if (!(this.uiCamera != null))
+			{
+				return;
+			}
+			flag = true;
+			this.mRect = this.uiCamera.pixelRect;
+		}
+		// Note that the factor multiplies min+max rather than width. For a centred panel rect from
+		// -480 to 480 the sum is 0, so only relativeOffset moves the position.
+		Vector3 position = new Vector3((this.mRect.xMin + this.mRect.xMax) * (this.anchor.x * this.anchorScale.x + this.anchorBase.x) + this.relativeOffset.x * this.mRect.width, (this.mRect.yMin + this.mRect.yMax) * (this.anchor.y * this.anchorScale.y + this.anchorBase.y) + this.relativeOffset.y * this.mRect.height, 0f);
+		if (flag)
+		{
+			if (this.uiCamera.orthographic)
+			{
+				position.x = Mathf.Round(position.x);
+				position.y = Mathf.Round(position.y);
+			}
+			// Keeps the current depth from the camera so that converting from screen to world
+			// space does not move the object along z.
+			position.z = this.uiCamera.WorldToScreenPoint(this.mTrans.position).z;
+			position = this.uiCamera.ScreenToWorldPoint(position);
+		}
+		else
+		{
+			position.x = Mathf.Round(position.x);
+			position.y = Mathf.Round(position.y);
+			if (component != null)
+			{
+				position = component.cachedTransform.TransformPoint(position);
+			}
+			else if (component2 != null)
+			{
+				Transform parent = component2.cachedTransform.parent;
+				if (parent != null)
+				{
+					position = parent.TransformPoint(position);
+				}
+			}
+			position.z = this.mTrans.position.z;
+		}
+		if (this.mTrans.position != position)
+		{
+			this.mTrans.position = position;
+		}
+		// In play mode the anchor removes itself after one placement when runOnlyOnce is set.
+		if (this.runOnlyOnce && Application.isPlaying)
+		{
+			UnityEngine.Object.Destroy(this);
+		}
+	}
+}
