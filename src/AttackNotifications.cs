@@ -1,4 +1,4 @@
-using ExtensionMethods.GameObjectExtensions;
+using ExtensionMethods;
 
 using UnityHelpers;
 

@@ -1,5 +1,5 @@
 using Edelweiss.DecalSystem;
-using ExtensionMethods.GameObjectExtensions;
+using ExtensionMethods;
 using UnityEngine;
 using TestFlight;
 

@@ -22,7 +22,7 @@ public class UIInOut : MonoBehaviour
 
 	private int inCount;
 
-	private Action currentAction;
+	private UnityHelpers.Action currentAction;
 
 	public UIInOut()
 	{

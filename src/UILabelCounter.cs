@@ -21,7 +21,7 @@ public class UILabelCounter : MonoBehaviour
 
 	private float _timer;
 
-	private Action currentAction;
+	private UnityHelpers.Action currentAction;
 
 	private UILabel _label;
 

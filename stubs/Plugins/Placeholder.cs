@@ -1,0 +1,1 @@
+// Stand-ins for outside packages; each folder says what it stands in for.
