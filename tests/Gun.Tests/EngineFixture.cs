@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The engine stand-in is static, so every test class that runs it shares this one collection.</summary>
+[CollectionDefinition("Engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+/// <summary>Base of the tests: a fresh engine and an empty prefs folder for each test.</summary>
+[Collection("Engine")]
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "gun-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected EngineTest()
+	{
+		Directory.CreateDirectory(dataPath);
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+		EngineLoop.Reset();
+	}
+
+	/// <summary>As on a restart: the objects are gone and the prefs are read again from their file.</summary>
+	protected static void Restart()
+	{
+		PlayerPrefs.Save();
+		EngineLoop.Reset();
+	}
+
+	public virtual void Dispose()
+	{
+		EngineLoop.Reset();
+		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+	}
+}
