@@ -5,7 +5,7 @@ public static class AnimState
 {
 	public static class Direction
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 		public const string Forward = "forward";
 		public const string Back = "back";
 		public const string Left = "left";
@@ -14,7 +14,7 @@ public static class AnimState
 
 	public static class Moving
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 		public const string Idle = "idle";
 		public const string Walk = "walk";
 		public const string Run = "run";
@@ -26,7 +26,7 @@ public static class AnimState
 
 	public static class Posture
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 		public const string Stand = "stand";
 		public const string Standing = "standing";
 		public const string Crouch = "crouch";
@@ -35,7 +35,7 @@ public static class AnimState
 
 	public static class Action
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 		public const string Idle = "idle";
 		public const string Shoot = "shoot";
 		public const string Reload = "reload";
@@ -45,11 +45,11 @@ public static class AnimState
 
 	public static class Weapon
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 	}
 
 	public static class Kind
 	{
-		public const string Default = AnimationStateSet.Default;
+		public const string Default = " ";
 	}
 }
