@@ -1,4 +1,5 @@
 using UnityEngine;
+using ExtensionMethods;
 
 /// <summary>
 /// Keeps a clip count label, the equipped weapon icon and a plus marker in step with persistent

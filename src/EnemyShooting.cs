@@ -716,8 +716,8 @@ public class EnemyShooting : MonoBehaviour {
 
 						// The ease curves start fast and slow toward the peak, then speed up on
 						// the way down, like a ballistic arc.
-						MoveBy upAction = new MoveBy(up, time * 0.5f, easeDelegate:delegate(float timeRate) { return Mathf.Sin(timeRate * 0.5f * Mathf.PI); });
-						MoveBy downAction = new MoveBy(down, time * 0.5f, easeDelegate:delegate(float timeRate) { return 1f + Mathf.Sin((timeRate + 3f) * 0.5f * Mathf.PI); });
+						MoveBy upAction = new MoveBy(up, time * 0.5f, yEase:delegate(float timeRate) { return Mathf.Sin(timeRate * 0.5f * Mathf.PI); });
+						MoveBy downAction = new MoveBy(down, time * 0.5f, yEase:delegate(float timeRate) { return 1f + Mathf.Sin((timeRate + 3f) * 0.5f * Mathf.PI); });
 						sequence.AddAction(upAction);
 						sequence.AddAction(downAction);
 					}

@@ -228,13 +228,13 @@ public class EnemyWave : ScriptableObject
 		int enemyCountInt = Mathf.FloorToInt(enemyCountFloat);
 		int enemyCountFraction = UnityEngine.Random.Range(0f, 1f) <= (enemyCountFloat - Mathf.Floor(enemyCountFloat)) ? 1 : 0;
 		int computedMaxUnitsLimit = enemyCountInt + enemyCountFraction;
-		Action action = () =>
+		System.Action action = () =>
 		{
 			computedMaxUnitsLimit = int.MaxValue;
 		};
 		// Any listener that invokes the passed action lifts the cap to int.MaxValue, so the count
 		// below never blocks.
-		Evt<Action>.Dispatch("EnemyWaveInit", action);
+		Evt<System.Action>.Dispatch("EnemyWaveInit", action);
 		int enemyCount = 0;
 		var toRemove = new List<Spawn>();
 		foreach (Spawn spawn in this.spawns)

@@ -415,7 +415,7 @@ public class LocationSelector : MonoBehaviour {
 
     private float SetCheckpointState(GameObject checkpoint, CheckpointState state) {
         float ret = checkpoint.GetComponent<CheckpointButton>().SetCheckpointState(state);
-        checkpoint.RefreshPanelForGameObject();
+        NGUIHelpers.RefreshPanelForGameObject(checkpoint);
         return ret;
     }
 

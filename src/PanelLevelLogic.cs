@@ -1,4 +1,5 @@
 using UnityEngine;
+using ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;

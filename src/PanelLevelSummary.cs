@@ -142,7 +142,7 @@ public class PanelLevelSummary : MonoBehaviour
     // The mystery box comes first, and its callback runs StartCounting again once the flag is set.
     if (!mysteryBoXShowed)
     {
-      Evt<Action>.Dispatch("showMysteryBox", () =>
+      Evt<System.Action>.Dispatch("showMysteryBox", () =>
         {
           mysteryBoXShowed = true;
           StartCounting();

@@ -655,7 +655,7 @@ public class PlayerWeapon : MonoBehaviour
 		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.Save();
 	}
 
-	public static bool GetSavedAIMState(bool defaultState)
+	public static bool GetSavedAIMState(bool defaultState = false)
 	{
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey ("aimPosture")) 
 		{
@@ -1621,7 +1621,7 @@ public class PlayerWeapon : MonoBehaviour
                         enemy,
                         CurrentWeapon.Damage + AdditionalSkinDamage(), 
                         (Vector3)hash["hitPosition"], 
-                        CurrentWeapon);
+                        CurrentWeapon, false);
                 }
             }
         }

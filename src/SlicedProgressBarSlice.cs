@@ -1,4 +1,5 @@
 using UnityEngine;
+using ExtensionMethods;
 
 public class SlicedProgressBarSlice : MonoBehaviour {
 	public string Enabled = "enabled";

@@ -33,7 +33,7 @@ namespace UnityHelpers
 
         private static int currentKey = 0;
 
-        public void Start(GameObject newTarget)
+        public void Start(GameObject newTarget = null)
         {
             if (newTarget != null)
                 startedWithTarget = true;
