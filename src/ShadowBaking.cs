@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ExtensionMethods;
+using Edelweiss.DecalSystem;
 
 /// <summary>
 /// Editor-time baker that places decal projectors under the "FloorShadowDecals" and
