@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ARDataStatistics;
-using AR;
 
 public class ChapterCfgInfo
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using CustomExtensions;
 using ExtensionMethods;
-using TFE;
 using UnityHelpers;
 using UnityEngine;
-using UnityHelpers.Extensions;
 using Object = UnityEngine.Object;
 
 public class Enemy : MonoBehaviour

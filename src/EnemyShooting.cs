@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityHelpers;
 using ExtensionMethods;
-using DarkTonic.MasterAudio;
 
 [RequireComponent (typeof (Enemy))]
 public class EnemyShooting : MonoBehaviour {

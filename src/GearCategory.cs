@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityHelpers;
-using jw;
 using ExtensionMethods;
-using UnityEngine.Analytics;
 
 /// <summary>
 /// Shop page for one gear category. It builds one graphic and one optional name tag per item in the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TestFlightSDK;
 
 public class RevivePanel : MonoBehaviour
 {

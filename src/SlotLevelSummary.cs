@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityHelpers;
-using TestFlightSDK;
 
 public class SlotLevelSummary : MonoBehaviour {
 
