@@ -1,0 +1,7 @@
+/// <summary>
+/// Error codes the server's replies carry.
+/// </summary>
+public static class NetConsts
+{
+	public const int NO_ERROR = 0;
+}

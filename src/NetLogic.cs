@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using Gun.MessagePack;
+using ZyGames.Framework.Common.Serialization;
+
+/// <summary>
+/// The screens' way to the game server. Each request is sent through the Action class for its id, the reply is
+/// stored where the screens read it (mostly Global.Instance.LocalPlayer), then the callback gets the error code:
+/// NetConsts.NO_ERROR on success, the server's code on a refusal, NetReader.NetworkError when the server cannot be
+/// reached. Calls are synchronous, so the callback has run when the call returns.
+/// </summary>
+public class NetLogic
+{
+	private static NetLogic _instance;
+
+	public static NetLogic Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new NetLogic();
+			}
+			return _instance;
+		}
+	}
+
+	private NetLogic()
+	{
+		NetReader.HeadFormater = new CustomHeadFormater();
+	}
+
+	/// <summary>
+	/// Asks the server with action 1, which carries nothing; true when it answers.
+	/// </summary>
+	public bool NetworkAvailable
+	{
+		get { return new Action0001().Send(new ActionParam()) == NetConsts.NO_ERROR; }
+	}
+
+	private Player LocalPlayer
+	{
+		get { return Global.Instance.LocalPlayer; }
+	}
+
+	private string UID
+	{
+		get { return LocalPlayer.UID != null ? LocalPlayer.UID.ToString() : string.Empty; }
+	}
+
+	private int PlayerID
+	{
+		get { return (int)LocalPlayer.ID; }
+	}
+
+	/// <summary>
+	/// Sends the request pack through the action for its id; the reply is null unless the error code is NO_ERROR.
+	/// </summary>
+	private int Send<TResponse>(ActionType type, object request, out TResponse response) where TResponse : class
+	{
+		GameAction action = GameAction.Create((int)type);
+		int errorCode = action.Send(new ActionParam(request));
+		ActionResult result = action.GetResponseData();
+		response = errorCode == NetConsts.NO_ERROR && result != null ? result.GetValue() as TResponse : null;
+		if (errorCode == NetConsts.NO_ERROR && response == null)
+		{
+			errorCode = NetReader.PackageError;
+		}
+		return errorCode;
+	}
+
+	public void SendUpdateDataRequest()
+	{
+		Response2001Pack response;
+		if (Send(ActionType.UpdateData, new Request2001Pack { UID = UID, ID = PlayerID }, out response) == NetConsts.NO_ERROR)
+		{
+			Player player = LocalPlayer;
+			if (!string.IsNullOrEmpty(response.NickName))
+			{
+				player.NickName = response.NickName;
+			}
+			player.ModifyUserInfGold = response.ModifyUserInfGold;
+			player.CanRankReward = response.CanRankReward;
+			player.LastUpdateDataTime = DateTime.Now;
+			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
+		}
+	}
+
+	public void SendGameRankListNewRequest(Action<int> callback)
+	{
+		Response2006Pack response;
+		int errorCode = Send(ActionType.GameRankListNew, new Request2006Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
+		}
+		if (callback != null) callback(errorCode);
+	}
+
+	/// <summary>
+	/// The rank rows travel as a serialized list of RankItem; the list is refilled in place, since screens hold it.
+	/// </summary>
+	private void SetRankList(int rankNum, byte[] rankData)
+	{
+		RankAttrib rank = LocalPlayer.RankAttrib;
+		rank.GGunStageScoreRankNum = rankNum;
+		rank.GGunStageScoreRankData.Clear();
+		if (rankData == null) return;
+		foreach (RankItem item in ProtoBufUtils.Deserialize<List<RankItem>>(rankData))
+		{
+			RankUser user = new RankUser();
+			user.ID = item.ID;
+			user.NickName = item.NickName;
+			user.StateName = item.StateName;
+			user.CityName = item.CityName;
+			user.RankNumber = item.RankNumber;
+			user.RankValue = item.RankValue;
+			user.MulitaryRank = item.MulitaryRank;
+			rank.GGunStageScoreRankData.Add(user);
+		}
+	}
+
+	public void SendGetGiftCodeRequest(string giftCode, Action<int, List<GearItem>> callback)
+	{
+		Response5005Pack response;
+		int errorCode = Send(ActionType.GetGiftCode, new Request5005Pack { UID = UID, ID = PlayerID, GiftCode = giftCode }, out response);
+		callback(errorCode, response != null ? response.Items : new List<GearItem>());
+	}
+
+	/// <summary>
+	/// The check-in state is updated in place, since the check-in screen holds it.
+	/// </summary>
+	public void SendCheckinRequest(Action<int> callback)
+	{
+		Response2008Pack response;
+		int errorCode = Send(ActionType.Checkin, new Request2008Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			CheckinAttrib checkin = LocalPlayer.CheckinAttrib;
+			checkin.CheckinID = response.CheckinID;
+			checkin.CheckinDays = response.CheckinDays;
+			checkin.LastCheckinTime = response.LastCheckinTime;
+			if (response.RewardItems != null)
+			{
+				checkin.CheckinItems.Clear();
+				foreach (CheckinRewardItem reward in response.RewardItems)
+				{
+					CheckinItem item = new CheckinItem();
+					item.Day = reward.Day;
+					item.ItemKey = reward.ItemKey;
+					item.Count = reward.Count;
+					checkin.CheckinItems.Add(item);
+				}
+			}
+			LocalPlayer.LastGetCheckinDataTime = DateTime.Now;
+		}
+		if (callback != null) callback(errorCode);
+	}
+
+	public void SendBestScoreRequest(int score, int militaryRank)
+	{
+		Response2016Pack response;
+		if (Send(ActionType.SendBestScore, new Request2016Pack { UID = UID, ID = PlayerID, GunStageScore = score, MulitaryRank = militaryRank }, out response) == NetConsts.NO_ERROR)
+		{
+			LocalPlayer.RankAttrib.GunStageScore = score;
+		}
+	}
+
+	/// <summary>
+	/// Uploads every level's finished task count, as the level screen does.
+	/// </summary>
+	public void SendUploadLevelStarRequest(Action<int> callback)
+	{
+		List<int> finishCountList = new List<int>();
+		foreach (var item in Global.Instance.levelManager.levelCfgInfoTable)
+		{
+			int curFinishCount = 0;
+			int totleCount = 0;
+			item.Value.getTotalTaskCount(out curFinishCount, out totleCount);
+			finishCountList.Add(curFinishCount);
+		}
+		SendRefreshLevelTaskRequest(finishCountList, delegate(int errorCode, int rank) {
+			if (callback != null) callback(errorCode);
+		});
+	}
+
+	/// <summary>
+	/// The callback gets the player's star rank.
+	/// </summary>
+	public void SendRefreshLevelTaskRequest(List<int> finishCountList, Action<int, int> callback)
+	{
+		Response7001Pack response;
+		int errorCode = Send(ActionType.RefreshLevelTaskFinish, new Request7001Pack { UID = UID, ID = PlayerID, levelTaskFinshCount = finishCountList }, out response);
+		if (callback != null) callback(errorCode, response != null ? response.Rank : 0);
+	}
+
+	public void SendGetAfficheRequest(Action<int> callback)
+	{
+		Response2002Pack response;
+		int errorCode = Send(ActionType.GetAffiche, new Request2002Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			LocalPlayer.AfficheMsg = response.AfficheMsg;
+			LocalPlayer.LastAfficheMsgTime = DateTime.Now;
+		}
+		if (callback != null) callback(errorCode);
+	}
+
+	public void SendJoinNationalWithPhoneRequest(int activityId, string phoneNum, Action<int> callback)
+	{
+		Response2019Pack response;
+		int errorCode = Send(ActionType.JoinNationalWithPhone, new Request2019Pack { UID = UID, ID = PlayerID, ActivityID = activityId, PhoneNum = phoneNum }, out response);
+		if (callback != null) callback(errorCode);
+	}
+
+	public void SendJoinEliteWithPhoneRequest(int activityId, string phoneNum, Action<int> callback)
+	{
+		Response2018Pack response;
+		int errorCode = Send(ActionType.JoinEliteWithPhone, new Request2018Pack { UID = UID, ID = PlayerID, ActivityID = activityId, PhoneNum = phoneNum }, out response);
+		if (callback != null) callback(errorCode);
+	}
+
+	/// <summary>
+	/// The callback gets the reward's item key, count and activity id; the claim time is kept so the award is not
+	/// claimed twice.
+	/// </summary>
+	public void SendGetNationalRewardRequest(Action<int, string, int, int> callback)
+	{
+		Response2014Pack response;
+		int errorCode = Send(ActionType.GetNationalReward, new Request2014Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			LocalPlayer.NationalActivity.LastRewardTime = new DateTime(response.LastRewardTime);
+			callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID);
+		}
+		else
+		{
+			callback(errorCode, null, 0, -1);
+		}
+	}
+
+	public void SendGetEliteRewardRequest(Action<int, string, int, int> callback)
+	{
+		Response2015Pack response;
+		int errorCode = Send(ActionType.GetEliteReward, new Request2015Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			LocalPlayer.EliteActivity.LastRewardTime = new DateTime(response.LastRewardTime);
+			callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID);
+		}
+		else
+		{
+			callback(errorCode, null, 0, -1);
+		}
+	}
+
+	public void SendRechargeInfRequest(string orderKey, string productID, float price, bool succeed)
+	{
+		Response2020Pack response;
+		Send(ActionType.RechargeInf, new Request2020Pack { UID = UID, ID = PlayerID, OrderKey = orderKey, ProductID = productID, Price = price, Succeed = succeed }, out response);
+	}
+
+	/// <summary>
+	/// Refreshes Global.Instance.LocalMisc.CurrentBuyCurrencyMulti before a currency purchase.
+	/// </summary>
+	public void DoSendGetCurrentBuyCurrencyMulti(Action<int> callback)
+	{
+		Response2021Pack response;
+		int errorCode = Send(ActionType.UpdateBuyCurrencyMulti, new Request2021Pack { UID = UID, ID = PlayerID }, out response);
+		if (errorCode == NetConsts.NO_ERROR)
+		{
+			Global.Instance.LocalMisc.CurrentBuyCurrencyMulti = response.CurrentBuyCurrencyMulti;
+		}
+		if (callback != null) callback(errorCode);
+	}
+}
