@@ -261,7 +261,7 @@ public class NetLogic
 	}
 
 	/// <summary>
-	/// Refreshes Global.Instance.LocalMisc.CurrentBuyCurrencyMulti before a currency purchase.
+	/// Refreshes Global.Instance.LocalMisc.CurBuyCurrencyMulti before a currency purchase.
 	/// </summary>
 	public void DoSendGetCurrentBuyCurrencyMulti(Action<int> callback)
 	{
@@ -269,7 +269,7 @@ public class NetLogic
 		int errorCode = Send(ActionType.UpdateBuyCurrencyMulti, new Request2021Pack { UID = UID, ID = PlayerID }, out response);
 		if (errorCode == NetConsts.NO_ERROR)
 		{
-			Global.Instance.LocalMisc.CurrentBuyCurrencyMulti = response.CurrentBuyCurrencyMulti;
+			Global.Instance.LocalMisc.CurBuyCurrencyMulti = response.CurrentBuyCurrencyMulti;
 		}
 		if (callback != null) callback(errorCode);
 	}
