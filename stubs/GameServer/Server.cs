@@ -98,8 +98,9 @@ namespace GameServer
 				{
 					client = listener.AcceptTcpClient();
 				}
-				catch (SocketException)
+				catch (Exception e) when (e is SocketException || e is InvalidOperationException || e is ObjectDisposedException)
 				{
+					// Stop closed the listener.
 					return;
 				}
 				using (client)
