@@ -1,0 +1,26 @@
+// Stands in for NGUI's UIAtlas and UISpriteData: a named list of sprite rectangles.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+	[SerializeField] Material material;
+
+	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
+	public Material spriteMaterial { get { return material; } set { material = value; } }
+
+	public UISpriteData GetSprite(string name)
+	{
+		if (string.IsNullOrEmpty(name)) return null;
+		foreach (UISpriteData sp in mSprites) if (sp.name == name) return sp;
+		return null;
+	}
+}
+
+[System.Serializable]
+public class UISpriteData
+{
+	public string name = "Sprite";
+	public int x, y, width, height;
+}

@@ -1,0 +1,44 @@
+// Stands in for NGUI's UISprite: a sprite of an atlas, named; it holds its values and draws nothing.
+using UnityEngine;
+
+public class UISprite : UIWidget
+{
+	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+
+	[SerializeField] UIAtlas mAtlas;
+	[SerializeField] string mSpriteName;
+	[SerializeField] Type mType = Type.Simple;
+	[SerializeField] float mFillAmount = 1f;
+
+	public UIAtlas atlas
+	{
+		get { return mAtlas; }
+		set { if (mAtlas != value) { mAtlas = value; MarkAsChanged(); } }
+	}
+
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { if (mSpriteName != value) { mSpriteName = value; MarkAsChanged(); } }
+	}
+
+	public Type type { get { return mType; } set { mType = value; } }
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); MarkAsChanged(); }
+	}
+
+	/// The named sprite's data in the atlas, or null.
+	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
+
+	/// Sets the widget to the sprite's own size.
+	public void MakePixelPerfect()
+	{
+		UISpriteData sp = GetAtlasSprite();
+		if (sp == null) return;
+		width = sp.width;
+		height = sp.height;
+	}
+}

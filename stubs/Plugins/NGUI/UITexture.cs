@@ -1,0 +1,13 @@
+// Stands in for NGUI's UITexture: a widget showing one texture; holds it.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	[SerializeField] Texture mTexture;
+
+	public Texture mainTexture
+	{
+		get { return mTexture; }
+		set { if (mTexture != value) { mTexture = value; MarkAsChanged(); } }
+	}
+}
