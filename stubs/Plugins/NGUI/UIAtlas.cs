@@ -6,9 +6,13 @@ public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 	[SerializeField] Material material;
+	[SerializeField] float mPixelSize = 1f;
 
 	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
 	public Material spriteMaterial { get { return material; } set { material = value; } }
+
+	/// UI units per atlas pixel (2 for a half-resolution atlas).
+	public float pixelSize { get { return mPixelSize; } set { mPixelSize = value; } }
 
 	public UISpriteData GetSprite(string name)
 	{

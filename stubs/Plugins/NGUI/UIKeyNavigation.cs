@@ -14,9 +14,8 @@ public class UIKeyNavigation : MonoBehaviour
 	{
 		UIWidget w = go.GetComponent<UIWidget>();
 		if (w == null) return go.transform.position;
-		Vector2 po = w.pivotOffset;
-		Vector3 local = new Vector3((0.5f - po.x) * w.width, (po.y - 0.5f) * w.height, 0f);
-		return go.transform.TransformPoint(local);
+		Vector3[] corners = w.worldCorners;
+		return (corners[0] + corners[2]) * 0.5f;
 	}
 
 	/// The nearest other navigable object within 45 degrees of the direction (given in local space).

@@ -3,10 +3,8 @@ using UnityEngine;
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
-
 	[SerializeField] string mText = "";
-	[SerializeField] UIFont mFont;
+	[SerializeField] int mFontSize = 16;
 
 	public virtual string text
 	{
@@ -18,5 +16,9 @@ public class UILabel : UIWidget
 		}
 	}
 
-	public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
+	public int fontSize
+	{
+		get { return mFontSize; }
+		set { if (mFontSize != value) { mFontSize = value; MarkAsChanged(); } }
+	}
 }

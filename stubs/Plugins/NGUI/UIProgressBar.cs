@@ -7,6 +7,7 @@ public class UIProgressBar : MonoBehaviour
 	/// The bar whose onChange delegates are running.
 	public static UIProgressBar current;
 
+	public UIWidget foregroundWidget;
 	[SerializeField] protected float mValue = 1f;
 	public int numberOfSteps = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();

@@ -3,11 +3,8 @@ using UnityEngine;
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName;
-	[SerializeField] Type mType = Type.Simple;
 	[SerializeField] float mFillAmount = 1f;
 
 	public UIAtlas atlas
@@ -22,8 +19,6 @@ public class UISprite : UIWidget
 		set { if (mSpriteName != value) { mSpriteName = value; MarkAsChanged(); } }
 	}
 
-	public Type type { get { return mType; } set { mType = value; } }
-
 	public float fillAmount
 	{
 		get { return mFillAmount; }
@@ -34,11 +29,10 @@ public class UISprite : UIWidget
 	public UISpriteData GetAtlasSprite() { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
 
 	/// Sets the widget to the sprite's own size.
-	public void MakePixelPerfect()
+	public override void MakePixelPerfect()
 	{
 		UISpriteData sp = GetAtlasSprite();
-		if (sp == null) return;
-		width = sp.width;
-		height = sp.height;
+		if (sp != null) SetDimensions(sp.width, sp.height);
+		base.MakePixelPerfect();
 	}
 }

@@ -10,4 +10,11 @@ public class UITexture : UIWidget
 		get { return mTexture; }
 		set { if (mTexture != value) { mTexture = value; MarkAsChanged(); } }
 	}
+
+	/// Sets the widget to the texture's own size.
+	public override void MakePixelPerfect()
+	{
+		if (mTexture != null) SetDimensions(mTexture.width, mTexture.height);
+		base.MakePixelPerfect();
+	}
 }
