@@ -9,5 +9,4 @@ public class BetterList<T>
 	public T this[int i] { get { return items[i]; } set { items[i] = value; } }
 	public void Add(T item) { items.Add(item); }
 	public bool Remove(T item) { return items.Remove(item); }
-	public bool Contains(T item) { return items.Contains(item); }
 }

@@ -92,7 +92,5 @@ public class UIWidget : MonoBehaviour
 		cachedTransform.localPosition = pos;
 	}
 
-	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
-
 	public virtual void MarkAsChanged() { mChanges++; }
 }
