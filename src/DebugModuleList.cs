@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using ExtensionMethods;
 
 /// <summary>
 /// Builds one checkbox per module and saves the ticked names to PlayerPrefs when disabled.
