@@ -4,6 +4,10 @@ using Gun.MessagePack;
 using Xunit;
 using ZyGames.Framework.Common.Serialization;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>CustomHeadFormater's rules for splitting a reply, and ActionParam's two modes.</summary>
 public class ProtocolTests
 {
