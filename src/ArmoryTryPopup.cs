@@ -1,3 +1,4 @@
+using ExtensionMethods;
 public class ArmoryTryPopup : UnityEngine.MonoBehaviour
 {
 	private static readonly char sep = System.IO.Path.AltDirectorySeparatorChar;

@@ -1,3 +1,4 @@
+using ExtensionMethods;
 public class BenefitsPanel : UnityEngine.MonoBehaviour
 {
 	public int addSoftCurrency;

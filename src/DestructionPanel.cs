@@ -1,3 +1,4 @@
+using ExtensionMethods;
 public class DestructionPanel : UnityEngine.MonoBehaviour
 {
 	private readonly int neededCurrency = 250;

@@ -146,7 +146,7 @@ public class PurchaseClipPopup : MonoBehaviour
 		if (operationInProgressNotification != null)
 		{
 			operationInProgressNotification.SetActive(true);
-			operationInProgressNotification.RefreshPanelForGameObject();
+			NGUIHelpers.RefreshPanelForGameObject(operationInProgressNotification);
 		}
 	}
 	
@@ -155,7 +155,7 @@ public class PurchaseClipPopup : MonoBehaviour
 		if (operationInProgressNotification != null)
 		{
 			operationInProgressNotification.SetActive(false);
-			operationInProgressNotification.RefreshPanelForGameObject();
+			NGUIHelpers.RefreshPanelForGameObject(operationInProgressNotification);
 		}
 	}
 	

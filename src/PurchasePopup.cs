@@ -1,3 +1,4 @@
+using ExtensionMethods;
 using UnityEngine;
 
 public class PurchasePopup : MonoBehaviour {

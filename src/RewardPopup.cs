@@ -1,3 +1,4 @@
+using ExtensionMethods;
 using UnityEngine;
 
 

@@ -1,3 +1,4 @@
+using ExtensionMethods;
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
