@@ -83,7 +83,7 @@ public class TinyPackPanel : MonoBehaviour {
 			// the list stays equipped.
 			if(boughItem is WeaponItem && boughItem.itemKey != "desert_eagle")
 			{
-				PersistentDataAccessors.EquipItemToSlot ("weapon", boughItem.itemKey);
+				PersistentDataAccessors.EquipItemToSlot (GameConsts.SLOT_WEAPON, boughItem.itemKey);
 				Evt.Dispatch ("OnWeaponChanged");
 			}			
 			else if(boughItem is CoinBooster)
