@@ -235,7 +235,7 @@ public class SkinPanel : MonoBehaviour {
 		}
 
 		bool currencyIsSoft = selectedSkin.CurrencyTypeIsSoft;
-		float price = selectedSkin.Price;
+		int price = selectedSkin.Price;
 		int amount = selectedSkin != null && selectedSkin.partPrefab != null ? PersistentDataAccessors.AmountOfItem(selectedSkin.partPrefab) : 0;
 
 		if (PersistentDataAccessors.IsSkinLocked(selectedSkin.uniqueKey)) {
