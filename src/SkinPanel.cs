@@ -1,3 +1,4 @@
+using ExtensionMethods;
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
@@ -234,7 +235,7 @@ public class SkinPanel : MonoBehaviour {
 		}
 
 		bool currencyIsSoft = selectedSkin.CurrencyTypeIsSoft;
-		float price = selectedSkin.Price;
+		int price = selectedSkin.Price;
 		int amount = selectedSkin != null && selectedSkin.partPrefab != null ? PersistentDataAccessors.AmountOfItem(selectedSkin.partPrefab) : 0;
 
 		if (PersistentDataAccessors.IsSkinLocked(selectedSkin.uniqueKey)) {
