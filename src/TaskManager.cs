@@ -129,7 +129,7 @@ public class TaskManager : MonoSingleton<TaskManager>
             bool isMissionFinised = true;
             foreach (Task l_task in CurrentMission.tasks)
             { // check if mission is done
-                if (l_task.ProgressStatus() == Task.ConfirmStatus.TODO)
+                if (l_task.ProgressStatus() == Task.ConfirmStatus.New)
                 {
                     isMissionFinised = false;
                     break;
