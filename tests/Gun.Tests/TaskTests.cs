@@ -1,0 +1,270 @@
+using System;
+using UnityEngine;
+using UnityHelpers;
+using Xunit;
+
+/// <summary>Task sets, the daily challenge, level missions and red points, driven by the game's own events.</summary>
+public class TaskTests : EngineTest
+{
+	static T MakeTask<T>(string name, bool persistent = false) where T : TaskWithAmount
+	{
+		T task = ScriptableObject.CreateInstance<T>();
+		task.name = name;
+		task.persistent = persistent;
+		return task;
+	}
+
+	static Mission MakeMission(string name, params (TaskWithAmount task, int amount)[] tasks)
+	{
+		Mission mission = ScriptableObject.CreateInstance<Mission>();
+		mission.name = name;
+		for (int i = 0; i < Mission.tasksPerMission; i++)
+			mission.taskInstances[i] = new Mission.TaskInstance { task = tasks[i].task, amount = tasks[i].amount };
+		return mission;
+	}
+
+	static Missions MakeMissions(params Mission[] array)
+	{
+		Missions missions = ScriptableObject.CreateInstance<Missions>();
+		missions.array = array;
+		return missions;
+	}
+
+	/// <summary>A prefab-like object, not awake, as the scene's assets are.</summary>
+	static T Prefab<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	static TaskManager StartTaskManager(Missions missions, Missions levelMissions, params TaskManager.Reward[] rewards)
+	{
+		GameObject go = new GameObject("TaskManager");
+		go.SetActive(false);
+		go.AddComponent<AudioSource>();
+		TaskManager manager = go.AddComponent<TaskManager>();
+		manager.missions = missions;
+		manager.levelMissions = levelMissions;
+		manager.rewards = rewards;
+		go.SetActive(true);
+		return manager;
+	}
+
+	static void StartScoreManager()
+	{
+		GameObject go = new GameObject("ScoreManager");
+		go.AddComponent<ScoreManager>();
+	}
+
+	static void Kill(Enemy enemy, bool headshot = false)
+	{
+		Evt<WeaponItem, Enemy, bool, bool>.Dispatch("TaskKillEvent", null, enemy, headshot, false);
+	}
+
+	static Missions TaskSet(string prefix, bool persistent = false)
+	{
+		TaskUseWeapon useWeapon = MakeTask<TaskUseWeapon>("use", persistent);
+		TaskCollect collect = MakeTask<TaskCollect>("collect", persistent);
+		collect.itemPrefab = Prefab<DroppedItem>("drop_coin");
+		Mission first = MakeMission(prefix + "1", (MakeTask<TaskKill>("kill", persistent), 2), (collect, 2), (useWeapon, 1));
+		Mission second = MakeMission(prefix + "2", (MakeTask<TaskKill>("kill", persistent), 3), (MakeTask<TaskCollect>("collect"), 1), (MakeTask<TaskUseWeapon>("use"), 1));
+		return MakeMissions(first, second);
+	}
+
+	[Fact]
+	public void TaskSetAdvancesOnGameplayEventsAndPaysOnce()
+	{
+		StartScoreManager();
+		CoinItem coins = ScriptableObject.CreateInstance<CoinItem>();
+		coins.itemKey = "coins";
+		TaskManager manager = StartTaskManager(TaskSet("set"), null, new TaskManager.Reward { amount = 100, item = coins });
+		Enemy enemy = Prefab<Enemy>("soldier");
+		Mission first = manager.CurrentMission;
+		Assert.Equal("set1", first.name);
+		int before = UserPreferences.SoftCurrency;
+
+		Kill(enemy);
+		Assert.False(first.tasks[0].IsDone());
+		Kill(enemy);
+		Assert.True(first.tasks[0].IsDone());
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Evt<string>.Dispatch("TaskCollectEvent", "other");
+		Assert.Equal(1, first.tasks[1].GetAmount());
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Evt<string>.Dispatch("switchToSecondary", "shotgun");
+
+		Assert.True(first.tasks[1].IsDone() && first.tasks[2].IsDone());
+		Assert.Equal(before + 100, UserPreferences.SoftCurrency);
+		Assert.Equal("set2", manager.CurrentMission.name);
+		Assert.Equal("set2", TaskManager.DataBase.CurrentMission());
+	}
+
+	[Fact]
+	public void TaskProgressSurvivesRestart()
+	{
+		StartScoreManager();
+		TaskManager manager = StartTaskManager(TaskSet("keep", true), null);
+		Enemy enemy = Prefab<Enemy>("soldier");
+		Kill(enemy);
+		Assert.Equal(1, manager.CurrentMission.tasks[0].GetAmount());
+
+		Restart();
+		StartScoreManager();
+		manager = StartTaskManager(TaskSet("keep", true), null);
+		Assert.Equal("keep1", manager.CurrentMission.name);
+		Assert.Equal(1, manager.CurrentMission.tasks[0].GetAmount());
+		Kill(Prefab<Enemy>("soldier"));
+		Assert.True(manager.CurrentMission.tasks[0].IsDone());
+	}
+
+	[Fact]
+	public void TaskPastItsAmountStaysDoneAndRewardIsNotPaidTwice()
+	{
+		StartScoreManager();
+		CoinItem coins = ScriptableObject.CreateInstance<CoinItem>();
+		coins.itemKey = "coins";
+		TaskManager manager = StartTaskManager(TaskSet("twice", true), null, new TaskManager.Reward { amount = 50, item = coins });
+		Mission first = manager.CurrentMission;
+		Enemy enemy = Prefab<Enemy>("soldier");
+		for (int i = 0; i < 5; i++) Kill(enemy);
+		Assert.True(first.tasks[0].IsDone());
+		Assert.Equal(0, first.tasks[0].Remains());
+		Assert.Equal(0, manager.CurrentMission.tasks[0].GetAmount());
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
+		Evt<string>.Dispatch("switchToSecondary", "shotgun");
+		int paid = UserPreferences.SoftCurrency;
+		Evt<string>.Dispatch("switchToSecondary", "shotgun");
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
+
+		Restart();
+		StartScoreManager();
+		manager = StartTaskManager(TaskSet("twice", true), null, new TaskManager.Reward { amount = 50, item = coins });
+		Assert.Equal("twice2", manager.CurrentMission.name);
+		Assert.Equal(paid, UserPreferences.SoftCurrency);
+	}
+
+	static BonusManager StartBonusManager(params string[] words)
+	{
+		WordsSet set = ScriptableObject.CreateInstance<WordsSet>();
+		set.words.AddRange(words);
+		GameObject go = new GameObject("BonusManager");
+		go.SetActive(false);
+		BonusManager bonus = go.AddComponent<BonusManager>();
+		bonus.wordsSet = set;
+		bonus.coinsRewards = new[] { 10, 20, 30, 40 };
+		bonus.mysteryBoxReward = 1;
+		go.SetActive(true);
+		return bonus;
+	}
+
+	[Fact]
+	public void DailyChallengeCompletesAndPaysOncePerDay()
+	{
+		BonusManager bonus = StartBonusManager("ab", "cd");
+		MonoSingleton<GetTimeStamp>.instance.Refresh();
+		Assert.Equal("ab", DailyChallengeController.CurrentWord());
+		Assert.Equal("a", DailyChallengeController.LetterForSpawn());
+		int before = UserPreferences.SoftCurrency;
+
+		bonus.CollectLetter("a");
+		Assert.Equal(1, DailyChallengeController.AmountOfCollectedLetters());
+		bonus.CollectLetter("b");
+		Assert.True(DailyChallengeController.CurrentWordIsCollected());
+		Assert.Equal(before + 10, UserPreferences.SoftCurrency);
+		bonus.CollectLetter("b");
+		Assert.Null(DailyChallengeController.LetterForSpawn());
+		Assert.Equal(before + 10, UserPreferences.SoftCurrency);
+
+		// The next day, as the clock reports it.
+		DailyChallengeController.set_serverTimestamp = DailyChallengeController.GetNextTime() + 60;
+		Assert.Equal("cd", DailyChallengeController.CurrentWord());
+		Assert.Equal(1, DailyChallengeController.DaysInARow());
+		bonus.CollectLetter("c");
+		bonus.CollectLetter("d");
+		Assert.Equal(before + 30, UserPreferences.SoftCurrency);
+	}
+
+	[Fact]
+	public void LevelMissionTasksCountDuringTheLevel()
+	{
+		Mission level = MakeMission("level_mission_1", (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskKillMulti>("multi"), 2), (MakeTask<TaskKillEx>("chain"), 2));
+		TaskManager manager = StartTaskManager(TaskSet("main"), MakeMissions(level));
+		LevelMissionManager levels = manager.getLevelMissionMgr();
+		levels.InitCurrentMission("level_mission_1");
+		Mission mission = levels.CurrentMission;
+
+		Evt.Dispatch("TaskPerfectEvent");
+		Evt.Dispatch("TaskMultiKillEvent");
+		Enemy enemy = Prefab<Enemy>("soldier");
+		Kill(enemy);
+		Kill(enemy);
+		Kill(enemy);
+
+		Assert.True(mission.tasks[0].IsDone());
+		Assert.Equal(1, mission.tasks[1].GetAmount());
+		Assert.True(mission.tasks[2].IsDone());
+		Assert.Equal(2, levels.AmountOfPassedTasksInMission("level_mission_1"));
+		levels.ExitCurrentMission();
+		Evt.Dispatch("TaskMultiKillEvent");
+		Assert.Equal(1, mission.tasks[1].GetAmount());
+	}
+
+	[Fact]
+	public void MultiKillCountsOnlyWithinItsTimeWindow()
+	{
+		MultiKillTester tester = new MultiKillTester();
+		tester.init();
+		Enemy enemy = Prefab<Enemy>("soldier");
+		for (int i = 0; i < 3; i++)
+		{
+			tester.onKillEnemy(enemy, false, false);
+			EngineLoop.Frames(20);
+		}
+		Assert.Equal(0, tester.eventCount);
+
+		for (int i = 0; i < 3; i++)
+		{
+			tester.onKillEnemy(enemy, false, false);
+			EngineLoop.Frames(5);
+		}
+		Assert.Equal(1, tester.eventCount);
+	}
+
+	[Fact]
+	public void ChainKillShowsTimeLeftAndBreaksWhenItRunsOut()
+	{
+		KillInTimeTester chain = new KillInTimeTester();
+		chain.init();
+		Enemy enemy = Prefab<Enemy>("soldier");
+		chain.onKillEnemy(enemy, false, false);
+		for (int i = 0; i < 45; i++) { EngineLoop.Frame(); chain.update(); }
+		Assert.Equal(50f, chain.getLastTimePercent(), 1);
+		chain.onKillEnemy(enemy, false, false);
+		Assert.Equal(1, chain.killCount);
+		for (int i = 0; i < 100; i++) { EngineLoop.Frame(); chain.update(); }
+		Assert.Equal(0, chain.killCount);
+		Assert.True(chain.getLastTimePercent() < 0);
+	}
+
+	[Fact]
+	public void CheckinRedPointShowsUntilClaimed()
+	{
+		GameObject dot = new GameObject("dot");
+		dot.SetActive(false);
+		GameObject go = new GameObject("RedPoint");
+		go.SetActive(false);
+		RedPoint point = go.AddComponent<RedPoint>();
+		point.mRedPointType = RedPointType.RT_EVERDAYACHIEVE;
+		point.RedPointObj = dot;
+		go.SetActive(true);
+		Global.Instance.LocalPlayer.CheckinAttrib.LastCheckinTime = DateTime.MinValue;
+
+		EngineLoop.Frame();
+		Assert.True(dot.activeSelf);
+		Global.Instance.LocalPlayer.CheckinAttrib.LastCheckinTime = DateTime.Now;
+		EngineLoop.Frame();
+		Assert.False(dot.activeSelf);
+	}
+}
