@@ -57,9 +57,23 @@ public class TaskTests : EngineTest
 		go.AddComponent<ScoreManager>();
 	}
 
+	/// <summary>The run's player, as a level scene holds it (not started: no frames run while it lives).</summary>
+	static PlayerManager StartPlayer()
+	{
+		new GameObject(PlayerManager._levels).AddComponent<LocationInfo>();
+		GameObject go = new GameObject("PlayerManager");
+		go.SetActive(false);
+		PlayerManager player = go.AddComponent<PlayerManager>();
+		player.CameraControllerOwner = new GameObject("CameraControllerOwner");
+		go.SetActive(true);
+		return player;
+	}
+
+	/// <summary>What EnemyHitHelpers sends when an enemy dies.</summary>
 	static void Kill(Enemy enemy, bool headshot = false)
 	{
 		Evt<WeaponItem, Enemy, bool, bool>.Dispatch("TaskKillEvent", null, enemy, headshot, false);
+		if (PlayerManager.exists) PlayerManager.instance.onKillEnemy(enemy, headshot, false);
 	}
 
 	static Missions TaskSet(string prefix, bool persistent = false)
@@ -76,6 +90,7 @@ public class TaskTests : EngineTest
 	public void TaskSetAdvancesOnGameplayEventsAndPaysOnce()
 	{
 		StartScoreManager();
+		StartPlayer();
 		CoinItem coins = ScriptableObject.CreateInstance<CoinItem>();
 		coins.itemKey = "coins";
 		TaskManager manager = StartTaskManager(TaskSet("set"), null, new TaskManager.Reward { amount = 100, item = coins });
@@ -104,6 +119,7 @@ public class TaskTests : EngineTest
 	public void TaskProgressSurvivesRestart()
 	{
 		StartScoreManager();
+		StartPlayer();
 		TaskManager manager = StartTaskManager(TaskSet("keep", true), null);
 		Enemy enemy = Prefab<Enemy>("soldier");
 		Kill(enemy);
@@ -111,6 +127,7 @@ public class TaskTests : EngineTest
 
 		Restart();
 		StartScoreManager();
+		StartPlayer();
 		manager = StartTaskManager(TaskSet("keep", true), null);
 		Assert.Equal("keep1", manager.CurrentMission.name);
 		Assert.Equal(1, manager.CurrentMission.tasks[0].GetAmount());
@@ -122,6 +139,7 @@ public class TaskTests : EngineTest
 	public void TaskPastItsAmountStaysDoneAndRewardIsNotPaidTwice()
 	{
 		StartScoreManager();
+		StartPlayer();
 		CoinItem coins = ScriptableObject.CreateInstance<CoinItem>();
 		coins.itemKey = "coins";
 		TaskManager manager = StartTaskManager(TaskSet("twice", true), null, new TaskManager.Reward { amount = 50, item = coins });
@@ -194,13 +212,16 @@ public class TaskTests : EngineTest
 		LevelMissionManager levels = manager.getLevelMissionMgr();
 		levels.InitCurrentMission("level_mission_1");
 		Mission mission = levels.CurrentMission;
+		StartScoreManager();
+		PlayerManager player = StartPlayer();
 
 		Evt.Dispatch("TaskPerfectEvent");
-		Evt.Dispatch("TaskMultiKillEvent");
 		Enemy enemy = Prefab<Enemy>("soldier");
 		Kill(enemy);
 		Kill(enemy);
 		Kill(enemy);
+		// The player's per-frame tester check turns the three quick kills into a multi-kill.
+		player.SendMessage("updateTesters");
 
 		Assert.True(mission.tasks[0].IsDone());
 		Assert.Equal(1, mission.tasks[1].GetAmount());
@@ -224,6 +245,7 @@ public class TaskTests : EngineTest
 		}
 		Assert.Equal(0, tester.eventCount);
 
+		tester.init();
 		for (int i = 0; i < 3; i++)
 		{
 			tester.onKillEnemy(enemy, false, false);
