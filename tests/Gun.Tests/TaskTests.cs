@@ -271,6 +271,22 @@ public class TaskTests : EngineTest
 	}
 
 	[Fact]
+	public void PerfectWaveEndsWhenTheKillChainBreaks()
+	{
+		PerfectTest perfect = new PerfectTest();
+		perfect.init();
+		perfect.start();
+		Enemy enemy = Prefab<Enemy>("soldier");
+		perfect.onKillEnemy(enemy, false, false);
+		for (int i = 0; i < 30; i++) { EngineLoop.Frame(); perfect.tester.update(); }
+		perfect.onKillEnemy(enemy, false, false);
+		Assert.True(perfect.isWorking);
+		for (int i = 0; i < 120; i++) { EngineLoop.Frame(); perfect.tester.update(); }
+		perfect.onKillEnemy(enemy, false, false);
+		Assert.False(perfect.isWorking);
+	}
+
+	[Fact]
 	public void CheckinRedPointShowsUntilClaimed()
 	{
 		GameObject dot = new GameObject("dot");
