@@ -1,4 +1,3 @@
-using ExtensionMethods;
 public class ArmoryTryPopup : UnityEngine.MonoBehaviour
 {
 	private static readonly char sep = System.IO.Path.AltDirectorySeparatorChar;

@@ -1,4 +1,3 @@
-using ExtensionMethods;
 public class DestructionPanel : UnityEngine.MonoBehaviour
 {
 	private readonly int neededCurrency = 250;

@@ -1,4 +1,3 @@
-using ExtensionMethods;
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
