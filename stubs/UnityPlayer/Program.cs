@@ -28,7 +28,7 @@ public static class Program
 			return 2;
 		}
 
-		Assembly game = typeof(LoaderLogic).Assembly;
+		Assembly game = Assembly.Load("Gun");
 		Dictionary<string, Component> created = new Dictionary<string, Component>();
 		foreach (string name in behaviours)
 		{
