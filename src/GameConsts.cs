@@ -45,6 +45,11 @@ public class GameConsts {
     public static readonly string HARD_CURRENCY_NAME = "eagles";
     #endregion
 
+    /// <summary>
+    /// Slot key of the equipped weapon, as PersistentDataAccessors stores it.
+    /// </summary>
+    public static readonly string SLOT_WEAPON = "weapon";
+
     #region Leaderboards
 
     /// <summary>
