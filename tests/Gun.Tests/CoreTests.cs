@@ -1,0 +1,228 @@
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityHelpers;
+using Xunit;
+
+public class CoreTests : EngineTest
+{
+	static GameObject Loader(string scene, bool waiting)
+	{
+		GameObject go = new GameObject("loader");
+		go.SetActive(false);
+		LoaderLogic loader = go.AddComponent<LoaderLogic>();
+		loader.sceneName = scene;
+		loader.IsWaiting = waiting;
+		go.SetActive(true);
+		return go;
+	}
+
+	[Fact]
+	public void LoaderLogicLoadsItsSceneAtOnce()
+	{
+		Loader("MainMenuSceneLoading", false);
+		EngineLoop.Frame();
+		Assert.Equal("MainMenuSceneLoading", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WaitingLoaderShowsATipAndLoadsAfterOneSecond()
+	{
+		GameObject tips = new GameObject("tips");
+		UILabel label = tips.AddComponent<UILabel>();
+		tips.AddComponent<UI_SomeTips>().tipsLabel = label;
+		Loader("MainMenuSceneLoading", true);
+
+		EngineLoop.Frames(25);
+		Assert.Equal("", Application.loadedLevelName);
+		Assert.False(string.IsNullOrEmpty(label.text));
+
+		EngineLoop.Frames(10);
+		Assert.Equal("MainMenuSceneLoading", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void EvtDispatchesToItsListeners()
+	{
+		List<int> got = new List<int>();
+		EvtDelegate<int> listener = v => got.Add(v);
+		Evt<int>.Register("core-test-value", listener);
+		Evt<int>.Dispatch("core-test-value", 7);
+		Evt<int>.Unregister("core-test-value", listener);
+		Evt<int>.Dispatch("core-test-value", 8);
+		Assert.Equal(new[] { 7 }, got);
+	}
+
+	[Fact]
+	public void UnregisteringDuringDispatchTakesEffectAfterIt()
+	{
+		List<string> calls = new List<string>();
+		EvtDelegate first = () => calls.Add("first");
+		EvtDelegate second = null;
+		second = () => { calls.Add("second"); Evt.Unregister("core-test-once", first); Evt.Unregister("core-test-once", second); };
+		Evt.Register("core-test-once", first);
+		Evt.Register("core-test-once", second);
+
+		Evt.Dispatch("core-test-once");
+		Evt.Dispatch("core-test-once");
+
+		// Newest first; both still run in the dispatch that removed them, none in the next.
+		Assert.Equal(new[] { "second", "first" }, calls);
+	}
+
+	[Fact]
+	public void ActionsAdvanceOverFrames()
+	{
+		GameObject box = new GameObject("box");
+		bool called = false;
+		new Sequence(new ScaleBy(Vector3.one, 1f), new RotateBy(new Vector3(0f, 90f, 0f), 1f), new Call(() => called = true)).Start(box);
+		float repeated = 0f;
+		new Repeat(new UpdateValue(0f, 1f, 0.5f, v => repeated = v), 2).Start(null);
+		float fast = 0f;
+		new Speed(new UpdateValue(0f, 10f, 2f, v => fast = v), 2f).Start(null);
+		int scheduled = 0;
+		new Schedule(new UpdateValue(0f, 1f, 100f, v => scheduled++)).Start(null);
+
+		EngineLoop.Frames(15);
+		Assert.Equal(1.5f, box.transform.localScale.x, 2);
+		Assert.Equal(5f, fast, 2);
+		Assert.False(called);
+
+		EngineLoop.Frames(50);
+		Assert.Equal(2f, box.transform.localScale.x, 2);
+		Assert.Equal(90f, box.transform.eulerAngles.y, 1);
+		Assert.True(called);
+		Assert.Equal(1f, repeated, 2);
+		Assert.Equal(10f, fast, 2);
+		Assert.True(scheduled >= 64);
+	}
+
+	[Fact]
+	public void AbortedActionStopsMidWay()
+	{
+		GameObject box = new GameObject("box");
+		bool aborted = false;
+		ScaleBy scale = new ScaleBy(Vector3.one, 1f);
+		scale.onAbort = () => aborted = true;
+		scale.Start(box);
+
+		EngineLoop.Frames(15);
+		scale.Abort();
+		float reached = box.transform.localScale.x;
+		EngineLoop.Frames(30);
+
+		Assert.True(aborted);
+		Assert.Equal(1.5f, reached, 2);
+		Assert.Equal(reached, box.transform.localScale.x);
+	}
+
+	[Fact]
+	public void SavedPlayerLoadsBackAfterRestart()
+	{
+		Player player = new Player();
+		player.UID = "u-1";
+		player.ID = 42;
+		player.NickName = "Ace";
+		player.RegionName = "North";
+		player.ModifyUserInfGold = 30;
+		player.CanRankReward = true;
+		player.Save();
+		Restart();
+
+		Player loaded = Player.Load();
+		Assert.NotNull(loaded);
+		Assert.Equal("u-1", loaded.UID.ToString());
+		Assert.Equal(42, (int)loaded.ID);
+		Assert.Equal("Ace", loaded.NickName.ToString());
+		Assert.Equal("North", loaded.RegionName);
+		Assert.Equal(30, loaded.ModifyUserInfGold);
+		Assert.True(loaded.CanRankReward);
+		Assert.True(loaded.Registed);
+	}
+
+	[Fact]
+	public void SavedMiscLoadsBackAfterRestart()
+	{
+		GunMisc misc = new GunMisc();
+		misc.ShareCoins = 900;
+		misc.PurchaseInGame = true;
+		misc.IntMap["waves"] = 3;
+		misc.Save();
+		Restart();
+
+		GunMisc loaded = GunMisc.Load();
+		Assert.Equal(900, (int)loaded.ShareCoins);
+		Assert.True(loaded.PurchaseInGame);
+		Assert.Equal(3, loaded.IntMap["waves"]);
+	}
+
+	[Fact]
+	public void ValuesWrittenInOneRunAreReadInTheNext()
+	{
+		UserPreferences.SoftCurrency = 1200;
+		UserPreferences.HardCurrency = 15;
+		UserPreferences.SwipeSensitivity = 0.3f;
+		UserPreferences.currentControlsType = ControlsType.GYRO;
+		PersistentDataAccessors.EquipItemToSlot(GameConsts.SLOT_WEAPON, "ak47");
+		PersistentDataAccessors.UnlockLevel(1, 4);
+		PersistentDataAccessors.UserMilitaryRank = 3;
+		PersistentDataAccessors.SetMissionHighScore(0, 5000f);
+		ObscuredPrefs.SetBool("tutorialPassed", true);
+		Restart();
+
+		Assert.Equal(1200, UserPreferences.SoftCurrency);
+		Assert.Equal(15, UserPreferences.HardCurrency);
+		Assert.Equal(0.3f, UserPreferences.SwipeSensitivity);
+		Assert.Equal(ControlsType.GYRO, UserPreferences.currentControlsType);
+		Assert.True(PersistentDataAccessors.ItemIsEquippedInSlot(GameConsts.SLOT_WEAPON, "ak47"));
+		Assert.True(PersistentDataAccessors.IsLocationUnlocked(1));
+		Assert.Equal(4, PersistentDataAccessors.GetUnlockedLevel(1));
+		Assert.Equal(3, PersistentDataAccessors.UserMilitaryRank);
+		Assert.Equal(5000f, PersistentDataAccessors.GetMissionHighScore(0));
+		Assert.True(ObscuredPrefs.GetBool("tutorialPassed"));
+	}
+
+	[Fact]
+	public void MissingKeysReadTheirDefaults()
+	{
+		Assert.Equal(UserPreferences.defaultSoftCurrency, UserPreferences.SoftCurrency);
+		Assert.Equal(UserPreferences.defaultHardCurrency, UserPreferences.HardCurrency);
+		Assert.Equal(ControlsType.SWIPE, UserPreferences.currentControlsType);
+		Assert.Equal(0, PersistentDataAccessors.GetUnlockedLevel(0));
+		Assert.False(PersistentDataAccessors.IsLocationUnlocked(2));
+		Assert.Equal(1f, PersistentDataAccessors.ScoreMultiplier());
+		Assert.Null(Player.Load());
+		Assert.Null(GunMisc.Load());
+	}
+
+	[Fact]
+	public void DeletedKeyIsGone()
+	{
+		PersistentDataAccessors.EquipItemToSlot("hands", "gloves");
+		PersistentDataAccessors.RemoveItemFromSlot("hands", "gloves");
+		Restart();
+		Assert.False(ObscuredPrefs.HasKey("hands"));
+		Assert.False(PersistentDataAccessors.ItemIsEquippedInSlot("hands", "gloves"));
+	}
+
+	[Fact]
+	public void UnreadableSavedPlayerLoadsAsNull()
+	{
+		ObscuredPrefs.SetString("playerInfomation", "not a saved player");
+		ObscuredPrefs.SetString("GunMiscData", System.Convert.ToBase64String(new byte[] { 1, 2, 3 }));
+		Assert.Null(Player.Load());
+		Assert.Null(GunMisc.Load());
+	}
+
+	[Fact]
+	public void PurchaseShortOfCurrencyTakesNothing()
+	{
+		UserPreferences.SoftCurrency = 100;
+		UserPreferences.HardCurrency = 2;
+		Assert.False(UserPreferences.PurchaseItem(50, 3));
+		Assert.Equal(100, UserPreferences.SoftCurrency);
+		Assert.True(UserPreferences.PurchaseItem(50, 2));
+		Assert.Equal(50, UserPreferences.SoftCurrency);
+		Assert.Equal(0, UserPreferences.HardCurrency);
+	}
+}
