@@ -606,7 +606,7 @@ public class LevelCMgr
             int nextState = ObscuredPrefs.GetInt(GameConsts.LEVEL_STATE_ + nextLevelID.ToString());
             // Only UNLOCK moves to CLEARED, so replaying a cleared level changes nothing.
             if (state == (int)GameConsts.LevelState.ELS_UNLOCK)
-                ObscuredPrefs.SetInt(GameConsts.LEVEL_STATE_ + _currentLevelID.ToString(), (int)GameConsts.LevelState.ELS_CLEARED);
+                ObscuredPrefs.SetInt(GameConsts.LEVEL_STATE_ + _currentLevelID.ToString(), (int)GameConsts.LevelState.ELS_PASS);
 
             // Only a LOCK next level is raised, so a next level that is already cleared is not
             // downgraded.
@@ -653,7 +653,7 @@ public class LevelCMgr
                 foreach (var kvp in chapterCfg.levelCfgTables)
                 {
                     int stateTmp = ObscuredPrefs.GetInt(GameConsts.LEVEL_STATE_ + kvp.Key.ToString());
-                    if (stateTmp == (int)GameConsts.LevelState.ELS_CLEARED)
+                    if (stateTmp == (int)GameConsts.LevelState.ELS_PASS)
                     {
                         ++passCount;
                     }

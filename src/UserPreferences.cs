@@ -7,8 +7,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class UserPreferences {
 
-	public static readonly int defaultSoftCurrency = 0;
-	public static readonly int defaultHardCurrency = 0;
+	public static readonly float defaultSoftCurrency = 0f;
+	public static readonly float defaultHardCurrency = 0f;
 
 	private static readonly float defaultSwipeSensitivity = 0.2f;
 
@@ -25,22 +25,22 @@ public class UserPreferences {
 
 	public static bool TestMode = false;
 
-	public static int SoftCurrency {
+	public static float SoftCurrency {
 		get {
-			return ObscuredPrefs.GetInt(GameConsts.SOFT_CURRENCY_NAME, defaultSoftCurrency);
+			return ObscuredPrefs.GetFloat(GameConsts.SOFT_CURRENCY_NAME, defaultSoftCurrency);
 		}
 		set {
-			ObscuredPrefs.SetInt(GameConsts.SOFT_CURRENCY_NAME, value);
+			ObscuredPrefs.SetFloat(GameConsts.SOFT_CURRENCY_NAME, value);
 			ObscuredPrefs.Save();
 		}
 	}
 
-	public static int HardCurrency {
+	public static float HardCurrency {
 		get {
-			return ObscuredPrefs.GetInt(GameConsts.HARD_CURRENCY_NAME, defaultHardCurrency);
+			return ObscuredPrefs.GetFloat(GameConsts.HARD_CURRENCY_NAME, defaultHardCurrency);
 		}
 		set {
-			ObscuredPrefs.SetInt(GameConsts.HARD_CURRENCY_NAME, value);
+			ObscuredPrefs.SetFloat(GameConsts.HARD_CURRENCY_NAME, value);
 			ObscuredPrefs.Save();
 		}
 	}
@@ -110,8 +110,8 @@ public class UserPreferences {
 	/// Takes both amounts from the balances, or nothing when either balance is short.
 	/// </summary>
 	public static bool PurchaseItem(int softCurrency, int hardCurrency) {
-		int soft = SoftCurrency;
-		int hard = HardCurrency;
+		float soft = SoftCurrency;
+		float hard = HardCurrency;
 		if (softCurrency > soft || hardCurrency > hard)
 		{
 			return false;
