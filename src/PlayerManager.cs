@@ -790,7 +790,7 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
             if (CameraController._cameraBehavior != CameraBehavior.IOSGyro &&
                 CameraController._cameraBehavior != CameraBehavior.AndroidGyro)
             {
-                if (UserPreferences.currentControlsType == UserPreferences.ControlsType.Gyro)
+                if (UserPreferences.currentControlsType == ControlsType.GYRO)
                 {
                     foreach (var specificObject in gyroSpecificObjects)
                     {
