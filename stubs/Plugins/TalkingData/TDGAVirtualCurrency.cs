@@ -12,4 +12,9 @@ public static class TDGAVirtualCurrency
 	{
 		Debug.Log("TDGAVirtualCurrency.OnChargeSuccess " + orderId);
 	}
+
+	public static void OnReward(double virtualCurrencyAmount, string reason)
+	{
+		Debug.Log("TDGAVirtualCurrency.OnReward " + virtualCurrencyAmount + " " + reason);
+	}
 }
