@@ -4,6 +4,11 @@ using UnityEngine;
 using UnityHelpers;
 using Xunit;
 
+namespace Gun.Tests.Core;
+
+// The game has an Assert class of its own.
+using Assert = Xunit.Assert;
+
 public class CoreTests : EngineTest
 {
 	static GameObject Loader(string scene, bool waiting)
