@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ExtensionMethods;
 
 /// <summary>
 /// Flies a separate movie camera toward a dying enemy in slow motion, then returns control to the

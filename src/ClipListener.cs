@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExtensionMethods;
 
 /// <summary>
 /// Keeps a clip count label, the equipped weapon icon and a plus marker in step with persistent

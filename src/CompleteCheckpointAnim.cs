@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ExtensionMethods;
 
 /// <summary>
 /// Builds and plays one sequence on enable: the next sprite pops in, the previous one hides,

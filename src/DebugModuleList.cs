@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ExtensionMethods;
 
 /// <summary>
 /// Builds one checkbox per module and saves the ticked names to PlayerPrefs when disabled.

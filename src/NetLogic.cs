@@ -120,11 +120,11 @@ public class NetLogic
 		}
 	}
 
-	public void SendGetGiftCodeRequest(string giftCode, Action<int, List<GearItem>> callback)
+	public void SendGetGiftCodeRequest(string giftCode, Action<int, List<Gun.MessagePack.GearItem>> callback)
 	{
 		Response5005Pack response;
 		int errorCode = Send(ActionType.GetGiftCode, new Request5005Pack { UID = UID, ID = PlayerID, GiftCode = giftCode }, out response);
-		callback(errorCode, response != null ? response.Items : new List<GearItem>());
+		callback(errorCode, response != null ? response.Items : new List<Gun.MessagePack.GearItem>());
 	}
 
 	/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExtensionMethods;
 
 public class PanelBattleResult : MonoBehaviour
 {

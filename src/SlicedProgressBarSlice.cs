@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExtensionMethods;
 
 public class SlicedProgressBarSlice : MonoBehaviour {
 	public string Enabled = "enabled";

@@ -172,7 +172,7 @@ public class TutorialManager : MonoBehaviour
             // The primary index is set before Switch, so the switch and the following
             // switchToPrimary dispatch land on the pistol slot.
             playerWeapon.primaryWeaponIndex = 1;
-            playerWeapon.Switch(string.Empty, isPrimary: false, fadeDuration: 0.5f);
+            playerWeapon.Switch(string.Empty, secondary: false, customTime: 0.5f);
 
             ScoreManager.Instance.DesertEagleUsed();
 

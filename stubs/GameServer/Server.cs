@@ -29,7 +29,7 @@ namespace GameServer
 			public string Affiche { get; set; }
 			public int CheckinID { get; set; }
 			public List<CheckinRewardItem> CheckinItems { get; set; }
-			public Dictionary<string, List<GearItem>> GiftCodes { get; set; }
+			public Dictionary<string, List<Gun.MessagePack.GearItem>> GiftCodes { get; set; }
 			public Reward NationalReward { get; set; }
 			public Reward EliteReward { get; set; }
 			public float CurrentBuyCurrencyMulti { get; set; }
@@ -247,7 +247,7 @@ namespace GameServer
 				case 5005:
 				{
 					var req = ProtoBufUtils.Deserialize<Request5005Pack>(body);
-					List<GearItem> items;
+					List<Gun.MessagePack.GearItem> items;
 					if (req.GiftCode == null || !Config.GiftCodes.TryGetValue(req.GiftCode, out items)) throw new Refusal(2, "unknown gift code");
 					if (!claimed.Add("gift:" + req.GiftCode + ":" + Key(req.UID, req.ID))) throw new Refusal(3, "gift code already used");
 					return new Response5005Pack { ID = req.ID, UID = req.UID, GiftCode = req.GiftCode, Items = items };

@@ -67,6 +67,7 @@ namespace UnityEngine
 		public void SetVector(string name, Vector4 value) { properties[name] = value; }
 		public Vector4 GetVector(string name) { return properties.TryGetValue(name, out object v) && v is Vector4 f ? f : Vector4.zero; }
 		public void SetTexture(string name, Texture value) { properties[name] = value; }
+		public void SetTexture(int nameID, Texture value) { properties["#" + nameID] = value; }
 		public Texture GetTexture(string name) { return properties.TryGetValue(name, out object v) ? v as Texture : null; }
 		public void SetTextureOffset(string name, Vector2 offset) { if (name == "_MainTex") mainTextureOffset = offset; }
 		public void SetTextureScale(string name, Vector2 scale) { if (name == "_MainTex") mainTextureScale = scale; }

@@ -3,6 +3,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>Shop, inventory, upgrades, store purchases, mystery box and drops, wired as a scene would.</summary>
 public class GearTests : EngineTest
 {

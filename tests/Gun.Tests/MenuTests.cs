@@ -2,6 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>The project's UI scripts: buttons reach their targets, panels move, show and hide over frames.</summary>
 public class MenuUiTests : EngineTest
 {

@@ -5,6 +5,10 @@ using System.Linq;
 using Gun.MessagePack;
 using Xunit;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>The server jobs, through NetLogic as the screens call it, against the server stand-in on a free loopback port.</summary>
 [Collection("Engine")]
 public class NetTests : IDisposable
@@ -42,7 +46,7 @@ public class NetTests : IDisposable
 	public void GiftCodeKnownGivesItsGearUnknownAnError()
 	{
 		int errorCode = -1;
-		List<GearItem> items = null;
+		List<Gun.MessagePack.GearItem> items = null;
 		NetLogic.Instance.SendGetGiftCodeRequest("WELCOME2015", (code, list) => { errorCode = code; items = list; });
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 		Assert.Equal(server.Config.GiftCodes["WELCOME2015"].Select(i => i.ItemKey + i.Count), items.Select(i => i.ItemKey + i.Count));

@@ -3,6 +3,10 @@ using UnityEngine;
 using UnityHelpers;
 using Xunit;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>Task sets, the daily challenge, level missions and red points, driven by the game's own events.</summary>
 public class TaskTests : EngineTest
 {
@@ -97,7 +101,7 @@ public class TaskTests : EngineTest
 		Enemy enemy = Prefab<Enemy>("soldier");
 		Mission first = manager.CurrentMission;
 		Assert.Equal("set1", first.name);
-		int before = UserPreferences.SoftCurrency;
+		float before = UserPreferences.SoftCurrency;
 
 		Kill(enemy);
 		Assert.False(first.tasks[0].IsDone());
@@ -152,7 +156,7 @@ public class TaskTests : EngineTest
 		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
 		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
 		Evt<string>.Dispatch("switchToSecondary", "shotgun");
-		int paid = UserPreferences.SoftCurrency;
+		float paid = UserPreferences.SoftCurrency;
 		Evt<string>.Dispatch("switchToSecondary", "shotgun");
 		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin");
 
@@ -184,7 +188,7 @@ public class TaskTests : EngineTest
 		MonoSingleton<GetTimeStamp>.instance.Refresh();
 		Assert.Equal("ab", DailyChallengeController.CurrentWord());
 		Assert.Equal("a", DailyChallengeController.LetterForSpawn());
-		int before = UserPreferences.SoftCurrency;
+		float before = UserPreferences.SoftCurrency;
 
 		bonus.CollectLetter("a");
 		Assert.Equal(1, DailyChallengeController.AmountOfCollectedLetters());
