@@ -260,7 +260,7 @@ namespace UnityEngine
 			pendingLevel = null;
 			bool additive = level.StartsWith("+");
 			if (additive) level = level.Substring(1);
-			Debug.Log("[Scene] Load " + level + (additive ? " (additive)" : ""));
+			Debug.Log("[Scene] Load " + level + (additive ? " (additive)" : "") + " at frame " + Time.frameCount);
 			if (!additive)
 			{
 				foreach (GameObject go in objects.ToArray())
