@@ -4,30 +4,58 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
 /// <summary>The run: chapter configs, the special weapon, wave completion and config rows.</summary>
 public class RunTests : EngineTest
 {
 	[Fact]
+	public void WeaponFiresEmptiesReloadsAndSwitches()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		// With bullets in it, the bought weapon in the slot is taken out first.
+		EngineLoop.Frames(10);
+		Assert.Equal("ak-47", weapon.CurrentWeapon.itemKey);
+		Assert.True(weapon.IsCurrentWeaponSecondary());
+
+		weapon.ShootStart();
+		EngineLoop.Frames(4);
+		Assert.InRange(weapon.CurrentWeaponBulletsLeft(), 1, 3);
+		// Its clip empties and the pistol comes back.
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeapon.itemKey == "desert_eagle"));
+		Assert.Equal(0, weapon.SecondaryWeaponBulletsLeft());
+		// The pistol fires its clip out and reloads by itself.
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 0));
+		weapon.ShootStop();
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 3, 30));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void ChapterModeLoadsChaptersLevelsAndModules()
 	{
 		LevelCMgr levels = new LevelCMgr();
-		Xunit.Assert.True(levels.init());
+		Assert.True(levels.init());
 
-		Xunit.Assert.Equal(2, levels.getChapterCount());
-		Xunit.Assert.Equal(3, levels.getChapterCfgInfo(1).levelCfgTables.Count);
-		Xunit.Assert.Equal(2, levels.getChapterIDByLevel(4));
+		Assert.Equal(2, levels.getChapterCount());
+		Assert.Equal(3, levels.getChapterCfgInfo(1).levelCfgTables.Count);
+		Assert.Equal(2, levels.getChapterIDByLevel(4));
 		LevelCfgInfo first = levels.getLevelCfgInfo(1);
-		Xunit.Assert.Equal("level_1_start", first.startInstruct);
-		Xunit.Assert.Equal(3, first.taskIDList.Count);
-		Xunit.Assert.Equal(1, first.getBalanceLevel("soldier"));
+		Assert.Equal("level_1_start", first.startInstruct);
+		Assert.Equal(3, first.taskIDList.Count);
+		Assert.Equal(1, first.getBalanceLevel("soldier"));
 
 		// The first level starts unlocked, the rest locked, and the states are kept in prefs.
-		Xunit.Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(1));
-		Xunit.Assert.Equal(GameConsts.LevelState.ELS_LOCK, levels.getLevelState(2));
+		Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(1));
+		Assert.Equal(GameConsts.LevelState.ELS_LOCK, levels.getLevelState(2));
 
 		levels.setCurrentLevel(1);
-		Xunit.Assert.Equal(new[] { "street_start", "street_1", "street_2" }, levels.getCurLevelModule());
-		Xunit.Assert.Equal(1, ObscuredPrefs.GetInt(GameConsts.CURRENT_LEVEL));
+		Assert.Equal(new[] { "street_start", "street_1", "street_2" }, levels.getCurLevelModule());
+		Assert.Equal(1, ObscuredPrefs.GetInt(GameConsts.CURRENT_LEVEL));
 	}
 
 	[Fact]
@@ -47,10 +75,10 @@ public class RunTests : EngineTest
 		try
 		{
 			LevelCMgr levels = new LevelCMgr();
-			Xunit.Assert.True(levels.init());
-			Xunit.Assert.Equal(1, levels.getMaxLevelCount());
-			Xunit.Assert.Equal(2, levels.getLevelCfgInfo(1).waveCount);
-			Xunit.Assert.Null(levels.getLevelCfgInfo(3));
+			Assert.True(levels.init());
+			Assert.Equal(1, levels.getMaxLevelCount());
+			Assert.Equal(2, levels.getLevelCfgInfo(1).waveCount);
+			Assert.Null(levels.getLevelCfgInfo(3));
 		}
 		finally
 		{
@@ -62,25 +90,25 @@ public class RunTests : EngineTest
 	public void EnemyBalanceScalesByLevelFromItsTable()
 	{
 		EnemyBalance balance = new EnemyBalance();
-		Xunit.Assert.True(balance.Init());
+		Assert.True(balance.Init());
 		// Without a current level the default is doubled.
-		Xunit.Assert.Equal(20f, balance.GetEnemyHp("soldier", 10f));
-		Xunit.Assert.Equal(15f, balance.EnemyBalanceTable["soldier_helmet"].baseHP);
+		Assert.Equal(20f, balance.GetEnemyHp("soldier", 10f));
+		Assert.Equal(15f, balance.EnemyBalanceTable["soldier_helmet"].baseHP);
 	}
 
 	[Fact]
 	public void InstructStepsFollowEachOther()
 	{
 		InstructMgr instruct = new InstructMgr();
-		Xunit.Assert.True(instruct.init());
+		Assert.True(instruct.init());
 		instruct.startInstruct("level_1_start");
 		InstructCfgInfo step = instruct.getCurrentInsturctInfo();
-		Xunit.Assert.Equal("Commander", step.title);
-		Xunit.Assert.Equal(new Vector3(-200, 40, 0), step.headList[0].center);
-		Xunit.Assert.True(instruct.nextInstruct());
-		Xunit.Assert.False(instruct.nextInstruct());
+		Assert.Equal("Commander", step.title);
+		Assert.Equal(new Vector3(-200, 40, 0), step.headList[0].center);
+		Assert.True(instruct.nextInstruct());
+		Assert.False(instruct.nextInstruct());
 		instruct.startInstruct("no_such_instruct");
-		Xunit.Assert.Null(instruct.getCurrentInsturctInfo());
+		Assert.Null(instruct.getCurrentInsturctInfo());
 	}
 
 	[Fact]
@@ -93,13 +121,13 @@ public class RunTests : EngineTest
 
 		controller.OnShootingStart();
 		EngineLoop.Frames(5);
-		Xunit.Assert.False(controller.SpeedIsMax);
+		Assert.False(controller.SpeedIsMax);
 		EngineLoop.Frames(15);
-		Xunit.Assert.True(controller.SpeedIsMax);
-		Xunit.Assert.NotEqual(Quaternion.identity, controller.minigunCanon.localRotation);
+		Assert.True(controller.SpeedIsMax);
+		Assert.NotEqual(Quaternion.identity, controller.minigunCanon.localRotation);
 
 		controller.OnWeaponHide();
-		Xunit.Assert.False(controller.SpeedIsMax);
+		Assert.False(controller.SpeedIsMax);
 	}
 
 	[Fact]
@@ -107,17 +135,17 @@ public class RunTests : EngineTest
 	{
 		EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
 		wave.spawns = new System.Collections.Generic.List<Spawn>();
-		Xunit.Assert.True(wave.IsWaveDone());
+		Assert.True(wave.IsWaveDone());
 
 		GrenadeExplosion grenade = new GameObject("grenade").AddComponent<GrenadeExplosion>();
 		grenade.wave = wave;
 		grenade.StartCounting();
-		Xunit.Assert.False(wave.IsWaveDone());
+		Assert.False(wave.IsWaveDone());
 
 		// Shot down by the player: it explodes once, is gone at the end of the frame, and the wave may end.
 		grenade.StartExplosion();
 		grenade.StartExplosion();
 		EngineLoop.Frame();
-		Xunit.Assert.True(wave.IsWaveDone());
+		Assert.True(wave.IsWaveDone());
 	}
 }
