@@ -1,1 +1,0 @@
-// Stand-ins for outside packages; each folder says what it stands in for.
