@@ -1,6 +1,8 @@
 // Engine stand-in: UnityEngine.Object, the base of every engine object, with Destroy, Instantiate and Find.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Linq;
 
 namespace UnityEngine
@@ -75,10 +77,46 @@ namespace UnityEngine
 				int index = c.gameObject.components.IndexOf(c);
 				return copy.components[index];
 			}
-			Object clone = (Object)original.MemberwiseClone();
-			clone.destroyed = false;
+			// As Unity: a fresh instance (its [NonSerialized] fields as a new one has them) given a deep copy of the serialized data.
+			Object clone = (Object)Activator.CreateInstance(original.GetType(), true);
+			CopySerialized(original, clone, typeof(Object));
 			clone.name = original.name + "(Clone)";
 			return clone;
+		}
+
+		static void CopySerialized(object from, object to, Type stop)
+		{
+			for (Type t = from.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly)
+					{
+						object v = CopyValue(f.GetValue(from));
+						if (v != NotSerialized) f.SetValue(to, v);
+					}
+		}
+
+		static readonly object NotSerialized = new object();
+
+		static object CopyValue(object v)
+		{
+			if (v == null || v is Object || v is string || v.GetType().IsValueType) return v;
+			if (v is Array arr)
+			{
+				Array copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
+				for (int i = 0; i < arr.Length; i++) { object e = CopyValue(arr.GetValue(i)); if (e != NotSerialized) copy.SetValue(e, i); }
+				return copy;
+			}
+			Type type = v.GetType();
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (object e in (IList)v) { object c = CopyValue(e); list.Add(c == NotSerialized ? null : c); }
+				return list;
+			}
+			if (!type.IsSerializable || type.Assembly == typeof(object).Assembly) return NotSerialized;
+			object obj = Activator.CreateInstance(type, true);
+			CopySerialized(v, obj, typeof(object));
+			return obj;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

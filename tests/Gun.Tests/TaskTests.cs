@@ -309,4 +309,75 @@ public class TaskTests : EngineTest
 		EngineLoop.Frame();
 		Assert.False(dot.activeSelf);
 	}
+
+	[Fact]
+	public void ReinitClonesTheMissionsAgainAndLeavesTheAssetsAlone()
+	{
+		StartScoreManager();
+		StartPlayer();
+		Missions set = TaskSet("again");
+		Mission asset = set.array[0];
+		TaskManager manager = StartTaskManager(set, MakeMissions(MakeMission("Level1", (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskPerfect>("p2"), 1), (MakeTask<TaskPerfect>("p3"), 1))));
+		Kill(Prefab<Enemy>("soldier"));
+
+		manager.Reinit();
+		manager.getLevelMissionMgr().Reinit();
+		Assert.Same(asset, set.array[0]);
+		Assert.Null(asset.tasks[0]);
+		Assert.NotSame(asset, manager.CurrentMission);
+		Assert.Equal("again1", manager.CurrentMission.name);
+		Kill(Prefab<Enemy>("soldier"));
+		Kill(Prefab<Enemy>("soldier"));
+		Assert.True(manager.CurrentMission.tasks[0].IsDone());
+	}
+
+	static UIText Text(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.AddComponent<UILabel>();
+		return go.AddComponent<UIText>();
+	}
+
+	[Fact]
+	public void LevelMissionScreenShowsTheLevelsTasks()
+	{
+		TaskCollect collect = MakeTask<TaskCollect>("collect");
+		collect.itemPrefab = Prefab<DroppedItem>("drop_coin");
+		collect.description = "collect_coins";
+		Mission level = MakeMission("Level1", (collect, 2), (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskUseWeapon>("use"), 1));
+		StartScoreManager();
+		TaskManager manager = StartTaskManager(TaskSet("main"), MakeMissions(level));
+		// The level's config names its mission.
+		Global.Instance.levelManager.setCurrentLevel(1);
+		Assert.Equal("Level1", manager.getLevelMissionMgr().CurrentMission.name);
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Evt.Dispatch("TaskPerfectEvent");
+
+		GameObject screenGo = new GameObject("LevelMissionScreen");
+		screenGo.SetActive(false);
+		LevelMissionScreen screen = screenGo.AddComponent<LevelMissionScreen>();
+		Transform slots = new GameObject("slots").transform;
+		slots.parent = screenGo.transform;
+		for (int i = 0; i < 3; i++) new GameObject("slot" + i).transform.parent = slots;
+		GameObject slot = new GameObject("slot");
+		MissionScreenLevelTaskSlot row = slot.AddComponent<MissionScreenLevelTaskSlot>();
+		row.descriptionLabel = Text("description", slot.transform);
+		row.progressLabel = Text("progress", slot.transform);
+		row.doneMark = new GameObject("done");
+		row.doneMark.transform.parent = slot.transform;
+		screen.slots = slots;
+		screen.slot = slot;
+		screen.progressLabel = Text("progress", screenGo.transform);
+		screenGo.SetActive(true);
+		EngineLoop.Frame();
+
+		MissionScreenLevelTaskSlot[] rows = slots.GetComponentsInChildren<MissionScreenLevelTaskSlot>();
+		Assert.Equal(3, rows.Length);
+		Assert.Equal("collect_coins", rows[0].descriptionLabel.text);
+		Assert.Equal("1 / 2", rows[0].progressLabel.text);
+		Assert.False(rows[0].doneMark.activeSelf);
+		Assert.True(rows[1].doneMark.activeSelf);
+		Assert.StartsWith("1/3", screen.progressLabel.text);
+	}
 }
