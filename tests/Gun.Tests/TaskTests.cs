@@ -380,4 +380,70 @@ public class TaskTests : EngineTest
 		Assert.True(rows[1].doneMark.activeSelf);
 		Assert.StartsWith("1/3", screen.progressLabel.text);
 	}
+
+	static GearCategory ShopCategory(string name, params GearItem[] items)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		GearCategory category = go.AddComponent<GearCategory>();
+		category.collection = ScriptableObject.CreateInstance<GearItemCollection>();
+		category.collection.items.AddRange(items);
+		return category;
+	}
+
+	static WeaponItem Weapon(string key, int price)
+	{
+		WeaponItem weapon = ScriptableObject.CreateInstance<WeaponItem>();
+		weapon.itemKey = key;
+		weapon.price = price;
+		return weapon;
+	}
+
+	/// <summary>The balance, where the shop's red points read it.</summary>
+	static void ShopBalance(int soft)
+	{
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("softCurrencyKey", soft);
+	}
+
+	[Fact]
+	public void ShopRedPointShowsAnAffordableWeaponUntilItIsBought()
+	{
+		WeaponItem pistol = Weapon("pistol", 100);
+		WeaponItem rifle = Weapon("rifle", 300);
+		PersistentDataAccessors.BuyItem(0, 0, 0, 0, new GearItem[] { pistol });
+		GameObject mainDot = new GameObject("dot");
+		GameObject shop = new GameObject("Shop");
+		shop.SetActive(false);
+		RedPoint_Main main = shop.AddComponent<RedPoint_Main>();
+		main.Weapons = ShopCategory("Weapons", pistol, rifle);
+		main.Boosts = ShopCategory("Boosts");
+		main.Powerups = ShopCategory("Powerups");
+		main.RedPoint = mainDot;
+		GameObject buttonDot = new GameObject("dot");
+		GameObject button = new GameObject("WeaponsButton");
+		button.SetActive(false);
+		RedPoint point = button.AddComponent<RedPoint>();
+		point.mRedPointType = RedPointType.RT_SHOPWEAPONS;
+		point.RedPointObj = buttonDot;
+		shop.SetActive(true);
+		button.SetActive(true);
+
+		ShopBalance(200);
+		EngineLoop.Frame();
+		Assert.False(mainDot.activeSelf);
+		Assert.False(buttonDot.activeSelf);
+
+		ShopBalance(500);
+		EngineLoop.Frame();
+		Assert.True(mainDot.activeSelf);
+		Assert.True(buttonDot.activeSelf);
+		Assert.Same(rifle, RedPoint_Main.Get().GetFirstNotUnlockedWeapon());
+
+		UserPreferences.SoftCurrency = 500;
+		Assert.True(PersistentDataAccessors.BuyItem(rifle));
+		ShopBalance((int)UserPreferences.SoftCurrency);
+		EngineLoop.Frame();
+		Assert.False(mainDot.activeSelf);
+		Assert.False(buttonDot.activeSelf);
+	}
 }
