@@ -230,4 +230,51 @@ public class CoreTests : EngineTest
 		Assert.Equal(50, UserPreferences.SoftCurrency);
 		Assert.Equal(0, UserPreferences.HardCurrency);
 	}
+
+	static PMProductRequest Buy(List<string> outcome)
+	{
+		GameObject go = new GameObject("store");
+		PMPurchaseController store = go.AddComponent<PMPurchaseController>();
+		PMProductInfo coins = new PMProductInfo();
+		coins.productID = "coins_600";
+		coins.name = "coins_600";
+		coins.productType = PMProductType.SoftCurrency;
+		coins.displayPrice = 6f;
+		coins.value = 600f;
+		PMProductRequest request = new PMProductRequest(coins);
+		request.productPurchaseSuccess = r => { outcome.Add("paid"); UserPreferences.SoftCurrency += r.productInfo.value; };
+		request.productPurchaseFail = r => outcome.Add("failed");
+		request.productPurchaseCancelled = r => outcome.Add("cancelled");
+		store.PurchaseProduct(request);
+		EngineLoop.Frames(3);
+		return request;
+	}
+
+	[Fact]
+	public void StorePurchaseEndsUnpaid()
+	{
+		List<string> outcome = new List<string>();
+		Buy(outcome);
+		Assert.Equal(new[] { "failed" }, outcome);
+		Assert.Equal(0f, UserPreferences.SoftCurrency);
+		Assert.Equal(0f, UserPreferences.AccumRechargeNum);
+	}
+
+	[Fact]
+	public void OnlyATestCanMakeTheBillingAnswerPaid()
+	{
+		List<string> outcome = new List<string>();
+		ChannelService.AnswerPaidInTests(true);
+		try
+		{
+			Buy(outcome);
+		}
+		finally
+		{
+			ChannelService.AnswerPaidInTests(false);
+		}
+		Assert.Equal(new[] { "paid" }, outcome);
+		Assert.Equal(600f, UserPreferences.SoftCurrency);
+		Assert.Equal(600, UserPreferences.AccumRechargeSoftCurrency);
+	}
 }
