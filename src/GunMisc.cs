@@ -186,6 +186,8 @@ public class GunMisc : ISerializable
 			typeof(KeyValuePair<string, int>[]),
 			typeof(KeyValuePair<string, float>[]),
 			EqualityComparer<string>.Default.GetType(),
+			// The comparer type that a Dictionary<string, ...> writes where the default one is not it (as on .NET).
+			Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[System.String]"),
 		};
 
 		/// <summary>
@@ -196,7 +198,7 @@ public class GunMisc : ISerializable
 		{
 			foreach (Type allowed in AllowedTypes)
 			{
-				if (allowed.FullName == typeName)
+				if (allowed.FullName == typeName || allowed == Type.GetType(typeName, false))
 				{
 					return allowed;
 				}

@@ -240,7 +240,7 @@ public class CoreTests : EngineTest
 		coins.name = "coins_600";
 		coins.productType = PMProductType.SoftCurrency;
 		coins.displayPrice = 6f;
-		coins.value = 600f;
+		coins.value = 600;
 		PMProductRequest request = new PMProductRequest(coins);
 		request.productPurchaseSuccess = r => { outcome.Add("paid"); UserPreferences.SoftCurrency += r.productInfo.value; };
 		request.productPurchaseFail = r => outcome.Add("failed");
