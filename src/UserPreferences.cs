@@ -25,22 +25,25 @@ public class UserPreferences {
 
 	public static bool TestMode = false;
 
+	/// <summary>
+	/// Kept as whole numbers under the keys that the shop and the red points read.
+	/// </summary>
 	public static float SoftCurrency {
 		get {
-			return ObscuredPrefs.GetFloat(GameConsts.SOFT_CURRENCY_NAME, defaultSoftCurrency);
+			return ObscuredPrefs.GetInt("softCurrencyKey", (int)defaultSoftCurrency);
 		}
 		set {
-			ObscuredPrefs.SetFloat(GameConsts.SOFT_CURRENCY_NAME, value);
+			ObscuredPrefs.SetInt("softCurrencyKey", Mathf.RoundToInt(value));
 			ObscuredPrefs.Save();
 		}
 	}
 
 	public static float HardCurrency {
 		get {
-			return ObscuredPrefs.GetFloat(GameConsts.HARD_CURRENCY_NAME, defaultHardCurrency);
+			return ObscuredPrefs.GetInt("hardCurrencyKey", (int)defaultHardCurrency);
 		}
 		set {
-			ObscuredPrefs.SetFloat(GameConsts.HARD_CURRENCY_NAME, value);
+			ObscuredPrefs.SetInt("hardCurrencyKey", Mathf.RoundToInt(value));
 			ObscuredPrefs.Save();
 		}
 	}

@@ -399,12 +399,6 @@ public class TaskTests : EngineTest
 		return weapon;
 	}
 
-	/// <summary>The balance, where the shop's red points read it.</summary>
-	static void ShopBalance(int soft)
-	{
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("softCurrencyKey", soft);
-	}
-
 	[Fact]
 	public void ShopRedPointShowsAnAffordableWeaponUntilItIsBought()
 	{
@@ -428,20 +422,18 @@ public class TaskTests : EngineTest
 		shop.SetActive(true);
 		button.SetActive(true);
 
-		ShopBalance(200);
+		UserPreferences.SoftCurrency = 200;
 		EngineLoop.Frame();
 		Assert.False(mainDot.activeSelf);
 		Assert.False(buttonDot.activeSelf);
 
-		ShopBalance(500);
+		UserPreferences.SoftCurrency = 500;
 		EngineLoop.Frame();
 		Assert.True(mainDot.activeSelf);
 		Assert.True(buttonDot.activeSelf);
 		Assert.Same(rifle, RedPoint_Main.Get().GetFirstNotUnlockedWeapon());
 
-		UserPreferences.SoftCurrency = 500;
 		Assert.True(PersistentDataAccessors.BuyItem(rifle));
-		ShopBalance((int)UserPreferences.SoftCurrency);
 		EngineLoop.Frame();
 		Assert.False(mainDot.activeSelf);
 		Assert.False(buttonDot.activeSelf);
