@@ -16,9 +16,9 @@ namespace GameServer
 			}
 			Server server = new Server();
 			server.Start(port);
-			Console.WriteLine("GameServer listening on 127.0.0.1:" + server.Port + " (set GAME_SERVER=127.0.0.1:" + server.Port + " for the game)");
+			System.Console.WriteLine("GameServer listening on 127.0.0.1:" + server.Port + " (set GAME_SERVER=127.0.0.1:" + server.Port + " for the game)");
 			ManualResetEvent stop = new ManualResetEvent(false);
-			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+			System.Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
 			stop.WaitOne();
 			server.Stop();
 			return 0;

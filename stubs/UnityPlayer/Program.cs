@@ -24,7 +24,7 @@ public static class Program
 		}
 		if (behaviours.Count == 0)
 		{
-			Console.Error.WriteLine("usage: UnityPlayer <Behaviour> [Type.field=value ...] [--frames N] [--server host:port]");
+			System.Console.Error.WriteLine("usage: UnityPlayer <Behaviour> [Type.field=value ...] [--frames N] [--server host:port]");
 			return 2;
 		}
 
@@ -35,7 +35,7 @@ public static class Program
 			Type type = game.GetType(name);
 			if (type == null || !typeof(Component).IsAssignableFrom(type))
 			{
-				Console.Error.WriteLine("no behaviour named " + name);
+				System.Console.Error.WriteLine("no behaviour named " + name);
 				return 2;
 			}
 			// The object is made inactive first, so the fields are set before Awake and OnEnable run.
@@ -50,13 +50,13 @@ public static class Program
 			string field = setting.Substring(dot + 1, eq - dot - 1), text = setting.Substring(eq + 1);
 			if (!created.TryGetValue(typeName, out Component target))
 			{
-				Console.Error.WriteLine("no behaviour named " + typeName + " for " + setting);
+				System.Console.Error.WriteLine("no behaviour named " + typeName + " for " + setting);
 				return 2;
 			}
 			FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public);
 			if (f == null)
 			{
-				Console.Error.WriteLine("no public field " + field + " on " + typeName);
+				System.Console.Error.WriteLine("no public field " + field + " on " + typeName);
 				return 2;
 			}
 			f.SetValue(target, Parse(text, f.FieldType));
