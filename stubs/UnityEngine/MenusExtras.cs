@@ -82,12 +82,3 @@ namespace UnityEngine
 		iPad2Gen, iPhone4S, iPad3Gen, iPhone5, iPodTouch5Gen, iPadMini1Gen, iPad4Gen, iPhone5C, iPhone5S, iPhoneUnknown, iPadUnknown, iPodTouchUnknown
 	}
 }
-
-namespace UnityEngine
-{
-	public partial class Material
-	{
-		/// <summary>A texture set by property id is held under that id.</summary>
-		public void SetTexture(int nameID, Texture value) { properties["#" + nameID] = value; }
-	}
-}
