@@ -162,3 +162,174 @@ public class MenuUiTests : EngineTest
 		Assert.Equal("250", label.text);
 	}
 }
+
+/// <summary>The main menu, the settings kept across a restart, the loader, the profile and the debug tools.</summary>
+public class MenuScreenTests : EngineTest
+{
+	static T Make<T>(string name, System.Action<T> wire) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		T c = go.AddComponent<T>();
+		wire(c);
+		go.SetActive(true);
+		return c;
+	}
+
+	static GameObject Menu()
+	{
+		GameObject menu = new GameObject("MainMenu");
+		menu.AddComponent<AudioSource>();
+		return menu;
+	}
+
+	[Fact]
+	public void MainMenuPanelsOpenCloseGoBackAndPlay()
+	{
+		MainMenuLogic logic = Menu().AddComponent<MainMenuLogic>();
+		GameObject main = new GameObject("PanelMain");
+		GameObject shop = new GameObject("PanelShop");
+		shop.SetActive(false);
+		logic.SetCurrentPanel(main);
+		LinkToPanel link = Make<LinkToPanel>("BtnShop", l => { l.previousPanel = main; l.nextPanel = shop; l.messageTarget = logic.gameObject; l.messageName = "SetCurrentPanel"; l.messageParam = shop; });
+
+		link.GoTo();
+		Assert.True(shop.activeSelf);
+		Assert.False(main.activeSelf);
+		Assert.Same(main, logic.PopPreviousPanel());
+		Assert.False(shop.activeSelf);
+
+		logic.LoadLevel(GameConsts.SCENE_MAIN_MENU);
+		EngineLoop.Frame();
+		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void SoundAndMusicAreMutedAndKeptAcrossRestart()
+	{
+		GameObject menu = Menu();
+		GameObject sound = new GameObject("Sound");
+		sound.AddComponent<Toggle>();
+		sound.AddComponent<SoundButton>();
+		GameObject music = new GameObject("Music");
+		music.AddComponent<Toggle>();
+		music.AddComponent<MusicButton>();
+
+		sound.SendMessage("OnClick");
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.False(sound.GetComponent<Toggle>().On);
+		Assert.True(menu.GetComponent<AudioSource>().mute);
+		music.SendMessage("OnClick");
+		Assert.False(menu.GetComponent<AudioSource>().mute);
+
+		Restart();
+		AudioListener.volume = 1f;
+		menu = Menu();
+		new GameObject("Settings").AddComponent<SoundMuteSettings>();
+		EngineLoop.Frame();
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.False(menu.GetComponent<AudioSource>().mute);
+	}
+
+	[Fact]
+	public void SwipeControlsAndQualityAreAppliedAndKeptAcrossRestart()
+	{
+		UIText text = Make<UIText>("Percent", t => t.gameObject.AddComponent<UILabel>());
+		ChangeSwipeSensitivity swipe = Make<ChangeSwipeSensitivity>("Swipe", s => s.textToChange = text);
+		EngineLoop.Frame();
+		swipe.gameObject.SendMessage("OnClick");
+		Assert.Equal("80%", text.text);
+
+		GameObject gyroOnly = new GameObject("GyroHints");
+		GameObject hint = new GameObject("hint");
+		hint.transform.parent = gyroOnly.transform;
+		gyroOnly.AddComponent<EnableOnGyro>();
+		EngineLoop.Frame();
+		Assert.False(hint.activeSelf);
+		UserPreferences.currentControlsType = ControlsType.GYRO;
+		EngineLoop.Frame();
+		Assert.True(hint.activeSelf);
+
+		new GameObject("Quality").AddComponent<QualityController>().DecreaseQuality();
+		EngineLoop.Frames(5);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+
+		Restart();
+		QualitySettings.SetQualityLevel(5, true);
+		new GameObject("Quality").AddComponent<QualityController>();
+		EngineLoop.Frames(5);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Assert.Equal(0.3f, UserPreferences.SwipeSensitivity, 3);
+		Assert.Equal(ControlsType.GYROSCOPE, UserPreferences.currentControlsType);
+	}
+
+	[Fact]
+	public void LoaderShowsTheTutorialOnceThenSkipsIt()
+	{
+		Make<ExtendedLoaderLogic>("Loader", l => { l.firstSceneName = "Tutorial"; l.sceneName = GameConsts.SCENE_MAIN_MENU; });
+		EngineLoop.Frames(2);
+		Assert.Equal("Tutorial", Application.loadedLevelName);
+
+		Restart();
+		TutorialManager tutorial = new GameObject("Tutorial").AddComponent<TutorialManager>();
+		Assert.False(tutorial.TutorialPassed());
+		Make<ExtendedLoaderLogic>("Loader", l => { l.firstSceneName = "Tutorial"; l.sceneName = GameConsts.SCENE_MAIN_MENU; });
+		EngineLoop.Frames(2);
+		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+		Assert.True(TutorialManager.instance.TutorialPassed());
+	}
+
+	[Fact]
+	public void RandomNameIsChosenAndKept()
+	{
+		RandomNameMgr names = new GameObject("Names").AddComponent<RandomNameMgr>();
+		EngineLoop.Frame();
+		string name = names.getRandomName();
+		Assert.Matches("^(Swift|Silent|Iron|Lucky|Brave|Shadow|Steel|Rapid)(Eagle|Wolf|Falcon|Tiger|Hawk|Cobra|Viper|Bear)$", name);
+		Player player = new Player();
+		player.NickName = name;
+		player.Save();
+
+		Restart();
+		Assert.Equal(name, (string)Player.Load().NickName);
+	}
+
+	[Fact]
+	public void ConsoleGathersByCategoryCollapsesAndFilters()
+	{
+		Console console = new GameObject("Console").AddComponent<Console>();
+		Debug.Log("[Net] connected");
+		Debug.Log("[Net] connected");
+		Debug.LogWarning("[UI] slow panel");
+		Debug.LogError("no tag here");
+		Evt.Dispatch("ToggleConsole");
+
+		GUI.drawn.Clear();
+		console.SendMessage("OnGUI");
+		Assert.Contains("Net", GUI.drawn);
+		Assert.Contains("UI", GUI.drawn);
+		Assert.Contains("default", GUI.drawn);
+		Assert.Contains("[UI] slow panel", GUI.drawn);
+		Assert.DoesNotContain("[Net] connected", GUI.drawn);
+
+		GUI.clicks.Add("Info");
+		GUI.clicks.Add("UI");
+		console.SendMessage("OnGUI");
+		GUI.drawn.Clear();
+		console.SendMessage("OnGUI");
+		Assert.Single(GUI.drawn, "[Net] connected");
+		Assert.DoesNotContain("[UI] slow panel", GUI.drawn);
+		Assert.Contains("no tag here", GUI.drawn);
+	}
+
+	[Fact]
+	public void FpsCounterCountsFrames()
+	{
+		UILabel label = Make<UILabel>("FPS Counter", l => l.gameObject.AddComponent<FPSCounter>());
+		FPSCounter.ResetOverallStats();
+		EngineLoop.Frames(31);
+		Assert.StartsWith("FPS ", label.text);
+		Assert.Contains("a=30.00", label.text);
+		Assert.Equal(30f, FPSCounter.OverallFPS, 2);
+	}
+}
