@@ -10,7 +10,7 @@ namespace GunTests;
 /// </summary>
 public class RunScene
 {
-	public GameObject levels, player, body;
+	public GameObject levels, player, body, modules;
 	public LocationInfo location;
 	public PlayerManager manager;
 	public PlayerWeapon weapon;
@@ -21,6 +21,15 @@ public class RunScene
 	public WeaponItem pistol, rifle;
 	public RebirthItem rebirth;
 	public readonly List<string> errors = new List<string>();
+
+	/// <summary>Where prefabs wait: an inactive root, so they are not awake, while their copies are.</summary>
+	static GameObject shelf;
+
+	public static GameObject Prefab(string name)
+	{
+		if (!shelf) { shelf = new GameObject("Assets"); shelf.SetActive(false); }
+		return Child(name, shelf);
+	}
 
 	public static T Item<T>(string key) where T : GearItem
 	{
@@ -79,7 +88,14 @@ public class RunScene
 		return sounds;
 	}
 
-	public RunScene(bool endless = true, params WeaponItem[] weapons)
+	/// <summary>The model of an equipped weapon on the player's body.</summary>
+	public GameObject Model(string key)
+	{
+		return body.transform.Find(key).gameObject;
+	}
+
+	/// <summary>The pistol is the primary weapon; the bought one (a rifle unless given) is in the weapon slot.</summary>
+	public RunScene(bool endless = true, WeaponItem bought = null, int level = 0)
 	{
 		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
 
@@ -104,15 +120,20 @@ public class RunScene
 		taskManager.ranks.ranks = new List<RanksDefinition.Rank> { new RanksDefinition.Rank() };
 		tasks.SetActive(true);
 
+		// The level chosen in the menu (Global outlives the scenes): none for the endless run.
+		Global.Instance.onEnterLevel(level);
+
 		levels = new GameObject(PlayerManager._levels);
 		location = levels.AddComponent<LocationInfo>();
 		location.endless = endless;
+		location.moduleContainer = ScriptableObject.CreateInstance<ModuleContainer>();
+		location.moduleContainer._modules = new List<string> { "street_start", "street_1", "street_2" };
 
 		pistol = Weapon("desert_eagle", 10, 3);
-		rifle = Weapon("ak-47", 20, 4);
+		rifle = bought ?? Weapon("ak-47", 20, 4);
 		rebirth = Item<RebirthItem>("rebirth");
 		equipment = new GameObject("EquipmentManager").AddComponent<EquipmentManager>();
-		equipment.allAvailableInGameWeapons = Collection(weapons.Length > 0 ? weapons : new GearItem[] { pistol, rifle });
+		equipment.allAvailableInGameWeapons = Collection(pistol, rifle);
 		equipment.allAvailableInGamePowerups = Collection(rebirth);
 		equipment.afterRevivePowerups = Collection();
 		equipment.droppedWeaponPrefabs = new List<DroppedItem>();
@@ -122,21 +143,28 @@ public class RunScene
 		PersistentDataAccessors.EquipItemToSlot("weapon", rifle.itemKey);
 
 		score = new GameObject("ScoreManager").AddComponent<ScoreManager>();
+		score.coinsCollectedEvent = "CoinsCollected";
 
 		GameObject bullets = new GameObject("BulletsPool");
 		bullets.SetActive(false);
 		BulletsPool pool = bullets.AddComponent<BulletsPool>();
-		pool.enemyBulletPrefab = pool.playerBulletPrefab = new GameObject("bullet");
+		pool.enemyBulletPrefab = pool.playerBulletPrefab = Prefab("bullet");
 		bullets.SetActive(true);
 
+		new GameObject("Dynamic");
+		CoinsPool coins = new GameObject("CoinsPool").AddComponent<CoinsPool>();
+		GameObject coin = Prefab("drop_coin");
+		coin.AddComponent<Rigidbody>();
+		coin.AddComponent<SimpleRotateItem>();
+		coin.AddComponent<DroppedItem>().itemType = DroppableItemEnum.coin;
+		coins.coinPrefab = coin.GetComponent<DroppedItem>();
+
 		player = new GameObject("Player");
+		player.tag = "Player";
 		player.SetActive(false);
 		player.AddComponent<AudioSource>();
 		body = Child("Player_model", player);
-		AnimationStateSet states = ScriptableObject.CreateInstance<AnimationStateSet>();
-		foreach (string action in new[] { "idle", "shoot", "reload", "hideWeapon", "showWeapon" })
-			states.AddState(new AnimationClip { name = action, length = 0.1f }, " ", " ", " ", action, " ", " ");
-		body.AddComponent<AnimationStateController>().stateSet = states;
+		body.AddComponent<AnimationStateController>().stateSet = States("idle", "shoot", "reload", "hideWeapon", "showWeapon");
 		foreach (GearItem item in equipment.allAvailableInGameWeapons.items)
 			AddWeaponModel(item.itemKey);
 
@@ -161,6 +189,11 @@ public class RunScene
 		weapon.bulletsLeftLabel = Child("BulletsLeft", player).AddComponent<UILabel>();
 		weapon.bulletsLeftAnimation = weapon.reloadButtonAnimation = weapon.bulletsLeftLabel.gameObject.AddComponent<Animation>();
 		weapon.autoReload = true;
+		GameObject hpBar = Child("EnemyHp", player);
+		hpBar.AddComponent<UISlider>();
+		Child("Foreground", hpBar).AddComponent<UISprite>();
+		Child("Background", hpBar).AddComponent<UISprite>();
+		weapon.enemyHpProgressBar = hpBar.AddComponent<EnemyHealthBar>();
 
 		GameObject managerObject = new GameObject("PlayerManager");
 		managerObject.SetActive(false);
@@ -174,8 +207,112 @@ public class RunScene
 		manager.loadingObj = Child("Loading", managerObject);
 		manager.ReviveCost = new List<int> { 1, 2 };
 		manager.playerHealth = health;
+		manager.balance = ScriptableObject.CreateInstance<BalanceGlobal>();
+		manager.balance.CreateInit();
+		// One band of modules from the first on.
+		manager.balance.prop_moduleRanges.Add(new BalanceProperty { _from = 0 });
 		managerObject.SetActive(true);
 		player.SetActive(true);
+
+		if (endless)
+		{
+			// The module assets as the game's Resources folder holds them (the engine stand-in loads no assets):
+			// put where ModuleManager keeps what it loaded, before it wakes.
+			GameObject crate = Prefab("crate");
+			modules = new GameObject("ModuleManager");
+			modules.SetActive(false);
+			ModuleManager moduleManager = modules.AddComponent<ModuleManager>();
+			Module[] assets = location.moduleContainer.modules.ConvertAll(name => Module(name, crate)).ToArray();
+			typeof(ModuleManager).GetField("allModules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(moduleManager, assets);
+			modules.SetActive(true);
+		}
+	}
+
+	static AnimationStateSet States(params string[] actions)
+	{
+		AnimationStateSet states = ScriptableObject.CreateInstance<AnimationStateSet>();
+		foreach (string action in actions)
+			states.AddState(new AnimationClip { name = action, length = 0.1f }, " ", " ", " ", action, " ", " ");
+		return states;
+	}
+
+	/// <summary>
+	/// A terrorist prefab (not awake, as an asset is): it stands and shoots at the player by its plan, every shot
+	/// a hit after the first second.
+	/// </summary>
+	public static GameObject EnemyPrefab(float damage)
+	{
+		GameObject prefab = Prefab("terrorist");
+		prefab.AddComponent<Rigidbody>();
+		prefab.AddComponent<SimpleHitController>();
+		prefab.AddComponent<AnimationStateController>().stateSet = States("idle", "shoot", "reload", "die");
+		Child("bulletSpawnPoint", prefab);
+		Enemy enemy = prefab.AddComponent<Enemy>();
+		enemy.enemyType = "soldier";
+		enemy.hp = 10;
+		enemy.goldKillValue = 2;
+		enemy.prefabsToAdd = enemy.enemyPointerPrefabs = new GameObject[0];
+		// No voice: the engine stand-in's AddComponent by name does not find its own AudioSource, so the enemy has none.
+		enemy.soundSets = new TerroristSoundSet[0];
+		enemy.hit = ScriptableObject.CreateInstance<AnimationMix>();
+		enemy.hit.animationSet = States("hit");
+		EnemyShooting shooting = prefab.AddComponent<EnemyShooting>();
+		shooting.bullet = Prefab("enemy_bullet");
+		shooting.damage = damage;
+		shooting.startHitMin = shooting.startHitMax = 1;
+		shooting.continueHitMin = shooting.continueHitMax = 0;
+		shooting.reloadingEnabled = false;
+		return prefab;
+	}
+
+	static EnemyCommandDelay Delay(float duration)
+	{
+		EnemyCommandDelay delay = ScriptableObject.CreateInstance<EnemyCommandDelay>();
+		delay.duration = duration;
+		return delay;
+	}
+
+	/// <summary>A module asset: one crate in a 10 m box.</summary>
+	public static Module Module(string name, GameObject crate)
+	{
+		Module module = ScriptableObject.CreateInstance<Module>();
+		module.name = name;
+		module._prefabs = new List<GameObject> { crate };
+		module._transforms = new List<Module.TransformData> { new Module.TransformData(crate.transform) };
+		module.boundsSize = new Vector3(10, 5, 10);
+		module._ranges = new List<int> { 0 };
+		return module;
+	}
+
+	/// <summary>A path of one point where the enemy starts shooting and waits.</summary>
+	public static GameObject ShootingPath(Vector3 position)
+	{
+		GameObject go = new GameObject("path");
+		EnemyPath path = go.AddComponent<EnemyPath>();
+		WayPoint point = ScriptableObject.CreateInstance<WayPoint>();
+		point.position = position;
+		point.command = ScriptableObject.CreateInstance<EnemyCommandCustom>();
+		point.command.commands.Add(Delay(0.5f));
+		point.command.commands.Add(ScriptableObject.CreateInstance<EnemyCommandStartShooting>());
+		point.command.commands.Add(Delay(60));
+		path._points.Add(point);
+		return go;
+	}
+
+	/// <summary>A wave of one enemy on each path, as a player point holds it.</summary>
+	public static EnemyWave Wave(GameObject enemyPrefab, params GameObject[] paths)
+	{
+		EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
+		wave.spawns = new List<Spawn>();
+		foreach (GameObject path in paths)
+		{
+			Spawn spawn = Spawn.InstantiateNew();
+			spawn.prefab = enemyPrefab;
+			spawn.path = path;
+			spawn.spawnType = SpawnType.Enemy;
+			wave.spawns.Add(spawn);
+		}
+		return wave;
 	}
 
 	/// <summary>Runs frames until the condition holds; false if it did not within the limit.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -32,6 +33,128 @@ public class RunTests : EngineTest
 		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 0));
 		weapon.ShootStop();
 		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 3, 30));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void SpecialWeaponFiresOnlyOnceSpunUp()
+	{
+		WeaponItem minigun = RunScene.Weapon("minigun", 5, 20);
+		minigun.betweenShotsSounds = minigun.stopShootingSounds = new[] { new AudioClip() };
+		RunScene scene = new RunScene(true, minigun);
+		MinigunController controller = scene.Model("minigun").AddComponent<MinigunController>();
+		controller.minigunCanon = scene.Model("minigun").transform;
+		controller.TimeToMaxSpeed = 0.5f;
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeapon.itemKey == "minigun" && !weapon.shooting));
+		EngineLoop.Frames(10);
+
+		weapon.ShootStart();
+		EngineLoop.Frames(10);
+		Assert.Equal(20, weapon.CurrentWeaponBulletsLeft());
+		EngineLoop.Frames(10);
+		Assert.True(controller.SpeedIsMax);
+		Assert.True(weapon.CurrentWeaponBulletsLeft() < 20);
+		weapon.ShootStop();
+		EngineLoop.Frames(20);
+		Assert.False(controller.SpeedIsMax);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void EndlessRunOrdersModulesAndPlacesThemEndToEnd()
+	{
+		RunScene scene = new RunScene();
+		int ordered = 0;
+		Evt.Register("ModuleOrderedEvent", () => ordered++);
+		scene.Play();
+		ModuleManager modules = ModuleManager.instance;
+		Transform world = GameObject.Find("Static").transform;
+		Assert.Equal(3, Sets(world).Count);
+
+		modules.OrderNewModule();
+		Assert.Equal(1, modules.Current);
+		Assert.Equal(1, ordered);
+		List<Transform> sets = Sets(world);
+		Assert.Equal(4, sets.Count);
+		// Each 10 m module is put against the one before it, towards -x, with its crate taken from the pool.
+		Assert.Equal(new[] { 0f, -10f, -20f, -30f }, sets.ConvertAll(t => t.position.x));
+		Assert.All(sets, t => Assert.Equal(1, t.childCount));
+		Assert.NotNull(modules.PopLastAdded());
+
+		// The next order drops the oldest module and gives its crate back to the pool.
+		modules.OrderNewModule();
+		Assert.Equal(4, Sets(world).Count);
+		Assert.Empty(scene.errors);
+	}
+
+	static List<Transform> Sets(Transform world)
+	{
+		List<Transform> sets = new List<Transform>();
+		foreach (Transform t in world)
+			if (t.name.StartsWith("Objects-") && !t.gameObject.GetComponent<ModuleBB>().Equals(null) && t.gameObject.activeSelf)
+				sets.Add(t);
+		return sets;
+	}
+
+	[Fact]
+	public void EnemyOfAWaveShootsByItsPlanAndThePlayerLosesHealth()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+		// It aims first, then every shot after the first second hits for 4; a hit gives a short grace.
+		EngineLoop.Frames(30);
+		Assert.Equal(30, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 60));
+		Assert.Equal(26, scene.health.Health);
+		EngineLoop.Frames(30);
+		Assert.Equal(26, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 26, 60));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ShotsKillTheWaveScoreAndComboRiseCoinsAreCollected()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		Assert.True(RunScene.RunUntil(() => weapon.IsCurrentWeaponSecondary()));
+		EngineLoop.Frames(10);
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(-2, 0, 10)), RunScene.ShootingPath(new Vector3(2, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[1].enemy != null, 5));
+		float coins = UserPreferences.SoftCurrency;
+		Assert.False(wave.IsWaveDone());
+
+		// The engine's physics is inert, so each shot's hit is applied as the weapon's bullet would land it.
+		foreach (Spawn spawn in wave.spawns)
+		{
+			weapon.ShootStart();
+			EngineLoop.Frame();
+			weapon.ShootStop();
+			EnemyHitHelpers.HitEnemyLogic(spawn.enemy, weapon.CurrentWeapon.Damage, spawn.enemy.transform.position, weapon.CurrentWeapon, false);
+			Assert.False(spawn.enemy.alive);
+			EngineLoop.Frames(3);
+		}
+		ScoreManager score = ScoreManager.Instance;
+		Assert.Equal(2, score.KillCount);
+		Assert.Equal(2, weapon.CurrentWeapon.ClipCapacity - weapon.CurrentWeaponBulletsLeft());
+		// Two kills of 100 each, and the second kill chained onto the first adds the combo bonus of 100.
+		Assert.Equal(1, scene.manager.chainKillTester.killCount);
+		Assert.Equal(300, score.GetStageScore);
+		// Each kill pays its gold value of 2: one coin at once, and one dropped that flies to the player and is collected.
+		Assert.Equal(4, score.CoinsCollected);
+		Assert.Equal(coins + 4, UserPreferences.SoftCurrency);
+
+		// With both dead the wave is done; the bodies sink and are removed after the die animation.
+		Assert.True(wave.IsWaveDone());
+		Enemy body = wave.spawns[0].enemy;
+		Assert.True(RunScene.RunUntil(() => !body, 200));
 		Assert.Empty(scene.errors);
 	}
 
@@ -109,25 +232,6 @@ public class RunTests : EngineTest
 		Assert.False(instruct.nextInstruct());
 		instruct.startInstruct("no_such_instruct");
 		Assert.Null(instruct.getCurrentInsturctInfo());
-	}
-
-	[Fact]
-	public void MinigunFiresOnlyOnceSpunUpAndStopsWhenHidden()
-	{
-		GameObject minigun = new GameObject("minigun");
-		MinigunController controller = minigun.AddComponent<MinigunController>();
-		controller.minigunCanon = new GameObject("minigun_rotate").transform;
-		controller.TimeToMaxSpeed = 0.5f;
-
-		controller.OnShootingStart();
-		EngineLoop.Frames(5);
-		Assert.False(controller.SpeedIsMax);
-		EngineLoop.Frames(15);
-		Assert.True(controller.SpeedIsMax);
-		Assert.NotEqual(Quaternion.identity, controller.minigunCanon.localRotation);
-
-		controller.OnWeaponHide();
-		Assert.False(controller.SpeedIsMax);
 	}
 
 	[Fact]
