@@ -15,10 +15,10 @@ public class PMProductInfo
 	// Price shown and charged.
 	public float displayPrice;
 	// Currency the product gives.
-	public int value;
+	public float value;
 
 	// What a pack gives.
-	public int goodbags_addSoft;
-	public int goodbags_addHard;
+	public float goodbags_addSoft;
+	public float goodbags_addHard;
 	public List<GearItem> goodbags_addItem = new List<GearItem>();
 }

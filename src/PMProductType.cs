@@ -1,9 +1,8 @@
 /// <summary>
-/// What a store product gives: soft currency (coins), hard currency (eagles), or a pack of items.
+/// What a store product gives: soft currency (coins) or hard currency (eagles).
 /// </summary>
 public enum PMProductType
 {
 	SoftCurrency,
-	HardCurrency,
-	Pack
+	HardCurrency
 }

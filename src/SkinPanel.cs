@@ -234,7 +234,7 @@ public class SkinPanel : MonoBehaviour {
 		}
 
 		bool currencyIsSoft = selectedSkin.CurrencyTypeIsSoft;
-		int price = selectedSkin.Price;
+		float price = selectedSkin.Price;
 		int amount = selectedSkin != null && selectedSkin.partPrefab != null ? PersistentDataAccessors.AmountOfItem(selectedSkin.partPrefab) : 0;
 
 		if (PersistentDataAccessors.IsSkinLocked(selectedSkin.uniqueKey)) {

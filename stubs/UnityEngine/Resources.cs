@@ -55,6 +55,8 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			Object registered = RegisteredAsset(path, systemTypeInstance);
+			if (registered) return registered;
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
 			string file = FindFile(path);
 			if (file == null) return null;

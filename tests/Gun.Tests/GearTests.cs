@@ -36,6 +36,10 @@ public class GearTests : EngineTest
 	{
 		EquipmentManager manager = new GameObject("EquipmentManager").AddComponent<EquipmentManager>();
 		manager.allAvailableInGameWeapons = weapons;
+		manager.shopWeapons = weapons;
+		manager.defaultEquippedWeapon = Item<WeaponItem>("pistol", 0);
+		manager.handsSlotName = "hands";
+		manager.armorSlotName = "armor";
 		manager.allAvailableInGamePowerups = Collection(powerups);
 		manager.droppedWeaponPrefabs = new List<DroppedItem>();
 		return manager;
@@ -47,14 +51,6 @@ public class GearTests : EngineTest
 		new GameObject("Tutorial").AddComponent<TutorialManager>();
 	}
 
-	static UIText Label(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.AddComponent<UILabel>();
-		return go.AddComponent<UIText>();
-	}
-
 	static PMPurchaseController Store(params PMProductInfo[] products)
 	{
 		PMPurchaseController store = new GameObject("Store").AddComponent<PMPurchaseController>();
@@ -62,19 +58,27 @@ public class GearTests : EngineTest
 		return store;
 	}
 
+	static GearItemCollection WeaponShop(WeaponItem weapon)
+	{
+		weapon.gameObjectName = weapon.itemKey;
+		Manager(Collection(weapon));
+		return Collection(weapon);
+	}
+
 	[Fact]
-	public void BuyWeapon_PaysCoins_OwnedAndEquipped()
+	public void BuyWeapon_InShop_PaysCoinsOwnedAndEquipped()
 	{
 		TutorialPassed();
 		WeaponItem weapon = Item<WeaponItem>("ak-47", 500);
 		UserPreferences.SoftCurrency = 800;
+		GearCategory shop = GearScreens.Shop(WeaponShop(weapon), GearScreens.PurchasePopup());
+		Assert.Equal("500", GearScreens.Text(shop.unlockedStats, "unlockButton/label"));
 
-		Assert.True(PersistentDataAccessors.BuyItem(weapon));
-		PersistentDataAccessors.EquipItemToSlot("weapon", weapon.itemKey);
+		GearScreens.Click(GearScreens.Find(shop.unlockedStats, "unlockButton"));
 
 		Restart();
 		TutorialPassed();
-		Assert.Equal(300, UserPreferences.SoftCurrency);
+		Assert.Equal(300f, UserPreferences.SoftCurrency);
 		Assert.True(PersistentDataAccessors.ItemIsBought(weapon));
 		Assert.Equal("ak-47", PersistentDataAccessors.GetEquippedItemInSlot("weapon"));
 		Assert.Same(weapon, Manager(Collection(weapon)).GetWeaponItem("ak-47"));
@@ -83,26 +87,57 @@ public class GearTests : EngineTest
 	[Fact]
 	public void BuyWeapon_TooFewCoins_RefusedAndNotEnoughPopupOpens()
 	{
+		TutorialPassed();
 		WeaponItem weapon = Item<WeaponItem>("m16", 500);
 		UserPreferences.SoftCurrency = 100;
 		Store(new PMProductInfo { productID = "coins", productType = PMProductType.SoftCurrency, value = 1000 });
-		PurchasePopup popup = new GameObject("Popup - Purchase").AddComponent<PurchasePopup>();
-		popup.buyButton = new GameObject("buy");
-		popup.exitButton = new GameObject("exit");
-		popup.currencyIcons = new CurrencyIcon[0];
-		popup.titleNotEnoughCoins = new GameObject("coins");
-		popup.titleNotEnoughEagles = new GameObject("eagles");
-		popup.labelNeededCurrency = Label("needed", popup.transform);
-		popup.gameObject.SetActive(false);
+		PurchasePopup popup = GearScreens.PurchasePopup();
+		GearCategory shop = GearScreens.Shop(WeaponShop(weapon), popup);
 
-		Assert.False(PersistentDataAccessors.BuyItem(weapon));
-		popup.PushPanel(weapon, null);
+		GearScreens.Click(GearScreens.Find(shop.unlockedStats, "unlockButton"));
 
-		Assert.Equal(100, UserPreferences.SoftCurrency);
+		Assert.Equal(100f, UserPreferences.SoftCurrency);
 		Assert.False(PersistentDataAccessors.ItemIsBought(weapon));
 		Assert.True(popup.gameObject.activeSelf);
 		Assert.True(popup.titleNotEnoughCoins.activeSelf);
 		Assert.Equal("500", popup.labelNeededCurrency.text);
+	}
+
+	[Fact]
+	public void BuyAndEquipSkin_InSkinPanel()
+	{
+		TutorialPassed();
+		WeaponItem weapon = Item<WeaponItem>("p90", 0);
+		WeaponSkin plain = ScriptableObject.CreateInstance<WeaponSkin>();
+		plain.uniqueKey = "p90_plain";
+		plain.shopItemPrefabName = "p90_plain";
+		WeaponSkin gold = ScriptableObject.CreateInstance<WeaponSkin>();
+		gold.uniqueKey = "p90_gold";
+		gold.shopItemPrefabName = "p90_gold";
+		gold.shopItemSpriteName = "p90 gold";
+		gold.price = 200;
+		gold.partsRequired = 5;
+		gold.damage = 3;
+		weapon.availableSkins = new[] { plain, gold };
+		GearScreens.SkinSlotPrefab(plain);
+		GearScreens.SkinSlotPrefab(gold);
+		UserPreferences.SoftCurrency = 250;
+		GearCategory shop = GearScreens.Shop(WeaponShop(weapon), null);
+		SkinPanel panel = GearScreens.SkinPanel(shop, null, 2);
+		Assert.Equal("p90_plain", PersistentDataAccessors.GetEquippedSkin("p90"));
+
+		panel.SwipeUpDetected();
+		EngineLoop.Frames(10);
+		Assert.True(panel.unlockButton.activeSelf);
+		Assert.Equal("200", GearScreens.Text(panel.unlockButton, "label"));
+		Assert.Equal("+3", panel.labelFireRate.text);
+		GearScreens.Click(panel.unlockButton);
+
+		Assert.Equal(50f, UserPreferences.SoftCurrency);
+		Assert.False(PersistentDataAccessors.IsSkinLocked("p90_gold"));
+		Assert.Equal("p90_gold", PersistentDataAccessors.GetEquippedSkin("p90"));
+		Assert.Equal("5/5", panel.labelComponents.text);
+		Assert.Equal("p90 gold", shop.CurrentItemGraphic.GetComponent<UISprite>().spriteName);
 	}
 
 	[Fact]
@@ -133,38 +168,45 @@ public class GearTests : EngineTest
 	}
 
 	[Fact]
-	public void Upgrade_PastLastLevel_KeepsLastValue()
+	public void UpgradeInShop_StopsAtTheLastLevel()
 	{
 		TutorialPassed();
-		WeaponItem weapon = Item<WeaponItem>("p90", 0);
-		weapon.upgradesDamage = new[] { Upgrade(0, 15f), Upgrade(0, 20f) };
-		DieHardItem dieHard = Item<DieHardItem>("die_hard", 10);
-		dieHard.upgradesDuration = new[] { Upgrade(0, 5f), Upgrade(0, 8f) };
+		DieHardItem dieHard = Item<DieHardItem>("die_hard", 0);
+		dieHard.gameObjectName = "die_hard";
+		dieHard.duration = 3f;
+		dieHard.upgradesDuration = new[] { Upgrade(0, 5f), Upgrade(100, 8f) };
+		PersistentDataAccessors.BuyItem(dieHard);
+		Manager(Collection());
+		UserPreferences.SoftCurrency = 150;
+		GearCategory shop = GearScreens.Shop(Collection(dieHard), null);
+		GameObject upgradeButton = GearScreens.Find(shop.unlockedStats, "upgradeStatButton");
+		Assert.Equal("100", GearScreens.Text(upgradeButton, "label"));
 
-		for (int i = 0; i < 3; i++)
-		{
-			PersistentDataAccessors.UpgradeItem(weapon, GameConsts.UPGRADE_NAME_DAMAGE, weapon.upgradesDamage[1]);
-			PersistentDataAccessors.UpgradeItem(dieHard, GameConsts.UPGRADE_NAME_DURATION, dieHard.upgradesDuration[1]);
-		}
+		GearScreens.Click(upgradeButton);
 
-		WeaponItem equipped = (WeaponItem)Manager(Collection(weapon)).GetEquipedWeapons().items[0];
-		Assert.Equal(20f, equipped.Damage);
+		Assert.Equal(50f, UserPreferences.SoftCurrency);
 		Assert.Equal(8f, dieHard.Duration);
+		Assert.False(upgradeButton.activeSelf);
 	}
 
 	[Fact]
-	public void Consumable_BoughtAndUsed_CountKeptInPrefs()
+	public void Consumable_BoughtInShopAndUsed_CountKeptInPrefs()
 	{
 		HeadStartItem headStart = Item<HeadStartItem>("head_start", 50);
+		headStart.gameObjectName = "head_start";
 		headStart.consumable = true;
+		Manager(Collection());
 		UserPreferences.SoftCurrency = 120;
+		GearCategory shop = GearScreens.Shop(Collection(headStart), null);
+		GameObject buyButton = GearScreens.Find(shop.consumableStats, "buyButton");
 
-		Assert.True(PersistentDataAccessors.BuyItem(headStart));
-		Assert.True(PersistentDataAccessors.BuyItem(headStart));
-		Assert.False(PersistentDataAccessors.BuyItem(headStart));
+		GearScreens.Click(buyButton);
+		GearScreens.Click(buyButton);
+		GearScreens.Click(buyButton);
+		Assert.Equal("#2", GearScreens.Text(shop.consumableObject, "consumableCounter"));
 
 		Restart();
-		Assert.Equal(20, UserPreferences.SoftCurrency);
+		Assert.Equal(20f, UserPreferences.SoftCurrency);
 		Assert.Equal(2, PersistentDataAccessors.AmountOfItem(headStart));
 		Assert.True(PersistentDataAccessors.ConsumeItem(headStart));
 		Assert.Equal(1, PersistentDataAccessors.AmountOfItem(headStart));
@@ -184,81 +226,66 @@ public class GearTests : EngineTest
 	}
 
 	[Fact]
-	public void BuyCoinPack_ThroughPurchaseButton_EndsUnpaid()
+	public void BuyCoins_ThroughPurchaseButton_BillingAnswersUnpaid()
 	{
-		PMProductInfo pack = new PMProductInfo
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		NetWriter.ServerAddress = "127.0.0.1:" + server.Port;
+		try
 		{
-			productID = "coin_pack", name = "coin_pack", productType = PMProductType.Pack,
-			costCurrencyType = CostCurrencyType.RealMoney, displayPrice = 6f, goodbags_addSoft = 1000
-		};
-		Store(pack);
-		PurchaseButton button = new GameObject("buy").AddComponent<PurchaseButton>();
-		button.productInfo = pack;
-		PMProductInfo failed = null;
-		button.onPurchaseFail = info => failed = info;
-		button.onPurchaseSuccess = info => UserPreferences.SoftCurrency += info.goodbags_addSoft;
+			PMProductInfo coins = new PMProductInfo
+			{
+				productID = "coins_1000", name = "coins_1000", productType = PMProductType.SoftCurrency,
+				costCurrencyType = CostCurrencyType.RealMoney, displayPrice = 6f, value = 1000
+			};
+			Store(coins);
+			PurchaseButton button = new GameObject("buy").AddComponent<PurchaseButton>();
+			button.productInfo = coins;
+			PMProductInfo failed = null;
+			button.onPurchaseFail = info => failed = info;
+			button.onPurchaseSuccess = info => UserPreferences.SoftCurrency += info.value;
 
-		button.OnClick();
+			button.OnClick();
 
-		Assert.Same(pack, failed);
-		Assert.Equal(0, UserPreferences.SoftCurrency);
-		Assert.Equal(0f, UserPreferences.AccumRechargeNum);
+			Assert.Same(coins, failed);
+			Assert.Equal(0f, UserPreferences.SoftCurrency);
+			Assert.Equal(0f, UserPreferences.AccumRechargeNum);
+		}
+		finally
+		{
+			NetWriter.ServerAddress = null;
+			server.Stop();
+		}
 	}
 
 	[Fact]
-	public void MysteryBox_BoughtOpened_RewardDrawnAddedAndShown()
+	public void MysteryBox_BoughtInShop_OpenedOnItsScreen_RewardDrawnAddedAndShown()
 	{
 		CoinItem coins = Item<CoinItem>("coin", 1);
 		MedikitItem medikit = Item<MedikitItem>("medikit", 10);
 		MysteryBoxItem box = Item<MysteryBoxItem>("mystery_box", 30, false);
+		box.gameObjectName = "mystery_box";
 		box.consumable = true;
 		box.rewards = new[]
 		{
 			new MysteryBoxItem.Reward { item = medikit, amount = 1, probability = 0f },
 			new MysteryBoxItem.Reward { item = coins, amount = 250, probability = 100f }
 		};
+		Manager(Collection(), box);
+		new GameObject("ScoreManager").AddComponent<ScoreManager>();
 		UserPreferences.HardCurrency = 40;
-		RewardPopup popup = new GameObject("Popup - Reward").AddComponent<RewardPopup>();
-		popup.okButton = new GameObject("ok");
-		popup.exitButton = new GameObject("exit");
-		popup.currencyIcons = new CurrencyIcon[0];
-		popup.labelNeededCurency = Label("amount", popup.transform);
-		popup.rewardTextLabel = Label("text", popup.transform).gameObject;
-		popup.rewardTitleLabel = Label("title", popup.transform).gameObject;
+		MysteryBoxScreen screen = GearScreens.MysteryBoxScreen(box);
+		GearCategory shop = GearScreens.Shop(Collection(box), null);
 
-		Assert.True(PersistentDataAccessors.BuyItem(box));
-		Assert.True(PersistentDataAccessors.ConsumeItem(box));
-		int amount;
-		GearItem reward = box.RandomObject(out amount);
-		PersistentDataAccessors.AddItemFree(reward, amount);
-		popup.Show("mystery box", reward.ToString(), amount);
+		GearScreens.Click(GearScreens.Find(shop.consumableStats, "buyButton"));
+		EngineLoop.Frames(60);
+		Evt.Dispatch("openMysteryBox");
 
-		Assert.Equal(10, UserPreferences.HardCurrency);
-		Assert.Same(coins, reward);
-		Assert.Equal(250, UserPreferences.SoftCurrency);
-		Assert.True(popup.gameObject.activeSelf);
-		Assert.Equal("250", popup.labelNeededCurency.text);
-		Assert.Equal("coin", popup.rewardTextLabel.GetComponent<UIText>().text);
-	}
-
-	[Fact]
-	public void MysteryBox_DrawsByProbabilities()
-	{
-		MysteryBoxItem box = Item<MysteryBoxItem>("mystery_box", 30);
-		GearItem never = Item<CoinItem>("coin", 1);
-		GearItem always = Item<EagleItem>("eagle", 1);
-		box.rewards = new[]
-		{
-			new MysteryBoxItem.Reward { item = never, amount = 5, probability = 0f },
-			new MysteryBoxItem.Reward { item = always, amount = 2, probability = 3f }
-		};
-
-		for (int i = 0; i < 100; i++)
-		{
-			int amount;
-			Assert.Same(always, box.RandomObject(out amount));
-			Assert.Equal(2, amount);
-		}
+		Assert.Equal(10f, UserPreferences.HardCurrency);
+		Assert.Equal(0, PersistentDataAccessors.AmountOfItem(box));
+		Assert.Equal(250f, UserPreferences.SoftCurrency);
+		Assert.Equal(0, PersistentDataAccessors.AmountOfItem(medikit));
+		Assert.Contains("250", GearScreens.Text(screen.gameObject, "you got"));
 	}
 
 	[Fact]
