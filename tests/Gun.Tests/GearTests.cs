@@ -61,8 +61,9 @@ public class GearTests : EngineTest
 	static GearItemCollection WeaponShop(WeaponItem weapon)
 	{
 		weapon.gameObjectName = weapon.itemKey;
-		Manager(Collection(weapon));
-		return Collection(weapon);
+		GearItemCollection weapons = Collection(weapon);
+		Manager(weapons);
+		return weapons;
 	}
 
 	[Fact]
@@ -272,7 +273,7 @@ public class GearTests : EngineTest
 			new MysteryBoxItem.Reward { item = coins, amount = 250, probability = 100f }
 		};
 		Manager(Collection(), box);
-		new GameObject("ScoreManager").AddComponent<ScoreManager>();
+		new GameObject("ScoreManager").AddComponent<ScoreManager>().coinBoosterItem = Item<CoinBooster>("coin_booster", 10);
 		UserPreferences.HardCurrency = 40;
 		MysteryBoxScreen screen = GearScreens.MysteryBoxScreen(box);
 		GearCategory shop = GearScreens.Shop(Collection(box), null);
