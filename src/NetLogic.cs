@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Gun.MessagePack;
+using UnityEngine;
 using ZyGames.Framework.Common.Serialization;
 
 /// <summary>
 /// The screens' way to the game server. Each request is sent through the Action class for its id, the reply is
-/// stored where the screens read it (mostly Global.Instance.LocalPlayer), then the callback gets the error code:
-/// NetConsts.NO_ERROR on success, the server's code on a refusal, NetReader.NetworkError when the server cannot be
-/// reached. Calls are synchronous, so the callback has run when the call returns.
+/// stored where the screens read it (mostly Global.Instance.LocalPlayer), and on the next frame, as a reply from the
+/// network would come, the callback gets the error code: NetConsts.NO_ERROR on success, the server's code on a
+/// refusal, NetReader.NetworkError when the server cannot be reached.
 /// </summary>
 public class NetLogic
 {
@@ -36,6 +37,37 @@ public class NetLogic
 	public bool NetworkAvailable
 	{
 		get { return new Action0001().Send(new ActionParam()) == NetConsts.NO_ERROR; }
+	}
+
+	private ReplyQueue replies;
+
+	/// <summary>
+	/// Runs the callback on the next frame, from an object kept across scene loads (made again after an engine reset).
+	/// </summary>
+	private void Reply(System.Action call)
+	{
+		if (replies == null)
+		{
+			GameObject go = new GameObject("NetLogic");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			replies = go.AddComponent<ReplyQueue>();
+		}
+		replies.calls.Add(call);
+	}
+
+	private class ReplyQueue : MonoBehaviour
+	{
+		public readonly List<System.Action> calls = new List<System.Action>();
+
+		private void Update()
+		{
+			System.Action[] due = calls.ToArray();
+			calls.Clear();
+			foreach (System.Action call in due)
+			{
+				call();
+			}
+		}
 	}
 
 	private Player LocalPlayer
@@ -94,7 +126,7 @@ public class NetLogic
 		{
 			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
 		}
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 
 	/// <summary>
@@ -124,7 +156,7 @@ public class NetLogic
 	{
 		Response5005Pack response;
 		int errorCode = Send(ActionType.GetGiftCode, new Request5005Pack { UID = UID, ID = PlayerID, GiftCode = giftCode }, out response);
-		callback(errorCode, response != null ? response.Items : new List<Gun.MessagePack.GearItem>());
+		Reply(() => callback(errorCode, response != null ? response.Items : new List<Gun.MessagePack.GearItem>()));
 	}
 
 	/// <summary>
@@ -154,7 +186,7 @@ public class NetLogic
 			}
 			LocalPlayer.LastGetCheckinDataTime = DateTime.Now;
 		}
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 
 	public void SendBestScoreRequest(int score, int militaryRank)
@@ -191,7 +223,7 @@ public class NetLogic
 	{
 		Response7001Pack response;
 		int errorCode = Send(ActionType.RefreshLevelTaskFinish, new Request7001Pack { UID = UID, ID = PlayerID, levelTaskFinshCount = finishCountList }, out response);
-		if (callback != null) callback(errorCode, response != null ? response.Rank : 0);
+		if (callback != null) Reply(() => callback(errorCode, response != null ? response.Rank : 0));
 	}
 
 	public void SendGetAfficheRequest(Action<int> callback)
@@ -203,21 +235,21 @@ public class NetLogic
 			LocalPlayer.AfficheMsg = response.AfficheMsg;
 			LocalPlayer.LastAfficheMsgTime = DateTime.Now;
 		}
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 
 	public void SendJoinNationalWithPhoneRequest(int activityId, string phoneNum, Action<int> callback)
 	{
 		Response2019Pack response;
 		int errorCode = Send(ActionType.JoinNationalWithPhone, new Request2019Pack { UID = UID, ID = PlayerID, ActivityID = activityId, PhoneNum = phoneNum }, out response);
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 
 	public void SendJoinEliteWithPhoneRequest(int activityId, string phoneNum, Action<int> callback)
 	{
 		Response2018Pack response;
 		int errorCode = Send(ActionType.JoinEliteWithPhone, new Request2018Pack { UID = UID, ID = PlayerID, ActivityID = activityId, PhoneNum = phoneNum }, out response);
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 
 	/// <summary>
@@ -231,11 +263,11 @@ public class NetLogic
 		if (errorCode == NetConsts.NO_ERROR)
 		{
 			LocalPlayer.NationalActivity.LastRewardTime = new DateTime(response.LastRewardTime);
-			callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID);
+			Reply(() => callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID));
 		}
 		else
 		{
-			callback(errorCode, null, 0, -1);
+			Reply(() => callback(errorCode, null, 0, -1));
 		}
 	}
 
@@ -246,11 +278,11 @@ public class NetLogic
 		if (errorCode == NetConsts.NO_ERROR)
 		{
 			LocalPlayer.EliteActivity.LastRewardTime = new DateTime(response.LastRewardTime);
-			callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID);
+			Reply(() => callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID));
 		}
 		else
 		{
-			callback(errorCode, null, 0, -1);
+			Reply(() => callback(errorCode, null, 0, -1));
 		}
 	}
 
@@ -271,6 +303,6 @@ public class NetLogic
 		{
 			Global.Instance.LocalMisc.CurBuyCurrencyMulti = response.CurrentBuyCurrencyMulti;
 		}
-		if (callback != null) callback(errorCode);
+		if (callback != null) Reply(() => callback(errorCode));
 	}
 }

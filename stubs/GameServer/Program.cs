@@ -1,4 +1,4 @@
-// Stands in for the game server: `dotnet run --project stubs/GameServer -- --port N` listens on 127.0.0.1:N until
+// Stands in for the game server: `dotnet run --project stubs/GameServer -- --port N` listens on loopback port N until
 // stopped (Ctrl+C).
 using System;
 using System.Threading;
@@ -16,7 +16,7 @@ namespace GameServer
 			}
 			Server server = new Server();
 			server.Start(port);
-			System.Console.WriteLine("GameServer listening on 127.0.0.1:" + server.Port + " (set GAME_SERVER=127.0.0.1:" + server.Port + " for the game)");
+			System.Console.WriteLine("GameServer listening on loopback port " + server.Port + " (set GAME_SERVER=localhost:" + server.Port + " for the game)");
 			ManualResetEvent stop = new ManualResetEvent(false);
 			System.Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
 			stop.WaitOne();

@@ -55,7 +55,7 @@ namespace GameServer
 		readonly Dictionary<string, DateTime> lastCheckin = new Dictionary<string, DateTime>();
 		readonly Dictionary<string, int> checkinDays = new Dictionary<string, int>();
 		readonly HashSet<string> claimed = new HashSet<string>();
-		readonly Dictionary<string, string> phones = new Dictionary<string, string>();
+		public readonly Dictionary<string, string> Phones = new Dictionary<string, string>();
 		public readonly List<Request2020Pack> Recharges = new List<Request2020Pack>();
 
 		TcpListener listener;
@@ -73,7 +73,7 @@ namespace GameServer
 			Config = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataFile));
 		}
 
-		/// <summary>Listens on 127.0.0.1:port; port 0 takes a free one, read back from Port.</summary>
+		/// <summary>Listens on the loopback address at port; port 0 takes a free one, read back from Port.</summary>
 		public void Start(int port)
 		{
 			listener = new TcpListener(IPAddress.Loopback, port);
@@ -291,7 +291,7 @@ namespace GameServer
 		void Join(string kind, string key, int activityId, string phone)
 		{
 			if (string.IsNullOrEmpty(phone)) throw new Refusal(5, "no phone number");
-			phones[kind + ":" + activityId + ":" + key] = phone;
+			Phones[kind + ":" + activityId + ":" + key] = phone;
 		}
 	}
 }

@@ -3,70 +3,161 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Gun.MessagePack;
+using UnityEngine;
 using Xunit;
 
 namespace GunTests;
 
 using Assert = Xunit.Assert;
 
-/// <summary>The server jobs, through NetLogic as the screens call it, against the server stand-in on a free loopback port.</summary>
-[Collection("Engine")]
-public class NetTests : IDisposable
+/// <summary>The server jobs, through the screens or NetLogic as the screens call it, against the server stand-in on a free
+/// loopback port named by GAME_SERVER. Replies reach the callbacks on the next frame.</summary>
+public class NetTests : EngineTest
 {
 	readonly GameServer.Server server = new GameServer.Server();
 
 	public NetTests()
 	{
-		string dataPath = Path.Combine(Path.GetTempPath(), "gun-net-tests");
-		Directory.CreateDirectory(dataPath);
-		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		server.Start(0);
-		NetWriter.ServerAddress = "127.0.0.1:" + server.Port;
+		Environment.SetEnvironmentVariable("GAME_SERVER", "localhost:" + server.Port);
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
 		server.Stop();
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		base.Dispose();
+	}
+
+	static T Make<T>(string name) where T : MonoBehaviour
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	static UIPlayTween Tween(GameObject target)
+	{
+		UIPlayTween tween = new GameObject("tween").AddComponent<UIPlayTween>();
+		tween.tweenTarget = target;
+		return tween;
+	}
+
+	static UILabel Label(string name, Transform parent)
+	{
+		UILabel label = new GameObject(name).AddComponent<UILabel>();
+		label.transform.parent = parent;
+		return label;
+	}
+
+	/// <summary>The wait window and the reward box the server screens open; the reward box reads the check-in screen's icons.</summary>
+	static (UI_Waitting, UI_MessageBox, UI_EverdayAchieve) Popups()
+	{
+		UI_Waitting waitting = Make<UI_Waitting>("UI_Waitting");
+		waitting.playtween = Tween(waitting.gameObject);
+		waitting.Mask = new GameObject("mask");
+		waitting.LedList = new GameObject("leds").transform;
+
+		UI_MessageBox box = Make<UI_MessageBox>("UI_MessageBox");
+		GameObject content = new GameObject("content");
+		Label("icon", content.transform);
+		Label("amount", content.transform);
+		box.CoinPlayTween = Tween(content);
+		box.Mask = new GameObject("mask");
+		box.SpriteBackGround = new GameObject("icons").transform;
+		box.Tittle = Label("title", box.transform);
+		box.Mask.SetActive(false);
+
+		UI_EverdayAchieve checkin = Make<UI_EverdayAchieve>("UI_EverdayAchieve");
+		checkin.PlayTween = Tween(checkin.gameObject);
+		checkin.Mask = new GameObject("mask");
+		Transform frame = new GameObject("frame").transform;
+		new GameObject("log").transform.parent = frame;
+		checkin.EverdayItemListParent = new GameObject("items").transform;
+		checkin.EverdayItemListParent.parent = frame;
+		checkin.BtnAchieveReward = new GameObject("btn_achieve");
+		foreach (string key in new[] { "coin", "coin", "eagle", "coin", "coin", "eagle", "chestofcoins" })
+		{
+			GameObject tile = new GameObject("tile");
+			new GameObject("background").AddComponent<UISprite>().transform.parent = tile.transform;
+			Label("count", new GameObject("counter").transform).transform.parent.parent = tile.transform;
+			new GameObject("claimed").transform.parent = tile.transform;
+			Label("day", tile.transform);
+			tile.SetActive(false);
+			checkin.AchieveList.Add(new EverdayAchieveData { ItemKey = key, Prefab = tile });
+		}
+		return (waitting, box, checkin);
 	}
 
 	[Fact]
-	public void NetworkAvailableFollowsTheServer()
+	public void RedeemCodeAddsAKnownCodesGearAndRefusesAnUnknownOne()
 	{
-		Assert.True(NetLogic.Instance.NetworkAvailable);
+		var (waitting, box, _) = Popups();
+		RedeemCode redeem = Make<RedeemCode>("RedeemCode");
+		redeem.uiinput = redeem.gameObject.AddComponent<UIInputClick>();
+		redeem.btnOK = new GameObject("btn_ok");
+		redeem.btnClose = new GameObject("btn_close");
+		EngineLoop.Frame();
+
+		redeem.uiinput.value = "WELCOME2015";
+		redeem.OnClickOK();
+		Assert.True(waitting.Mask.activeSelf);
+		EngineLoop.Frame();
+		Assert.False(waitting.Mask.activeSelf);
+		Assert.False(redeem.gameObject.activeSelf);
+		Restart();
+		Assert.Equal(500f, UserPreferences.SoftCurrency);
+		Assert.Equal(5f, UserPreferences.HardCurrency);
+		Assert.Equal(2, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("medikit", 0));
+
+		(waitting, box, _) = Popups();
+		redeem = Make<RedeemCode>("RedeemCode");
+		redeem.uiinput = redeem.gameObject.AddComponent<UIInputClick>();
+		redeem.uiinput.value = "NO-SUCH-CODE";
+		redeem.OnClickOK();
+		EngineLoop.Frame();
+		Assert.True(box.Mask.activeSelf);
+		Assert.Equal("领取兑换码", box.Tittle.text);
+		Assert.Equal(500f, UserPreferences.SoftCurrency);
+	}
+
+	[Fact]
+	public void CheckinScreenCreditsTodaysRewardOncePerDay()
+	{
+		Player player = Global.Instance.LocalPlayer;
+		// As saved from an earlier day: the check-in configuration and its rewards.
+		player.CheckinAttrib = new CheckinAttrib { CheckinID = 1, LastCheckinTime = DateTime.Now.AddDays(-1) };
+		foreach (CheckinRewardItem reward in server.Config.CheckinItems)
+		{
+			player.CheckinAttrib.CheckinItems.Add(new CheckinItem { Day = reward.Day, ItemKey = reward.ItemKey, Count = reward.Count });
+		}
+		var (_, box, checkin) = Popups();
+		EngineLoop.Frame();
+		checkin.ShowWindow();
+		Assert.True(checkin.BtnAchieveReward.activeSelf);
+
+		checkin.AchieveReward();
+		EngineLoop.Frame();
+		Assert.Equal(1, (int)player.CheckinAttrib.CheckinDays);
+		Assert.Equal(100f, UserPreferences.SoftCurrency);
+		Assert.Equal("每日奖励", box.Tittle.text);
+		Assert.False(checkin.BtnAchieveReward.activeSelf);
+		Assert.True(checkin.EverdayItemListParent.GetChild(0).GetChild(2).gameObject.activeSelf);
+
+		checkin.AchieveReward();
+		EngineLoop.Frame();
+		Assert.Equal(100f, UserPreferences.SoftCurrency);
+	}
+
+	[Fact]
+	public void ScreensTakeTheirOfflineBranchWithTheServerDown()
+	{
 		server.Stop();
 		Assert.False(NetLogic.Instance.NetworkAvailable);
-		int errorCode = NetConsts.NO_ERROR;
-		NetLogic.Instance.SendGetAfficheRequest(code => errorCode = code);
-		Assert.NotEqual(NetConsts.NO_ERROR, errorCode);
-		server.Start(0);
-		NetWriter.ServerAddress = "127.0.0.1:" + server.Port;
-	}
-
-	[Fact]
-	public void GiftCodeKnownGivesItsGearUnknownAnError()
-	{
-		int errorCode = -1;
-		List<Gun.MessagePack.GearItem> items = null;
-		NetLogic.Instance.SendGetGiftCodeRequest("WELCOME2015", (code, list) => { errorCode = code; items = list; });
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(server.Config.GiftCodes["WELCOME2015"].Select(i => i.ItemKey + i.Count), items.Select(i => i.ItemKey + i.Count));
-		NetLogic.Instance.SendGetGiftCodeRequest("NO-SUCH-CODE", (code, list) => { errorCode = code; items = list; });
-		Assert.NotEqual(NetConsts.NO_ERROR, errorCode);
-		Assert.Empty(items);
-	}
-
-	[Fact]
-	public void CheckinOncePerDay()
-	{
-		int errorCode = -1;
-		NetLogic.Instance.SendCheckinRequest(code => errorCode = code);
-		CheckinAttrib checkin = Global.Instance.LocalPlayer.CheckinAttrib;
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(1, (int)checkin.CheckinDays);
-		Assert.Equal(7, checkin.CheckinItems.Count);
-		Assert.False(checkin.CanCheckin);
-		NetLogic.Instance.SendCheckinRequest(code => errorCode = code);
-		Assert.NotEqual(NetConsts.NO_ERROR, errorCode);
+		var (_, _, checkin) = Popups();
+		EngineLoop.Frame();
+		checkin.ShowWindow();
+		Assert.True(checkin.EverdayItemListParent.parent.FindChild("log").gameObject.activeSelf);
+		Assert.False(checkin.EverdayItemListParent.gameObject.activeSelf);
+		Assert.False(checkin.BtnAchieveReward.activeSelf);
 	}
 
 	[Fact]
@@ -75,6 +166,7 @@ public class NetTests : IDisposable
 		NetLogic.Instance.SendBestScoreRequest(1234, 3);
 		int errorCode = -1;
 		NetLogic.Instance.SendGameRankListNewRequest(code => errorCode = code);
+		EngineLoop.Frame();
 		RankAttrib rank = Global.Instance.LocalPlayer.RankAttrib;
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 		Assert.Equal(1, (int)rank.GGunStageScoreRankNum);
@@ -89,10 +181,12 @@ public class NetTests : IDisposable
 	{
 		int errorCode = -1, rank = 0;
 		NetLogic.Instance.SendRefreshLevelTaskRequest(new List<int> { 3, 2, 1 }, (code, r) => { errorCode = code; rank = r; });
+		EngineLoop.Frame();
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 		Assert.Equal(1, rank);
 		errorCode = -1;
 		NetLogic.Instance.SendUploadLevelStarRequest(code => errorCode = code);
+		EngineLoop.Frame();
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 	}
 
@@ -101,25 +195,43 @@ public class NetTests : IDisposable
 	{
 		int errorCode = -1;
 		NetLogic.Instance.SendGetAfficheRequest(code => errorCode = code);
+		EngineLoop.Frame();
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 		Assert.Equal(server.Config.Affiche, Global.Instance.LocalPlayer.AfficheMsg);
 	}
 
 	[Fact]
-	public void ActivitiesJoinAndRewardOnce()
+	public void PhoneFormJoinsTheActivity()
 	{
-		int joined = -1;
-		NetLogic.Instance.SendJoinNationalWithPhoneRequest(11, "13800000000", code => joined = code);
-		Assert.Equal(NetConsts.NO_ERROR, joined);
-		joined = -1;
-		NetLogic.Instance.SendJoinEliteWithPhoneRequest(21, "13800000000", code => joined = code);
-		Assert.Equal(NetConsts.NO_ERROR, joined);
+		UI_InputInfoManager form = Make<UI_InputInfoManager>("UI_InputInfoManager");
+		GameObject forms = new GameObject("forms");
+		new GameObject("phone").transform.parent = forms.transform;
+		form.PlayTween = Tween(forms);
+		form.Mask = new GameObject("mask");
+		form.TelePhoneInput = new GameObject("input").AddComponent<UIInput>();
+		form.TelePhoneInput.label = Label("text", form.TelePhoneInput.transform);
+		form.Label_Log = Label("log", form.transform);
+		form.activityId = 11;
+		form.ActivityType = 1;
 
+		form.ToggleWindowTeleOhone();
+		form.TelePhoneInput.label.text = "13800000000";
+		form.SendTelePhoneNumber();
+		Assert.Equal("请等待......", form.Label_Log.text);
+		EngineLoop.Frame();
+		Assert.Equal("发送成功！", form.Label_Log.text);
+		Assert.Equal("13800000000", server.Phones.Values.Single());
+	}
+
+	[Fact]
+	public void ActivityRewardsComeOnce()
+	{
 		var rewards = new List<string>();
 		Action<int, string, int, int> collect = (code, key, count, id) => rewards.Add(code + ":" + key + ":" + count + ":" + id);
 		NetLogic.Instance.SendGetNationalRewardRequest(collect);
 		NetLogic.Instance.SendGetEliteRewardRequest(collect);
 		NetLogic.Instance.SendGetEliteRewardRequest(collect);
+		EngineLoop.Frame();
 		Assert.Equal("0:coin:1000:11", rewards[0]);
 		Assert.Equal("0:eagle:10:21", rewards[1]);
 		Assert.NotEqual("0", rewards[2].Split(':')[0]);
@@ -133,6 +245,7 @@ public class NetTests : IDisposable
 		Assert.Equal("ORDER1", server.Recharges.Single().OrderKey);
 		int errorCode = -1;
 		NetLogic.Instance.DoSendGetCurrentBuyCurrencyMulti(code => errorCode = code);
+		EngineLoop.Frame();
 		Assert.Equal(NetConsts.NO_ERROR, errorCode);
 		Assert.Equal(server.Config.CurrentBuyCurrencyMulti, (float)Global.Instance.LocalMisc.CurBuyCurrencyMulti);
 	}
