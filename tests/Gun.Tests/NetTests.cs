@@ -224,18 +224,51 @@ public class NetTests : EngineTest
 	}
 
 	[Fact]
-	public void ActivityRewardsComeOnce()
+	public void NationalActivityScreenClaimsAReachedTarget()
+	{
+		NationalActivityAttrib activity = Global.Instance.LocalPlayer.NationalActivity = new NationalActivityAttrib
+		{
+			ActivityID = 11, BeginTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddDays(1),
+			AccumStageScoreNeed = 100, AccumStageScore = 150, ItemKey = "coin", ItemCount = 1000
+		};
+		Popups();
+		GameObject go = new GameObject("UI_NationalActivity");
+		go.SetActive(false);
+		UI_NationalActivity screen = go.AddComponent<UI_NationalActivity>();
+		screen.ValidTran = new GameObject("valid").transform;
+		screen.NoValidTran = new GameObject("novalid").transform;
+		Label("text", screen.NoValidTran);
+		screen.Label_CurText = Label("cur", go.transform);
+		screen.Label_TargetText = Label("target", go.transform);
+		screen.Label_NeedText = Label("need", go.transform);
+		screen.Label_NeedScore = Label("needScore", go.transform);
+		screen.Label_CurAccumulateScore = Label("curScore", go.transform);
+		screen.Label_TargetAccumulateScore = Label("targetScore", go.transform);
+		screen.Label_AchieveItem = Label("item", go.transform);
+		screen.Sprite_AchieveItem = new GameObject("icon").AddComponent<UISprite>();
+		screen.AchieveItemCanBeDone = new GameObject("done").transform;
+		screen.Label_RemainTime = Label("remain", go.transform);
+		screen.Label_BodyGift = Label("gift", go.transform);
+		go.SetActive(true);
+		Assert.True(screen.ValidTran.gameObject.activeSelf);
+		Assert.Equal("金币 1000", screen.Label_AchieveItem.text);
+
+		EngineLoop.Frame();
+		Assert.Equal(1000f, UserPreferences.SoftCurrency);
+		Assert.False(activity.CanAchieveAward);
+		Assert.True(screen.AchieveItemCanBeDone.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ActivityRewardIsRefusedTheSecondTime()
 	{
 		var rewards = new List<string>();
 		Action<int, string, int, int> collect = (code, key, count, id) => rewards.Add(code + ":" + key + ":" + count + ":" + id);
-		NetLogic.Instance.SendGetNationalRewardRequest(collect);
 		NetLogic.Instance.SendGetEliteRewardRequest(collect);
 		NetLogic.Instance.SendGetEliteRewardRequest(collect);
 		EngineLoop.Frame();
-		Assert.Equal("0:coin:1000:11", rewards[0]);
-		Assert.Equal("0:eagle:10:21", rewards[1]);
-		Assert.NotEqual("0", rewards[2].Split(':')[0]);
-		Assert.NotEqual(DateTime.MinValue, Global.Instance.LocalPlayer.NationalActivity.LastRewardTime);
+		Assert.Equal("0:eagle:10:21", rewards[0]);
+		Assert.NotEqual("0", rewards[1].Split(':')[0]);
 	}
 
 	[Fact]
