@@ -231,7 +231,7 @@ public class GearTests : EngineTest
 	{
 		GameServer.Server server = new GameServer.Server();
 		server.Start(0);
-		NetWriter.ServerAddress = "127.0.0.1:" + server.Port;
+		NetWriter.ServerAddress = "localhost:" + server.Port;
 		try
 		{
 			PMProductInfo coins = new PMProductInfo
@@ -247,6 +247,7 @@ public class GearTests : EngineTest
 			button.onPurchaseSuccess = info => UserPreferences.SoftCurrency += info.value;
 
 			button.OnClick();
+			EngineLoop.Frames(2);
 
 			Assert.Same(coins, failed);
 			Assert.Equal(0f, UserPreferences.SoftCurrency);
