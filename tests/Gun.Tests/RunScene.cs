@@ -18,6 +18,9 @@ public class RunScene
 	public UIManager ui;
 	public EquipmentManager equipment;
 	public ScoreManager score;
+	public RevivePanel revivePanel;
+	public QuickReviveProgress reviveProgress;
+	public PanelBattleResult result;
 	public WeaponItem pistol, rifle;
 	public RebirthItem rebirth;
 	public readonly List<string> errors = new List<string>();
@@ -132,6 +135,8 @@ public class RunScene
 		pistol = Weapon("desert_eagle", 10, 3);
 		rifle = bought ?? Weapon("ak-47", 20, 4);
 		rebirth = Item<RebirthItem>("rebirth");
+		rebirth.price = 5;
+		rebirth.consumable = true;
 		equipment = new GameObject("EquipmentManager").AddComponent<EquipmentManager>();
 		equipment.allAvailableInGameWeapons = Collection(pistol, rifle);
 		equipment.allAvailableInGamePowerups = Collection(rebirth);
@@ -171,6 +176,13 @@ public class RunScene
 		player.AddComponent<CameraController>().PlayerBody = body;
 		ui = player.AddComponent<UIManager>();
 		ui.revivePanel = Child("RevivePanel", player);
+		revivePanel = ui.revivePanel.AddComponent<RevivePanel>();
+		revivePanel.progress = reviveProgress = Child("Progress", ui.revivePanel).AddComponent<QuickReviveProgress>();
+		revivePanel.btnRevive = Child("BtnRevive", ui.revivePanel);
+		revivePanel.btnReviveMoney = Child("BtnReviveMoney", ui.revivePanel);
+		ReviveButton button = revivePanel.btnRevive.AddComponent<ReviveButton>();
+		button.progress = reviveProgress;
+		button.parent = revivePanel;
 		ui.pauseMenu = Child("PauseMenu", player);
 		ui.inventory = Child("Inventory", player);
 		ui.killed = Child("Killed", player);
@@ -207,6 +219,11 @@ public class RunScene
 		manager.loadingObj = Child("Loading", managerObject);
 		manager.ReviveCost = new List<int> { 1, 2 };
 		manager.playerHealth = health;
+		manager.panelBattleResult = result = Child("BattleResult", managerObject).AddComponent<PanelBattleResult>();
+		result.uiSuccess = Child("Success", result.gameObject).AddComponent<UIBattleResultSuccess>();
+		result.uiFailed = Child("Failed", result.gameObject).AddComponent<UIBattleResultFailed>();
+		result.uiFailed.labelScore = Child("Score", result.uiFailed.gameObject).AddComponent<UILabel>();
+		result.gameObject.SetActive(false);
 		manager.balance = ScriptableObject.CreateInstance<BalanceGlobal>();
 		manager.balance.CreateInit();
 		// One band of modules from the first on.
@@ -313,6 +330,15 @@ public class RunScene
 			wave.spawns.Add(spawn);
 		}
 		return wave;
+	}
+
+	/// <summary>The address of a game server stand-in that has stopped: nothing answers there.</summary>
+	public static string StoppedServer()
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		server.Stop();
+		return "localhost:" + server.Port;
 	}
 
 	/// <summary>Runs frames until the condition holds; false if it did not within the limit.</summary>

@@ -9,9 +9,15 @@ namespace GunTests;
 
 using Assert = Xunit.Assert;
 
-/// <summary>The run: chapter configs, the special weapon, wave completion and config rows.</summary>
+/// <summary>The run, wired as its scene holds it: weapons, enemies and waves, modules, score, death and revive, the summary; chapter mode and its configs.</summary>
 public class RunTests : EngineTest
 {
+	public override void Dispose()
+	{
+		NetWriter.ServerAddress = null;
+		base.Dispose();
+	}
+
 	[Fact]
 	public void WeaponFiresEmptiesReloadsAndSwitches()
 	{
@@ -155,6 +161,59 @@ public class RunTests : EngineTest
 		Assert.True(wave.IsWaveDone());
 		Enemy body = wave.spawns[0].enemy;
 		Assert.True(RunScene.RunUntil(() => !body, 200));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void DeathOpensTheRevivePanelAndARebirthItemContinuesTheRun()
+	{
+		RunScene scene = new RunScene();
+		PersistentDataAccessors.AddItemFree(scene.rebirth, 1);
+		scene.Play();
+		int revived = 0;
+		Evt.Register("PlayerDidRevive", () => revived++);
+
+		Assert.True(scene.health.TakeDamage(1000));
+		Assert.Equal(0, scene.health.Health);
+		Assert.True(scene.manager.paused);
+		// The panel follows a second after the death, offering the rebirth item in stock.
+		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
+		Assert.True(scene.revivePanel.btnRevive.activeSelf);
+		Assert.False(scene.revivePanel.btnReviveMoney.activeSelf);
+
+		scene.revivePanel.btnRevive.SendMessage("OnClick");
+		Assert.Equal(1, revived);
+		Assert.Equal(0, PersistentDataAccessors.AmountOfItem(scene.rebirth));
+		Assert.False(scene.ui.revivePanel.activeSelf);
+		Assert.False(scene.manager.paused);
+		Assert.Equal(30, scene.health.Health);
+		EngineLoop.Frames(5);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void WithoutRevivalTheRunEndsInTheSummaryWithItsBestScoreKept()
+	{
+		RunScene scene = new RunScene();
+		scene.reviveProgress.ReviveMaxTime = 2;
+		scene.Play();
+		// No game server: the best score is kept on the device, the send reports an error and changes nothing.
+		NetWriter.ServerAddress = RunScene.StoppedServer();
+		long sentBefore = Global.Instance.LocalPlayer.RankAttrib.GunStageScore;
+		ScoreManager.Instance.AddToStageScore(250);
+
+		scene.health.TakeDamage(1000);
+		Assert.Equal(250, PersistentDataAccessors.GetMissionHighScore(ScoreManager.SHIP_ENDLESS_MISSION));
+		Assert.Equal(sentBefore, Global.Instance.LocalPlayer.RankAttrib.GunStageScore);
+		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
+		Assert.False(scene.revivePanel.btnRevive.activeSelf);
+
+		// The revive countdown runs out: the failed result shows the run's score.
+		Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 90));
+		Assert.True(scene.result.uiFailed.gameObject.activeSelf);
+		Assert.False(scene.result.uiSuccess.gameObject.activeSelf);
+		Assert.Equal("250", scene.result.uiFailed.labelScore.text);
+		Assert.Equal(Global.BattleResultInStage.BattleResultInStage_Failed, Global.Instance.battleResultInStage);
 		Assert.Empty(scene.errors);
 	}
 
