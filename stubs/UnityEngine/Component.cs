@@ -35,36 +35,22 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return transform.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return transform.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return transform.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-		public bool CompareTag(string tag) { return owner.tag == tag; }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards(methodName, value, options); }
 
-		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Animation animation { get { return owner.animation; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
-		public Light light { get { return owner.light; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 	}
 
@@ -87,7 +73,6 @@ namespace UnityEngine
 				else EngineLoop.SendLifecycle(this, "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject != null && gameObject.activeInHierarchy; } }
 
 		internal override void ResetForClone() { awoken = false; started = false; }
 
@@ -117,31 +102,19 @@ namespace UnityEngine
 
 	public partial class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value != null);
+			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, false);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+			IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { null } : null);
 			return EngineLoop.StartCoroutine(this, routine, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutine(this, methodName); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -164,5 +137,4 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

@@ -89,7 +89,7 @@ namespace UnityEngine
 				pendingStart.Clear();
 				foreach (Behaviour b in batch)
 				{
-					if (b.started || b.destroyed || !b.isActiveAndEnabled) continue;
+					if (b.started || b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
 					b.started = true;
 					SendLifecycle(b, "Start");
 				}
@@ -205,10 +205,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, object routine)
+		internal static void StopCoroutine(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == owner && (ReferenceEquals(c, routine) || ReferenceEquals(c.routine, routine) || (routine is string s && c.methodName == s)))
+				if (c.owner == owner && c.methodName == methodName)
 					Finish(c);
 		}
 		internal static void StopCoroutines(MonoBehaviour owner)
@@ -223,10 +223,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
 		}
 		static void RunInvokes()
 		{

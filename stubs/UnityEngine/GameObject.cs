@@ -46,10 +46,6 @@ namespace UnityEngine
 			bool nowActive = activeInHierarchy;
 			if (wasActive != nowActive) PropagateActive(nowActive);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true)) t.gameObject.SetActive(state);
-		}
 
 		internal void PropagateActive(bool nowActive)
 		{
@@ -87,20 +83,12 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => c && type.IsInstanceOfType(c)); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => c && c is T).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return components.Where(c => c && type.IsInstanceOfType(c)).ToArray(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return transform.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return transform.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return transform.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -110,25 +98,13 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage(string methodName)
 		{
 			bool received = false;
 			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-				if (mb.enabled) received |= EngineLoop.Invoke(mb, methodName, parameter, true);
-			if (!received && options == SendMessageOptions.RequireReceiver)
+				if (mb.enabled) received |= EngineLoop.Invoke(mb, methodName, null, true);
+			if (!received)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (Component c in t.gameObject.components.ToArray())
-					if (c is MonoBehaviour mb && mb && mb.enabled) received |= EngineLoop.Invoke(mb, methodName, value, true);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -234,24 +210,13 @@ namespace UnityEngine
 				if (child.gameObject.activeSelf) child.gameObject.PropagateActiveAfterClone();
 		}
 
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			return go;
-		}
-
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public string name { get; set; }
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
@@ -37,14 +36,11 @@ namespace UnityEngine
 			if (!obj) return;
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		public static void DestroyImmediate(Object obj)
 		{
 			if (!obj) return;
 			obj.DestroyNow();
 		}
-		public static void DestroyObject(Object obj) { Destroy(obj); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		internal virtual void DestroyNow() { destroyed = true; }
 
@@ -56,8 +52,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return CloneObject(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return CloneObject(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)CloneObject(original, position, rotation); }
 
 		static Object CloneObject(Object original, Vector3? position, Quaternion? rotation)
 		{
@@ -122,7 +116,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type type)
+		static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in EngineLoop.AllGameObjects())

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public bool hasChanged { get; set; }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
@@ -22,8 +21,7 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		internal void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == parentTransform) return;
 			Vector3 pos = position;
@@ -62,9 +60,9 @@ namespace UnityEngine
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -73,59 +71,25 @@ namespace UnityEngine
 			return p;
 		}
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
 			p = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
-		}
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 dir = worldPosition - position;
-			if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, worldUp);
+			if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir, Vector3.up);
 		}
 
 		public Transform Find(string path)
@@ -139,21 +103,6 @@ namespace UnityEngine
 			return current;
 		}
 		public Transform FindChild(string name) { return Find(name); }
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) if (t == parent) return true;
-			return false;
-		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (parentTransform == null) return;
-			parentTransform.children.Remove(this);
-			parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		internal IEnumerable<Transform> SelfAndDescendants(bool includeInactive)
 		{
@@ -163,18 +112,11 @@ namespace UnityEngine
 				foreach (Transform d in c.SelfAndDescendants(includeInactive)) yield return d;
 		}
 
-		public new T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public new T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public new Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+		public new T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public new T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public new T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-		}
-		public new Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-		public new Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
 		}
 		public new T GetComponentInParent<T>()
 		{
@@ -187,5 +129,4 @@ namespace UnityEngine
 		}
 	}
 
-	public enum Space { World = 0, Self = 1 }
 }
