@@ -9,24 +9,11 @@ namespace UnityEngine
 {
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
 	public partial class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public void AddEvent(AnimationEvent evt) { }
-	}
-	public partial class AnimationEvent
-	{
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public string stringParameter { get; set; }
 	}
 
 	public partial class AnimationState
@@ -38,26 +25,18 @@ namespace UnityEngine
 		public float weight { get; set; }
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 		public float length { get { return clip == null ? 0f : clip.length; } }
 		public int layer { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationBlendMode blendMode { get; set; }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
-		public void RemoveMixingTransform(Transform mix) { }
 	}
 
 	public partial class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
-		public bool animatePhysics { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public AnimationCullingType cullingType { get; set; }
-		public Bounds localBounds { get; set; }
 
 		public AnimationState this[string name]
 		{
@@ -67,17 +46,13 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public int GetClipCount() { return states.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
 			states.Add(new AnimationState { owner = this, clip = clip, name = newName, wrapMode = clip == null ? WrapMode.Default : clip.wrapMode });
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
 
 		public bool isPlaying { get { return states.Any(IsRunning); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && IsRunning(s); }
@@ -90,7 +65,6 @@ namespace UnityEngine
 		}
 
 		public bool Play() { return clip != null ? Play(clip.name) : states.Count > 0 && Play(states[0].name); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)
 		{
@@ -106,28 +80,10 @@ namespace UnityEngine
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState s = this[animation];
-			if (s == null) return;
-			if (!s.enabled) { s.enabled = true; s.startTime = Time.time; }
-			s.weight = targetWeight;
-		}
-		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return this[animation]; }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { Play(animation, mode); return this[animation]; }
-		public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
 		public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
 		public void Rewind() { foreach (AnimationState s in states) { s.time = 0f; s.startTime = Time.time; } }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) { s.time = 0f; s.startTime = Time.time; } }
-		public void Sample() { }
-		public void SyncLayer(int layer) { }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 	}
 
@@ -148,20 +104,7 @@ namespace UnityEngine
 	public partial class AnimationCurve
 	{
 		public Keyframe[] keys { get; set; }
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public AnimationCurve() : this(new Keyframe[0]) { }
-		public int length { get { return keys.Length; } }
-		public Keyframe this[int index] { get { return keys[index]; } }
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> list = keys.ToList();
-			list.Add(key);
-			keys = list.OrderBy(k => k.time).ToArray();
-			return Array.IndexOf(keys, key);
-		}
 		/// <summary>Hermite interpolation between the keys around time, clamped at the ends.</summary>
 		public float Evaluate(float time)
 		{
@@ -179,15 +122,6 @@ namespace UnityEngine
 					+ (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
 			}
 			return keys[keys.Length - 1].value;
-		}
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 	}
 }

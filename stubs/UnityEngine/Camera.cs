@@ -4,8 +4,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
 	public partial class Camera : Behaviour
 	{
@@ -14,29 +12,19 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public Color backgroundColor { get; set; } = Color.black;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public RenderTexture targetTexture { get; set; }
-		public RenderingPath renderingPath { get; set; }
-		public DepthTextureMode depthTextureMode { get; set; }
-		public bool useOcclusionCulling { get; set; }
-		public float[] layerCullDistances { get; set; } = new float[32];
 		public float aspect { get { return (float)Screen.width / Screen.height; } set { } }
 		public float pixelWidth { get { return Screen.width * rect.width; } }
 		public float pixelHeight { get { return Screen.height * rect.height; } }
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
 
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
-		public static Camera current { get { return main; } }
 		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
 
-		public void Render() { }
-		public void ResetAspect() { }
 		public void SetReplacementShader(Shader shader, string replacementTag) { }
-		public void ResetReplacementShader() { }
 
 		Vector3 ViewToScreen(Vector3 view)
 		{
@@ -51,7 +39,6 @@ namespace UnityEngine
 		}
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewToScreen(transform.InverseTransformPoint(position)); }
 		public Vector3 WorldToViewportPoint(Vector3 position) { return ScreenToViewportPoint(WorldToScreenPoint(position)); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * pixelWidth + pixelRect.x, p.y * pixelHeight + pixelRect.y, p.z); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3((p.x - pixelRect.x) / pixelWidth, (p.y - pixelRect.y) / pixelHeight, p.z); }
 		public Vector3 ViewportToWorldPoint(Vector3 p)
 		{

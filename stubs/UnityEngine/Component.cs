@@ -34,24 +34,18 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
 
 		public Collider collider { get { return owner.collider; } }
 		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public Animation animation { get { return owner.animation; } }
 		public AudioSource audio { get { return owner.audio; } }
 		public Camera camera { get { return owner.camera; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 	}
 
 	public partial class Behaviour : Component

@@ -8,20 +8,10 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 		public float xMin { get { return x; } set { width += x - value; x = value; } }
 		public float yMin { get { return y; } set { height += y - value; y = value; } }
 		public float xMax { get { return x + width; } set { width = value - x; } }
 		public float yMax { get { return y + height; } set { height = value - y; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
-		public bool Overlaps(Rect o) { return o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax; }
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Rect r && this == r; }
@@ -37,43 +27,6 @@ namespace UnityEngine
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
-		public void SetMinMax(Vector3 min, Vector3 max) { m_Extents = (max - min) * 0.5f; m_Center = min + m_Extents; }
-		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-		public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-		}
-		public bool Intersects(Bounds o)
-		{
-			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-		}
-		public float SqrDistance(Vector3 p)
-		{
-			Vector3 c = Vector3.Max(min, Vector3.Min(max, p));
-			return (c - p).sqrMagnitude;
-		}
-		public bool IntersectRay(Ray ray)
-		{
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			for (int i = 0; i < 3; i++)
-			{
-				if (Math.Abs(ray.direction[i]) < 1E-08f)
-				{
-					if (ray.origin[i] < min[i] || ray.origin[i] > max[i]) return false;
-					continue;
-				}
-				float t1 = (min[i] - ray.origin[i]) / ray.direction[i], t2 = (max[i] - ray.origin[i]) / ray.direction[i];
-				tmin = Math.Max(tmin, Math.Min(t1, t2));
-				tmax = Math.Min(tmax, Math.Max(t1, t2));
-			}
-			return tmax >= Math.Max(tmin, 0f);
-		}
 		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 
@@ -81,9 +34,7 @@ namespace UnityEngine
 	{
 		Vector3 m_Origin, m_Direction;
 		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}
 
@@ -91,28 +42,16 @@ namespace UnityEngine
 	{
 		Vector3 m_Normal;
 		float m_Distance;
-		public Plane(Vector3 inNormal, Vector3 inPoint) { m_Normal = inNormal.normalized; m_Distance = -Vector3.Dot(m_Normal, inPoint); }
 		public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
 		public Plane(Vector3 a, Vector3 b, Vector3 c) { m_Normal = Vector3.Cross(b - a, c - a).normalized; m_Distance = -Vector3.Dot(m_Normal, a); }
 		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(m_Normal, p) + m_Distance; }
-		public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float a = Vector3.Dot(ray.direction, m_Normal);
-			float num = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-			if (Mathf.Approximately(a, 0f)) { enter = 0f; return false; }
-			enter = num / a;
-			return enter > 0f;
-		}
 	}
 
 	[Serializable]
 	public partial struct Matrix4x4
 	{
 		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
-		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 x = q * new Vector3(s.x, 0f, 0f), y = q * new Vector3(0f, s.y, 0f), z = q * new Vector3(0f, 0f, s.z);
@@ -123,20 +62,6 @@ namespace UnityEngine
 				m02 = z.x, m12 = z.y, m22 = z.z,
 				m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f
 			};
-		}
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			Vector3 r = MultiplyPoint3x4(v);
-			return w == 0f ? r : r / w;
-		}
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z + m03, m10 * v.x + m11 * v.y + m12 * v.z + m13, m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{

@@ -7,10 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public sealed class PlayerPrefsException : Exception
-	{
-		public PlayerPrefsException(string error) : base(error) { }
-	}
 
 	public static partial class PlayerPrefs
 	{
@@ -33,9 +29,7 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }

@@ -151,20 +151,6 @@ namespace UnityEngine
 			float sb = (float)Math.Sin(t * theta) / (float)Math.Sin(theta);
 			return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
 		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return Slerp(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
-		}
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(1f - q.w * q.w);
-			axis = s < 0.001f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
 
 		public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }
 		public override bool Equals(object o) { return o is Quaternion q && Equals(q); }

@@ -10,10 +10,8 @@ namespace UnityEngine
 	public partial class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() { data = new byte[0]; }
 		internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -28,7 +26,6 @@ namespace UnityEngine
 			CallMessage(so, "OnEnable");
 			return so;
 		}
-		public static ScriptableObject CreateInstance(string className) { return CreateInstance(EngineLoop.FindType(className)); }
 		static void CallMessage(ScriptableObject so, string message)
 		{
 			for (Type t = so.GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
@@ -62,15 +59,6 @@ namespace UnityEngine
 			if (file == null) return null;
 			return new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Path.Combine(RootPath, path);
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) || !Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(f => (Object)new TextAsset(Path.GetFileNameWithoutExtension(f), File.ReadAllBytes(f))).ToArray();
-		}
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).OfType<T>().ToArray(); }
 		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 

@@ -128,5 +128,4 @@ namespace UnityEngine
 			return default(T);
 		}
 	}
-
 }
