@@ -64,8 +64,6 @@ namespace UnityEngine
 
 	public static partial class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
 	}

@@ -150,7 +150,7 @@ namespace UnityEngine
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static partial class SystemInfo
 	{
