@@ -23,7 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
 		public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
-		public static void DeleteAll() { PlayerPrefs.DeleteAll(); }
 		public static void Save() { PlayerPrefs.Save(); }
 	}
 }

@@ -10,15 +10,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredInt(int value) { this.value = value; }
 		public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
 		public static implicit operator int(ObscuredInt value) { return value.value; }
-		public static ObscuredInt operator ++(ObscuredInt v) { return v.value + 1; }
-		public static ObscuredInt operator --(ObscuredInt v) { return v.value - 1; }
 		public static bool operator ==(ObscuredInt a, ObscuredInt b) { return a.value == b.value; }
 		public static bool operator !=(ObscuredInt a, ObscuredInt b) { return a.value != b.value; }
 		public bool Equals(ObscuredInt other) { return value == other.value; }
 		public override bool Equals(object obj) { return obj is ObscuredInt o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 
 	[Serializable]
@@ -28,15 +25,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredLong(long value) { this.value = value; }
 		public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
 		public static implicit operator long(ObscuredLong value) { return value.value; }
-		public static ObscuredLong operator ++(ObscuredLong v) { return v.value + 1; }
-		public static ObscuredLong operator --(ObscuredLong v) { return v.value - 1; }
-		public static bool operator ==(ObscuredLong a, ObscuredLong b) { return a.value == b.value; }
-		public static bool operator !=(ObscuredLong a, ObscuredLong b) { return a.value != b.value; }
 		public bool Equals(ObscuredLong other) { return value == other.value; }
 		public override bool Equals(object obj) { return obj is ObscuredLong o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 
 	[Serializable]
@@ -46,15 +38,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredFloat(float value) { this.value = value; }
 		public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
 		public static implicit operator float(ObscuredFloat value) { return value.value; }
-		public static ObscuredFloat operator ++(ObscuredFloat v) { return v.value + 1f; }
-		public static ObscuredFloat operator --(ObscuredFloat v) { return v.value - 1f; }
-		public static bool operator ==(ObscuredFloat a, ObscuredFloat b) { return a.value == b.value; }
-		public static bool operator !=(ObscuredFloat a, ObscuredFloat b) { return a.value != b.value; }
 		public bool Equals(ObscuredFloat other) { return value.Equals(other.value); }
 		public override bool Equals(object obj) { return obj is ObscuredFloat o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 
 	[Serializable]
@@ -64,8 +51,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredBool(bool value) { this.value = value; }
 		public static implicit operator ObscuredBool(bool value) { return new ObscuredBool(value); }
 		public static implicit operator bool(ObscuredBool value) { return value.value; }
-		public static bool operator ==(ObscuredBool a, ObscuredBool b) { return a.value == b.value; }
-		public static bool operator !=(ObscuredBool a, ObscuredBool b) { return a.value != b.value; }
 		public bool Equals(ObscuredBool other) { return value == other.value; }
 		public override bool Equals(object obj) { return obj is ObscuredBool o && Equals(o); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -77,7 +62,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		string value;
 		ObscuredString(string value) { this.value = value; }
-		public int Length { get { return value.Length; } }
 		public static implicit operator ObscuredString(string value) { return value == null ? null : new ObscuredString(value); }
 		public static implicit operator string(ObscuredString value) { return ReferenceEquals(value, null) ? null : value.value; }
 		public static bool operator ==(ObscuredString a, ObscuredString b)

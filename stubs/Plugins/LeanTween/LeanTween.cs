@@ -49,18 +49,16 @@ public static class LeanTween
 		return t.id;
 	}
 
-	public static int move(GameObject gameObject, Vector3 to, float time) { return move(gameObject, to, time, null); }
-	public static int move(GameObject gameObject, Vector3 to, float time, Hashtable optional)
+	public static int move(GameObject gameObject, Vector3 to, float time)
 	{
 		Transform tr = gameObject.transform;
-		return Add(gameObject, time, optional, () => tr.position, to, v => tr.position = v).id;
+		return Add(gameObject, time, null, () => tr.position, to, v => tr.position = v).id;
 	}
 
-	public static int moveLocal(GameObject gameObject, Vector3 to, float time) { return moveLocal(gameObject, to, time, null); }
-	public static int moveLocal(GameObject gameObject, Vector3 to, float time, Hashtable optional)
+	public static int moveLocal(GameObject gameObject, Vector3 to, float time)
 	{
 		Transform tr = gameObject.transform;
-		return Add(gameObject, time, optional, () => tr.localPosition, to, v => tr.localPosition = v).id;
+		return Add(gameObject, time, null, () => tr.localPosition, to, v => tr.localPosition = v).id;
 	}
 
 	public static int moveLocalY(GameObject gameObject, float to, float time) { return moveLocalY(gameObject, to, time, null); }
@@ -71,11 +69,10 @@ public static class LeanTween
 			v => { Vector3 p = tr.localPosition; p.y = v.x; tr.localPosition = p; }).id;
 	}
 
-	public static int scaleY(GameObject gameObject, float to, float time) { return scaleY(gameObject, to, time, null); }
-	public static int scaleY(GameObject gameObject, float to, float time, Hashtable optional)
+	public static int scaleY(GameObject gameObject, float to, float time)
 	{
 		Transform tr = gameObject.transform;
-		return Add(gameObject, time, optional, () => new Vector3(tr.localScale.y, 0f, 0f), new Vector3(to, 0f, 0f),
+		return Add(gameObject, time, null, () => new Vector3(tr.localScale.y, 0f, 0f), new Vector3(to, 0f, 0f),
 			v => { Vector3 s = tr.localScale; s.y = v.x; tr.localScale = s; }).id;
 	}
 
@@ -87,7 +84,6 @@ public static class LeanTween
 		return Add(gameObject, time, optional, () => tr.eulerAngles, to, v => tr.eulerAngles = v).id;
 	}
 
-	public static int rotateLocal(GameObject gameObject, Vector3 to, float time) { return rotateLocal(gameObject, to, time, null); }
 	public static int rotateLocal(GameObject gameObject, Vector3 to, float time, Hashtable optional)
 	{
 		Transform tr = gameObject.transform;
@@ -95,7 +91,6 @@ public static class LeanTween
 	}
 
 	/// <summary>Turns the world euler z angle to the given degrees, keeping x and y.</summary>
-	public static int rotateZ(GameObject gameObject, float to, float time) { return rotateZ(gameObject, to, time, null); }
 	public static int rotateZ(GameObject gameObject, float to, float time, Hashtable optional)
 	{
 		Transform tr = gameObject.transform;
@@ -104,10 +99,9 @@ public static class LeanTween
 	}
 
 	/// <summary>Sends callback with the tweened float, from "from" to "to", each frame.</summary>
-	public static int value(GameObject gameObject, string callback, float from, float to, float time) { return value(gameObject, callback, from, to, time, null); }
-	public static int value(GameObject gameObject, string callback, float from, float to, float time, Hashtable optional)
+	public static int value(GameObject gameObject, string callback, float from, float to, float time)
 	{
-		Tween t = Add(gameObject, time, optional, () => new Vector3(from, 0f, 0f), new Vector3(to, 0f, 0f), null);
+		Tween t = Add(gameObject, time, null, () => new Vector3(from, 0f, 0f), new Vector3(to, 0f, 0f), null);
 		t.onUpdate = callback;
 		return t.id;
 	}

@@ -27,8 +27,6 @@ public class NetWriter
 
 	public static string getSessionID() { return sessionId; }
 	public static long getUseID() { return userId; }
-	public static void setSessionID(string value) { sessionId = value ?? string.Empty; }
-	public static void setUserID(long value) { userId = value; }
 
 	public void SetHeadBuffer(byte[] head) { headBuffer = head; }
 	public void SetBodyData(byte[] body) { bodyData = body; }

@@ -3,6 +3,5 @@ using UnityEngine;
 
 public class SysFontText : MonoBehaviour
 {
-	public string Text = "";
 	public Color FontColor = Color.white;
 }
