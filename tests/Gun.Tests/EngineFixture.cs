@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,8 @@ public abstract class EngineTest : IDisposable
 		Directory.CreateDirectory(dataPath);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
 		EngineLoop.Reset();
+		// The game's state across scenes starts anew with each test, read from this test's prefs.
+		typeof(Global).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>As on a restart: the objects are gone and the prefs are read again from their file.</summary>
