@@ -105,26 +105,12 @@ public class RunScene
 		ObscuredPrefs.SetInt("tutorialPassed", 1);
 		new GameObject("Tutorial").AddComponent<TutorialManager>();
 
-		GameObject tasks = new GameObject("TaskManager");
-		tasks.SetActive(false);
-		tasks.AddComponent<AudioSource>();
-		TaskManager taskManager = tasks.AddComponent<TaskManager>();
-		taskManager.missions = ScriptableObject.CreateInstance<Missions>();
-		Mission mission = ScriptableObject.CreateInstance<Mission>();
-		mission.name = "mission";
-		for (int i = 0; i < Mission.tasksPerMission; i++)
-		{
-			TaskKill kill = ScriptableObject.CreateInstance<TaskKill>();
-			kill.name = "kill" + i;
-			mission.taskInstances[i] = new Mission.TaskInstance { task = kill, amount = 100 };
-		}
-		taskManager.missions.array = new[] { mission };
-		taskManager.ranks = ScriptableObject.CreateInstance<RanksDefinition>();
-		taskManager.ranks.ranks = new List<RanksDefinition.Rank> { new RanksDefinition.Rank() };
-		tasks.SetActive(true);
+		if (!UnityHelpers.MonoSingleton<TaskManager>.exists)
+			Tasks();
 
-		// The level chosen in the menu (Global outlives the scenes): none for the endless run.
-		Global.Instance.onEnterLevel(level);
+		// The level chosen in the menu (Global outlives the scenes): none for the endless run, -1 for as chosen.
+		if (level >= 0)
+			Global.Instance.onEnterLevel(level);
 
 		levels = new GameObject(PlayerManager._levels);
 		location = levels.AddComponent<LocationInfo>();
@@ -157,6 +143,12 @@ public class RunScene
 		bullets.SetActive(true);
 
 		new GameObject("Dynamic");
+		GameObject bonusObject = new GameObject("BonusManager");
+		bonusObject.SetActive(false);
+		BonusManager bonus = bonusObject.AddComponent<BonusManager>();
+		bonus.wordsSet = ScriptableObject.CreateInstance<WordsSet>();
+		bonus.wordsSet.words.Add("GUN");
+		bonusObject.SetActive(true);
 		CoinsPool coins = new GameObject("CoinsPool").AddComponent<CoinsPool>();
 		GameObject coin = Prefab("drop_coin");
 		coin.AddComponent<Rigidbody>();
@@ -330,6 +322,39 @@ public class RunScene
 			wave.spawns.Add(spawn);
 		}
 		return wave;
+	}
+
+	static Mission KillMission(string name, params int[] kills)
+	{
+		Mission mission = ScriptableObject.CreateInstance<Mission>();
+		mission.name = name;
+		for (int i = 0; i < Mission.tasksPerMission; i++)
+		{
+			TaskKill kill = ScriptableObject.CreateInstance<TaskKill>();
+			kill.name = name + "_kill" + i;
+			mission.taskInstances[i] = new Mission.TaskInstance { task = kill, amount = kills[i] };
+		}
+		return mission;
+	}
+
+	/// <summary>
+	/// The task manager (it outlives scenes): a main mission of long kill tasks, and the first level's mission,
+	/// whose three stars are one kill, two kills and ten kills.
+	/// </summary>
+	public static TaskManager Tasks()
+	{
+		GameObject go = new GameObject("TaskManager");
+		go.SetActive(false);
+		go.AddComponent<AudioSource>();
+		TaskManager manager = go.AddComponent<TaskManager>();
+		manager.missions = ScriptableObject.CreateInstance<Missions>();
+		manager.missions.array = new[] { KillMission("mission", 100, 100, 100) };
+		manager.levelMissions = ScriptableObject.CreateInstance<Missions>();
+		manager.levelMissions.array = new[] { KillMission("Level1", 1, 2, 10) };
+		manager.ranks = ScriptableObject.CreateInstance<RanksDefinition>();
+		manager.ranks.ranks = new List<RanksDefinition.Rank> { new RanksDefinition.Rank() };
+		go.SetActive(true);
+		return manager;
 	}
 
 	/// <summary>The address of a game server stand-in that has stopped: nothing answers there.</summary>

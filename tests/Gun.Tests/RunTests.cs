@@ -218,6 +218,74 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void ChapterLevelStartsFromTheMenuEndsWithStarsSavedAndUploaded()
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		NetWriter.ServerAddress = "localhost:" + server.Port;
+		try
+		{
+			// A fresh install: the level states are seeded (Global, made once per process, may predate this test's prefs).
+			Global.Instance.levelManager.initSaveData();
+			// The menu: the chapter panel with a slot for each level of the chapter.
+			RunScene.Tasks();
+			new GameObject("MainMenu").AddComponent<MainMenuLogic>();
+			PanelLevelLogic panel = new GameObject("PanelLevel").AddComponent<PanelLevelLogic>();
+			LevelSlotInfo slot = new GameObject("Slot").AddComponent<LevelSlotInfo>();
+			slot.btn = new GameObject("Button");
+			slot.btn.transform.parent = slot.transform;
+			for (int i = 0; i < 3; i++)
+			{
+				LevelStart star = new GameObject("Star").AddComponent<LevelStart>();
+				star.ImgLightStar = new GameObject("Light");
+				slot.StarList.Add(star);
+			}
+			panel.slotUIList.Add(slot);
+			panel.label_rank = new GameObject("Rank").AddComponent<UILabel>();
+			EngineLoop.Frame();
+			panel.initUI();
+			Assert.Equal(1, slot._levelID);
+			Assert.False(slot._isLock);
+			// The server's answer, the player's star rank, comes on the next frame.
+			EngineLoop.Frame();
+			Assert.Equal("1", panel.label_rank.text);
+
+			// Choosing the level makes it current and loads the level scene.
+			slot.btn.SendMessage("OnClick");
+			EngineLoop.Frame();
+			Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
+			Assert.Equal(1, Global.Instance.levelManager.getCurrentLevel());
+
+			RunScene scene = new RunScene(true, null, -1);
+			scene.player.AddComponent<CameraAnimations>();
+			scene.Play();
+			GameObject boss = RunScene.EnemyPrefab(4);
+			boss.GetComponent<Enemy>().boss = true;
+			EnemyWave wave = RunScene.Wave(boss, RunScene.ShootingPath(new Vector3(0, 0, 10)));
+			wave.Start();
+			Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+
+			// Killing the boss ends the level: a second later it is passed, the next one unlocked, the result shown.
+			Enemy enemy = wave.spawns[0].enemy;
+			EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+			Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 60));
+			Assert.True(scene.result.uiSuccess.gameObject.activeSelf);
+			LevelCMgr levels = Global.Instance.levelManager;
+			Assert.Equal(GameConsts.LevelState.ELS_PASS, levels.getLevelState(1));
+			Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(2));
+			// One kill: the first star of the level's three.
+			levels.getLevelTaskInfo(1, out int stars, out int total);
+			Assert.Equal(1, stars);
+			Assert.Equal(3, total);
+			Assert.Empty(scene.errors);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void ChapterModeLoadsChaptersLevelsAndModules()
 	{
 		LevelCMgr levels = new LevelCMgr();
