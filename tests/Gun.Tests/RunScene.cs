@@ -81,13 +81,13 @@ public class RunScene
 		return model;
 	}
 
-	/// <summary>A voice set of one silent line each; surface sounds empty.</summary>
+	/// <summary>A set of one silent line or clip each.</summary>
 	static PlayerSoundSet Sounds()
 	{
 		PlayerSoundSet sounds = ScriptableObject.CreateInstance<PlayerSoundSet>();
 		SoundAsset[] line = { ScriptableObject.CreateInstance<SoundAsset>() };
 		sounds.death = sounds.beingHit = sounds.headshotTaunt = sounds.killTaunt = sounds.healed = sounds.revive = sounds.levelStart = sounds.waveStart = line;
-		sounds.walkSounds = sounds.climbSounds = sounds.metalSounds = sounds.woodSounds = sounds.objectSounds = new AudioClip[0];
+		sounds.walkSounds = sounds.climbSounds = sounds.metalSounds = sounds.woodSounds = sounds.objectSounds = new[] { new AudioClip() };
 		return sounds;
 	}
 
@@ -165,7 +165,8 @@ public class RunScene
 		foreach (GearItem item in equipment.allAvailableInGameWeapons.items)
 			AddWeaponModel(item.itemKey);
 
-		player.AddComponent<CameraController>().PlayerBody = body;
+		CameraController camera = player.AddComponent<CameraController>();
+		camera.PlayerBody = body;
 		ui = player.AddComponent<UIManager>();
 		ui.revivePanel = Child("RevivePanel", player);
 		revivePanel = ui.revivePanel.AddComponent<RevivePanel>();
@@ -193,6 +194,7 @@ public class RunScene
 		weapon.bulletsLeftLabel = Child("BulletsLeft", player).AddComponent<UILabel>();
 		weapon.bulletsLeftAnimation = weapon.reloadButtonAnimation = weapon.bulletsLeftLabel.gameObject.AddComponent<Animation>();
 		weapon.autoReload = true;
+		camera.playerWeaponComponent = weapon;
 		GameObject hpBar = Child("EnemyHp", player);
 		hpBar.AddComponent<UISlider>();
 		Child("Foreground", hpBar).AddComponent<UISprite>();
@@ -211,6 +213,7 @@ public class RunScene
 		manager.loadingObj = Child("Loading", managerObject);
 		manager.ReviveCost = new List<int> { 1, 2 };
 		manager.playerHealth = health;
+		manager.playerSoundSet = health.playerSoundSet;
 		manager.panelBattleResult = result = Child("BattleResult", managerObject).AddComponent<PanelBattleResult>();
 		result.uiSuccess = Child("Success", result.gameObject).AddComponent<UIBattleResultSuccess>();
 		result.uiFailed = Child("Failed", result.gameObject).AddComponent<UIBattleResultFailed>();
@@ -306,6 +309,31 @@ public class RunScene
 		point.command.commands.Add(Delay(60));
 		path._points.Add(point);
 		return go;
+	}
+
+	/// <summary>
+	/// A stretch of the level the player walks (a child of the level root, as the scene has it): a point per
+	/// entry, each holding its wave or none, the player free to turn and shoot on them.
+	/// </summary>
+	public PlayerPath AddPath(string name, bool starting, params EnemyWave[] waves)
+	{
+		GameObject go = Child(name, levels);
+		go.AddComponent<PathContainer>().Init();
+		PlayerPath path = go.AddComponent<PlayerPath>();
+		path.startingPath = starting;
+		for (int i = 0; i < waves.Length; i++)
+		{
+			PlayerPoint point = ScriptableObject.CreateInstance<PlayerPoint>();
+			point.container = path;
+			point.position = new Vector3(-2 * i, 0, 0);
+			point.startingPoint = starting && i == 0;
+			point.rotationEnabled = point.shootingEnabled = true;
+			point.enemyWave = waves[i];
+			path._points.Add(point);
+			if (waves[i] != null)
+				go.GetComponent<PathContainer>()._waves.Add(waves[i]);
+		}
+		return path;
 	}
 
 	/// <summary>A wave of one enemy on each path, as a player point holds it.</summary>

@@ -218,6 +218,82 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void PlayerWalksThePathAndMovesOnOnlyOnceTheWaveIsDone()
+	{
+		RunScene scene = new RunScene();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(1), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		scene.AddPath("Level 0", true, null, wave, null);
+		int wavesEnded = 0;
+		Evt.Register("EndWaveEvent", () => wavesEnded++);
+		scene.Play();
+
+		// The player walks to the wave's point and its enemy comes out.
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 200));
+		// Taking up the path ordered the next module.
+		Assert.Equal(1, ModuleManager.instance.Current);
+		Enemy enemy = wave.spawns[0].enemy;
+		Vector3 wavePoint = scene.player.transform.position;
+		EngineLoop.Frames(90);
+		Assert.Equal(wavePoint, scene.player.transform.position);
+		Assert.Equal(0, wavesEnded);
+
+		EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+		Assert.True(RunScene.RunUntil(() => wavesEnded == 1, 5));
+		// A second later the player goes on to the next point.
+		Assert.True(RunScene.RunUntil(() => scene.player.transform.position != wavePoint, 60));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void DamageGoesThroughArmourAndHealthStaysWithinItsBounds()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerHealth health = scene.health;
+		health.Armour = 10;
+		// Armour takes the first 10 and lets half of it through: 10 * 0.5 + 20 = 25.
+		Assert.True(health.TakeDamage(30));
+		Assert.Equal(5, health.Health);
+		Assert.Equal(0, health.Armour);
+		// A short grace follows each hit.
+		Assert.False(health.TakeDamage(1));
+		EngineLoop.Frames(50);
+		Assert.False(health.TakeDamage(0));
+		// Any hit counts for at least 1.
+		Assert.True(health.TakeDamage(0.2f));
+		Assert.Equal(4, health.Health);
+		EngineLoop.Frames(50);
+		// Health never goes below 0, and the dead take no more damage.
+		Assert.True(health.TakeDamage(100));
+		Assert.Equal(0, health.Health);
+		Assert.False(health.TakeDamage(5));
+		health.ReviveHealth(500);
+		Assert.Equal(100, health.Health);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ScoreMultipliersAddAndABoosterScalesThem()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		ScoreManager score = ScoreManager.Instance;
+		score.AddToStageScore(10);
+		Assert.Equal(10, score.GetStageScore);
+		score.PersistenScoreMultiplier = 2;
+		score.TemporaryScoreMultiplier = 0.5f;
+		score.AddToStageScore(10);
+		Assert.Equal(35, score.GetStageScore);
+		ScoreBooster booster = RunScene.Item<ScoreBooster>("score_booster");
+		booster.multiplier = 2;
+		booster.isMultiplier = true;
+		score.ApplyScoreBooster(booster);
+		score.AddToStageScore(10);
+		Assert.Equal(85, score.GetStageScore);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void ChapterLevelStartsFromTheMenuEndsWithStarsSavedAndUploaded()
 	{
 		GameServer.Server server = new GameServer.Server();
