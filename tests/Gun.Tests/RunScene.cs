@@ -97,8 +97,11 @@ public class RunScene
 		return body.transform.Find(key).gameObject;
 	}
 
-	/// <summary>The pistol is the primary weapon; the bought one (a rifle unless given) is in the weapon slot.</summary>
-	public RunScene(bool endless = true, WeaponItem bought = null, int level = 0)
+	/// <summary>
+	/// An endless run's scene. The pistol is the primary weapon; the bought one (a rifle unless given) is in the
+	/// weapon slot.
+	/// </summary>
+	public RunScene(WeaponItem bought = null, int level = 0)
 	{
 		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) errors.Add(text); });
 
@@ -114,7 +117,7 @@ public class RunScene
 
 		levels = new GameObject(PlayerManager._levels);
 		location = levels.AddComponent<LocationInfo>();
-		location.endless = endless;
+		location.endless = true;
 		location.moduleContainer = ScriptableObject.CreateInstance<ModuleContainer>();
 		location.moduleContainer._modules = new List<string> { "street_start", "street_1", "street_2" };
 
@@ -226,18 +229,15 @@ public class RunScene
 		managerObject.SetActive(true);
 		player.SetActive(true);
 
-		if (endless)
-		{
-			// The module assets as the game's Resources folder holds them (the engine stand-in loads no assets):
-			// put where ModuleManager keeps what it loaded, before it wakes.
-			GameObject crate = Prefab("crate");
-			modules = new GameObject("ModuleManager");
-			modules.SetActive(false);
-			ModuleManager moduleManager = modules.AddComponent<ModuleManager>();
-			Module[] assets = location.moduleContainer.modules.ConvertAll(name => Module(name, crate)).ToArray();
-			typeof(ModuleManager).GetField("allModules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(moduleManager, assets);
-			modules.SetActive(true);
-		}
+		// The module assets as the game's Resources folder holds them (the engine stand-in loads no assets):
+		// put where ModuleManager keeps what it loaded, before it wakes.
+		GameObject crate = Prefab("crate");
+		modules = new GameObject("ModuleManager");
+		modules.SetActive(false);
+		ModuleManager moduleManager = modules.AddComponent<ModuleManager>();
+		Module[] assets = location.moduleContainer.modules.ConvertAll(name => Module(name, crate)).ToArray();
+		typeof(ModuleManager).GetField("allModules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(moduleManager, assets);
+		modules.SetActive(true);
 	}
 
 	static AnimationStateSet States(params string[] actions)

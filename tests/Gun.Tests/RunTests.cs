@@ -47,7 +47,7 @@ public class RunTests : EngineTest
 	{
 		WeaponItem minigun = RunScene.Weapon("minigun", 5, 20);
 		minigun.betweenShotsSounds = minigun.stopShootingSounds = new[] { new AudioClip() };
-		RunScene scene = new RunScene(true, minigun);
+		RunScene scene = new RunScene(minigun);
 		MinigunController controller = scene.Model("minigun").AddComponent<MinigunController>();
 		controller.minigunCanon = scene.Model("minigun").transform;
 		controller.TimeToMaxSpeed = 0.5f;
@@ -332,7 +332,7 @@ public class RunTests : EngineTest
 			Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
 			Assert.Equal(1, Global.Instance.levelManager.getCurrentLevel());
 
-			RunScene scene = new RunScene(true, null, -1);
+			RunScene scene = new RunScene(null, -1);
 			scene.player.AddComponent<CameraAnimations>();
 			scene.Play();
 			GameObject boss = RunScene.EnemyPrefab(4);
