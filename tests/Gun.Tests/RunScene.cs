@@ -229,15 +229,12 @@ public class RunScene
 		managerObject.SetActive(true);
 		player.SetActive(true);
 
-		// The module assets as the game's Resources folder holds them (the engine stand-in loads no assets):
-		// put where ModuleManager keeps what it loaded, before it wakes.
+		// The module assets as the game's Resources folder holds them.
 		GameObject crate = Prefab("crate");
+		foreach (string name in location.moduleContainer.modules)
+			Resources.Register(global::Module.ModulesPathForResources + name + ".module", Module(name, crate));
 		modules = new GameObject("ModuleManager");
-		modules.SetActive(false);
-		ModuleManager moduleManager = modules.AddComponent<ModuleManager>();
-		Module[] assets = location.moduleContainer.modules.ConvertAll(name => Module(name, crate)).ToArray();
-		typeof(ModuleManager).GetField("allModules", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(moduleManager, assets);
-		modules.SetActive(true);
+		modules.AddComponent<ModuleManager>();
 	}
 
 	static AnimationStateSet States(params string[] actions)
