@@ -199,9 +199,11 @@ public class MenuScreenTests : EngineTest
 		Assert.Same(main, logic.PopPreviousPanel());
 		Assert.False(shop.activeSelf);
 
-		logic.LoadLevel(GameConsts.SCENE_MAIN_MENU);
+		// A level slot's click plays that level of the chapter mode.
+		Evt<int>.Dispatch("OnSelectLevel", 2);
 		EngineLoop.Frame();
-		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+		Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
+		Assert.Equal(2, Global.Instance.levelManager.getCurrentLevel());
 	}
 
 	[Fact]
@@ -292,6 +294,25 @@ public class MenuScreenTests : EngineTest
 
 		Restart();
 		Assert.Equal(name, (string)Player.Load().NickName);
+	}
+
+	[Fact]
+	public void SplashShowsTheChannelsLogoThenMovesOn()
+	{
+		GameObject mi = new GameObject("LogoMi"), official = new GameObject("LogoOfficial"), fallback = new GameObject("LogoDefault");
+		fallback.SetActive(false);
+		Make<SelectLogoPanel>("Logos", s => { s.defaultLogo = fallback; s.ChannelList.AddRange(new[] { "mi", "official" }); s.LogoList.AddRange(new[] { mi, official }); });
+		GameObject next = new GameObject("Menu");
+		next.SetActive(false);
+		Make<LogoChanger>("Splash", l => { l.firstLogo = official; l.gameObjectToEnable = next; });
+		EngineLoop.Frame();
+		Assert.False(mi.activeSelf);
+		Assert.True(official.activeSelf);
+		Assert.False(fallback.activeSelf);
+		EngineLoop.Frames(25);
+		Assert.False(next.activeSelf);
+		EngineLoop.Frames(10);
+		Assert.True(next.activeSelf);
 	}
 
 	[Fact]
