@@ -1,33 +1,387 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The run: chapter configs, the special weapon, wave completion and config rows.</summary>
+namespace GunTests;
+
+using Assert = Xunit.Assert;
+
+/// <summary>The run, wired as its scene holds it: weapons, enemies and waves, modules, score, death and revive, the summary; chapter mode and its configs.</summary>
 public class RunTests : EngineTest
 {
+	public override void Dispose()
+	{
+		NetWriter.ServerAddress = null;
+		base.Dispose();
+	}
+
+	[Fact]
+	public void WeaponFiresEmptiesReloadsAndSwitches()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		// With bullets in it, the bought weapon in the slot is taken out first.
+		EngineLoop.Frames(10);
+		Assert.Equal("ak-47", weapon.CurrentWeapon.itemKey);
+		Assert.True(weapon.IsCurrentWeaponSecondary());
+
+		weapon.ShootStart();
+		EngineLoop.Frames(4);
+		Assert.InRange(weapon.CurrentWeaponBulletsLeft(), 1, 3);
+		// Its clip empties and the pistol comes back.
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeapon.itemKey == "desert_eagle"));
+		Assert.Equal(0, weapon.SecondaryWeaponBulletsLeft());
+		// The pistol fires its clip out and reloads by itself.
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 0));
+		weapon.ShootStop();
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeaponBulletsLeft() == 3, 30));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void SpecialWeaponFiresOnlyOnceSpunUp()
+	{
+		WeaponItem minigun = RunScene.Weapon("minigun", 5, 20);
+		minigun.betweenShotsSounds = minigun.stopShootingSounds = new[] { new AudioClip() };
+		RunScene scene = new RunScene(minigun);
+		MinigunController controller = scene.Model("minigun").AddComponent<MinigunController>();
+		controller.minigunCanon = scene.Model("minigun").transform;
+		controller.TimeToMaxSpeed = 0.5f;
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		Assert.True(RunScene.RunUntil(() => weapon.CurrentWeapon.itemKey == "minigun" && !weapon.shooting));
+		EngineLoop.Frames(10);
+
+		weapon.ShootStart();
+		EngineLoop.Frames(10);
+		Assert.Equal(20, weapon.CurrentWeaponBulletsLeft());
+		EngineLoop.Frames(10);
+		Assert.True(controller.SpeedIsMax);
+		Assert.True(weapon.CurrentWeaponBulletsLeft() < 20);
+		weapon.ShootStop();
+		EngineLoop.Frames(20);
+		Assert.False(controller.SpeedIsMax);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void EndlessRunOrdersModulesAndPlacesThemEndToEnd()
+	{
+		RunScene scene = new RunScene();
+		int ordered = 0;
+		Evt.Register("ModuleOrderedEvent", () => ordered++);
+		scene.Play();
+		ModuleManager modules = ModuleManager.instance;
+		Transform world = GameObject.Find("Static").transform;
+		Assert.Equal(3, Sets(world).Count);
+
+		modules.OrderNewModule();
+		Assert.Equal(1, modules.Current);
+		Assert.Equal(1, ordered);
+		List<Transform> sets = Sets(world);
+		Assert.Equal(4, sets.Count);
+		// Each 10 m module is put against the one before it, towards -x, with its crate taken from the pool.
+		Assert.Equal(new[] { 0f, -10f, -20f, -30f }, sets.ConvertAll(t => t.position.x));
+		Assert.All(sets, t => Assert.Equal(1, t.childCount));
+		Assert.NotNull(modules.PopLastAdded());
+
+		// The next order drops the oldest module and gives its crate back to the pool.
+		modules.OrderNewModule();
+		Assert.Equal(4, Sets(world).Count);
+		Assert.Empty(scene.errors);
+	}
+
+	static List<Transform> Sets(Transform world)
+	{
+		List<Transform> sets = new List<Transform>();
+		foreach (Transform t in world)
+			if (t.name.StartsWith("Objects-") && !t.gameObject.GetComponent<ModuleBB>().Equals(null) && t.gameObject.activeSelf)
+				sets.Add(t);
+		return sets;
+	}
+
+	[Fact]
+	public void EnemyOfAWaveShootsByItsPlanAndThePlayerLosesHealth()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+		// It aims first, then every shot after the first second hits for 4; a hit gives a short grace.
+		EngineLoop.Frames(30);
+		Assert.Equal(30, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 60));
+		Assert.Equal(26, scene.health.Health);
+		EngineLoop.Frames(30);
+		Assert.Equal(26, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 26, 60));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ShotsKillTheWaveScoreAndComboRiseCoinsAreCollected()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerWeapon weapon = scene.weapon;
+		Assert.True(RunScene.RunUntil(() => weapon.IsCurrentWeaponSecondary()));
+		EngineLoop.Frames(10);
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(-2, 0, 10)), RunScene.ShootingPath(new Vector3(2, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[1].enemy != null, 5));
+		float coins = UserPreferences.SoftCurrency;
+		Assert.False(wave.IsWaveDone());
+
+		// The engine's physics is inert, so each shot's hit is applied as the weapon's bullet would land it.
+		foreach (Spawn spawn in wave.spawns)
+		{
+			weapon.ShootStart();
+			EngineLoop.Frame();
+			weapon.ShootStop();
+			EnemyHitHelpers.HitEnemyLogic(spawn.enemy, weapon.CurrentWeapon.Damage, spawn.enemy.transform.position, weapon.CurrentWeapon, false);
+			Assert.False(spawn.enemy.alive);
+			EngineLoop.Frames(3);
+		}
+		ScoreManager score = ScoreManager.Instance;
+		Assert.Equal(2, score.KillCount);
+		Assert.Equal(2, weapon.CurrentWeapon.ClipCapacity - weapon.CurrentWeaponBulletsLeft());
+		// Two kills of 100 each, and the second kill chained onto the first adds the combo bonus of 100.
+		Assert.Equal(1, scene.manager.chainKillTester.killCount);
+		Assert.Equal(300, score.GetStageScore);
+		// Each kill pays its gold value of 2: one coin at once, and one dropped that flies to the player and is collected.
+		Assert.Equal(4, score.CoinsCollected);
+		Assert.Equal(coins + 4, UserPreferences.SoftCurrency);
+
+		// With both dead the wave is done; the bodies sink and are removed after the die animation.
+		Assert.True(wave.IsWaveDone());
+		Enemy body = wave.spawns[0].enemy;
+		Assert.True(RunScene.RunUntil(() => !body, 200));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void DeathOpensTheRevivePanelAndARebirthItemContinuesTheRun()
+	{
+		RunScene scene = new RunScene();
+		PersistentDataAccessors.AddItemFree(scene.rebirth, 1);
+		scene.Play();
+		int revived = 0;
+		Evt.Register("PlayerDidRevive", () => revived++);
+
+		Assert.True(scene.health.TakeDamage(1000));
+		Assert.Equal(0, scene.health.Health);
+		Assert.True(scene.manager.paused);
+		// The panel follows a second after the death, offering the rebirth item in stock.
+		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
+		Assert.True(scene.revivePanel.btnRevive.activeSelf);
+		Assert.False(scene.revivePanel.btnReviveMoney.activeSelf);
+
+		scene.revivePanel.btnRevive.SendMessage("OnClick");
+		Assert.Equal(1, revived);
+		Assert.Equal(0, PersistentDataAccessors.AmountOfItem(scene.rebirth));
+		Assert.False(scene.ui.revivePanel.activeSelf);
+		Assert.False(scene.manager.paused);
+		Assert.Equal(30, scene.health.Health);
+		EngineLoop.Frames(5);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void WithoutRevivalTheRunEndsInTheSummaryWithItsBestScoreKept()
+	{
+		RunScene scene = new RunScene();
+		scene.reviveProgress.ReviveMaxTime = 2;
+		scene.Play();
+		// No game server: the best score is kept on the device, the send reports an error and changes nothing.
+		NetWriter.ServerAddress = RunScene.StoppedServer();
+		long sentBefore = Global.Instance.LocalPlayer.RankAttrib.GunStageScore;
+		ScoreManager.Instance.AddToStageScore(250);
+
+		scene.health.TakeDamage(1000);
+		Assert.Equal(250, PersistentDataAccessors.GetMissionHighScore(ScoreManager.SHIP_ENDLESS_MISSION));
+		Assert.Equal(sentBefore, Global.Instance.LocalPlayer.RankAttrib.GunStageScore);
+		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
+		Assert.False(scene.revivePanel.btnRevive.activeSelf);
+
+		// The revive countdown runs out: the failed result shows the run's score.
+		Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 90));
+		Assert.True(scene.result.uiFailed.gameObject.activeSelf);
+		Assert.False(scene.result.uiSuccess.gameObject.activeSelf);
+		Assert.Equal("250", scene.result.uiFailed.labelScore.text);
+		Assert.Equal(Global.BattleResultInStage.BattleResultInStage_Failed, Global.Instance.battleResultInStage);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void PlayerWalksThePathAndMovesOnOnlyOnceTheWaveIsDone()
+	{
+		RunScene scene = new RunScene();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(1), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		scene.AddPath("Level 0", true, null, wave, null);
+		int wavesEnded = 0;
+		Evt.Register("EndWaveEvent", () => wavesEnded++);
+		scene.Play();
+
+		// The player walks to the wave's point and its enemy comes out.
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 200));
+		// Taking up the path ordered the next module.
+		Assert.Equal(1, ModuleManager.instance.Current);
+		Enemy enemy = wave.spawns[0].enemy;
+		Vector3 wavePoint = scene.player.transform.position;
+		EngineLoop.Frames(90);
+		Assert.Equal(wavePoint, scene.player.transform.position);
+		Assert.Equal(0, wavesEnded);
+
+		EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+		Assert.True(RunScene.RunUntil(() => wavesEnded == 1, 5));
+		// A second later the player goes on to the next point.
+		Assert.True(RunScene.RunUntil(() => scene.player.transform.position != wavePoint, 60));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void DamageGoesThroughArmourAndHealthStaysWithinItsBounds()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		PlayerHealth health = scene.health;
+		health.Armour = 10;
+		// Armour takes the first 10 and lets half of it through: 10 * 0.5 + 20 = 25.
+		Assert.True(health.TakeDamage(30));
+		Assert.Equal(5, health.Health);
+		Assert.Equal(0, health.Armour);
+		// A short grace follows each hit.
+		Assert.False(health.TakeDamage(1));
+		EngineLoop.Frames(50);
+		Assert.False(health.TakeDamage(0));
+		// Any hit counts for at least 1.
+		Assert.True(health.TakeDamage(0.2f));
+		Assert.Equal(4, health.Health);
+		EngineLoop.Frames(50);
+		// Health never goes below 0, and the dead take no more damage.
+		Assert.True(health.TakeDamage(100));
+		Assert.Equal(0, health.Health);
+		Assert.False(health.TakeDamage(5));
+		health.ReviveHealth(500);
+		Assert.Equal(100, health.Health);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ScoreMultipliersAddAndABoosterScalesThem()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		ScoreManager score = ScoreManager.Instance;
+		score.AddToStageScore(10);
+		Assert.Equal(10, score.GetStageScore);
+		score.PersistenScoreMultiplier = 2;
+		score.TemporaryScoreMultiplier = 0.5f;
+		score.AddToStageScore(10);
+		Assert.Equal(35, score.GetStageScore);
+		ScoreBooster booster = RunScene.Item<ScoreBooster>("score_booster");
+		booster.multiplier = 2;
+		booster.isMultiplier = true;
+		score.ApplyScoreBooster(booster);
+		score.AddToStageScore(10);
+		Assert.Equal(85, score.GetStageScore);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ChapterLevelStartsFromTheMenuEndsWithStarsSavedAndUploaded()
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		NetWriter.ServerAddress = "localhost:" + server.Port;
+		try
+		{
+			// A fresh install: the level states are seeded (Global, made once per process, may predate this test's prefs).
+			Global.Instance.levelManager.initSaveData();
+			// The menu: the chapter panel with a slot for each level of the chapter.
+			RunScene.Tasks();
+			new GameObject("MainMenu").AddComponent<MainMenuLogic>();
+			PanelLevelLogic panel = new GameObject("PanelLevel").AddComponent<PanelLevelLogic>();
+			LevelSlotInfo slot = new GameObject("Slot").AddComponent<LevelSlotInfo>();
+			slot.btn = new GameObject("Button");
+			slot.btn.transform.parent = slot.transform;
+			for (int i = 0; i < 3; i++)
+			{
+				LevelStart star = new GameObject("Star").AddComponent<LevelStart>();
+				star.ImgLightStar = new GameObject("Light");
+				slot.StarList.Add(star);
+			}
+			panel.slotUIList.Add(slot);
+			panel.label_rank = new GameObject("Rank").AddComponent<UILabel>();
+			EngineLoop.Frame();
+			panel.initUI();
+			Assert.Equal(1, slot._levelID);
+			Assert.False(slot._isLock);
+			// The server's answer, the player's star rank, comes on the next frame.
+			EngineLoop.Frame();
+			Assert.Equal("1", panel.label_rank.text);
+
+			// Choosing the level makes it current and loads the level scene.
+			slot.btn.SendMessage("OnClick");
+			EngineLoop.Frame();
+			Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
+			Assert.Equal(1, Global.Instance.levelManager.getCurrentLevel());
+
+			RunScene scene = new RunScene(null, -1);
+			scene.player.AddComponent<CameraAnimations>();
+			scene.Play();
+			GameObject boss = RunScene.EnemyPrefab(4);
+			boss.GetComponent<Enemy>().boss = true;
+			EnemyWave wave = RunScene.Wave(boss, RunScene.ShootingPath(new Vector3(0, 0, 10)));
+			wave.Start();
+			Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+
+			// Killing the boss ends the level: a second later it is passed, the next one unlocked, the result shown.
+			Enemy enemy = wave.spawns[0].enemy;
+			EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+			Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 60));
+			Assert.True(scene.result.uiSuccess.gameObject.activeSelf);
+			LevelCMgr levels = Global.Instance.levelManager;
+			Assert.Equal(GameConsts.LevelState.ELS_PASS, levels.getLevelState(1));
+			Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(2));
+			// One kill: the first star of the level's three.
+			levels.getLevelTaskInfo(1, out int stars, out int total);
+			Assert.Equal(1, stars);
+			Assert.Equal(3, total);
+			Assert.Empty(scene.errors);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
 	[Fact]
 	public void ChapterModeLoadsChaptersLevelsAndModules()
 	{
 		LevelCMgr levels = new LevelCMgr();
-		Xunit.Assert.True(levels.init());
+		Assert.True(levels.init());
 
-		Xunit.Assert.Equal(2, levels.getChapterCount());
-		Xunit.Assert.Equal(3, levels.getChapterCfgInfo(1).levelCfgTables.Count);
-		Xunit.Assert.Equal(2, levels.getChapterIDByLevel(4));
+		Assert.Equal(2, levels.getChapterCount());
+		Assert.Equal(3, levels.getChapterCfgInfo(1).levelCfgTables.Count);
+		Assert.Equal(2, levels.getChapterIDByLevel(4));
 		LevelCfgInfo first = levels.getLevelCfgInfo(1);
-		Xunit.Assert.Equal("level_1_start", first.startInstruct);
-		Xunit.Assert.Equal(3, first.taskIDList.Count);
-		Xunit.Assert.Equal(1, first.getBalanceLevel("soldier"));
+		Assert.Equal("level_1_start", first.startInstruct);
+		Assert.Equal(3, first.taskIDList.Count);
+		Assert.Equal(1, first.getBalanceLevel("soldier"));
 
 		// The first level starts unlocked, the rest locked, and the states are kept in prefs.
-		Xunit.Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(1));
-		Xunit.Assert.Equal(GameConsts.LevelState.ELS_LOCK, levels.getLevelState(2));
+		Assert.Equal(GameConsts.LevelState.ELS_UNLOCK, levels.getLevelState(1));
+		Assert.Equal(GameConsts.LevelState.ELS_LOCK, levels.getLevelState(2));
 
 		levels.setCurrentLevel(1);
-		Xunit.Assert.Equal(new[] { "street_start", "street_1", "street_2" }, levels.getCurLevelModule());
-		Xunit.Assert.Equal(1, ObscuredPrefs.GetInt(GameConsts.CURRENT_LEVEL));
+		Assert.Equal(new[] { "street_start", "street_1", "street_2" }, levels.getCurLevelModule());
+		Assert.Equal(1, ObscuredPrefs.GetInt(GameConsts.CURRENT_LEVEL));
 	}
 
 	[Fact]
@@ -47,10 +401,10 @@ public class RunTests : EngineTest
 		try
 		{
 			LevelCMgr levels = new LevelCMgr();
-			Xunit.Assert.True(levels.init());
-			Xunit.Assert.Equal(1, levels.getMaxLevelCount());
-			Xunit.Assert.Equal(2, levels.getLevelCfgInfo(1).waveCount);
-			Xunit.Assert.Null(levels.getLevelCfgInfo(3));
+			Assert.True(levels.init());
+			Assert.Equal(1, levels.getMaxLevelCount());
+			Assert.Equal(2, levels.getLevelCfgInfo(1).waveCount);
+			Assert.Null(levels.getLevelCfgInfo(3));
 		}
 		finally
 		{
@@ -62,44 +416,25 @@ public class RunTests : EngineTest
 	public void EnemyBalanceScalesByLevelFromItsTable()
 	{
 		EnemyBalance balance = new EnemyBalance();
-		Xunit.Assert.True(balance.Init());
+		Assert.True(balance.Init());
 		// Without a current level the default is doubled.
-		Xunit.Assert.Equal(20f, balance.GetEnemyHp("soldier", 10f));
-		Xunit.Assert.Equal(15f, balance.EnemyBalanceTable["soldier_helmet"].baseHP);
+		Assert.Equal(20f, balance.GetEnemyHp("soldier", 10f));
+		Assert.Equal(15f, balance.EnemyBalanceTable["soldier_helmet"].baseHP);
 	}
 
 	[Fact]
 	public void InstructStepsFollowEachOther()
 	{
 		InstructMgr instruct = new InstructMgr();
-		Xunit.Assert.True(instruct.init());
+		Assert.True(instruct.init());
 		instruct.startInstruct("level_1_start");
 		InstructCfgInfo step = instruct.getCurrentInsturctInfo();
-		Xunit.Assert.Equal("Commander", step.title);
-		Xunit.Assert.Equal(new Vector3(-200, 40, 0), step.headList[0].center);
-		Xunit.Assert.True(instruct.nextInstruct());
-		Xunit.Assert.False(instruct.nextInstruct());
+		Assert.Equal("Commander", step.title);
+		Assert.Equal(new Vector3(-200, 40, 0), step.headList[0].center);
+		Assert.True(instruct.nextInstruct());
+		Assert.False(instruct.nextInstruct());
 		instruct.startInstruct("no_such_instruct");
-		Xunit.Assert.Null(instruct.getCurrentInsturctInfo());
-	}
-
-	[Fact]
-	public void MinigunFiresOnlyOnceSpunUpAndStopsWhenHidden()
-	{
-		GameObject minigun = new GameObject("minigun");
-		MinigunController controller = minigun.AddComponent<MinigunController>();
-		controller.minigunCanon = new GameObject("minigun_rotate").transform;
-		controller.TimeToMaxSpeed = 0.5f;
-
-		controller.OnShootingStart();
-		EngineLoop.Frames(5);
-		Xunit.Assert.False(controller.SpeedIsMax);
-		EngineLoop.Frames(15);
-		Xunit.Assert.True(controller.SpeedIsMax);
-		Xunit.Assert.NotEqual(Quaternion.identity, controller.minigunCanon.localRotation);
-
-		controller.OnWeaponHide();
-		Xunit.Assert.False(controller.SpeedIsMax);
+		Assert.Null(instruct.getCurrentInsturctInfo());
 	}
 
 	[Fact]
@@ -107,17 +442,17 @@ public class RunTests : EngineTest
 	{
 		EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
 		wave.spawns = new System.Collections.Generic.List<Spawn>();
-		Xunit.Assert.True(wave.IsWaveDone());
+		Assert.True(wave.IsWaveDone());
 
 		GrenadeExplosion grenade = new GameObject("grenade").AddComponent<GrenadeExplosion>();
 		grenade.wave = wave;
 		grenade.StartCounting();
-		Xunit.Assert.False(wave.IsWaveDone());
+		Assert.False(wave.IsWaveDone());
 
 		// Shot down by the player: it explodes once, is gone at the end of the frame, and the wave may end.
 		grenade.StartExplosion();
 		grenade.StartExplosion();
 		EngineLoop.Frame();
-		Xunit.Assert.True(wave.IsWaveDone());
+		Assert.True(wave.IsWaveDone());
 	}
 }
