@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -186,6 +187,8 @@ public class MenuScreenTests : EngineTest
 	[Fact]
 	public void MainMenuPanelsOpenCloseGoBackAndPlay()
 	{
+		// The menu's bonus manager with its daily words: the server time the menu asks for moves the daily challenge on.
+		Make<BonusManager>("BonusManager", b => { b.wordsSet = ScriptableObject.CreateInstance<WordsSet>(); b.wordsSet.words.Add("GUN"); });
 		MainMenuLogic logic = Menu().AddComponent<MainMenuLogic>();
 		GameObject main = new GameObject("PanelMain");
 		GameObject shop = new GameObject("PanelShop");
@@ -200,7 +203,7 @@ public class MenuScreenTests : EngineTest
 		Assert.False(shop.activeSelf);
 
 		// A level slot's click plays that level of the chapter mode.
-		Evt<int>.Dispatch("OnSelectLevel", 2);
+			Evt<int>.Dispatch("OnSelectLevel", 2);
 		EngineLoop.Frame();
 		Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
 		Assert.Equal(2, Global.Instance.levelManager.getCurrentLevel());
@@ -352,5 +355,113 @@ public class MenuScreenTests : EngineTest
 		Assert.StartsWith("FPS ", label.text);
 		Assert.Contains("a=30.00", label.text);
 		Assert.Equal(30f, FPSCounter.OverallFPS, 2);
+	}
+}
+
+/// <summary>The menus of a run: pause and resume, exit to the main menu, the tutorial.</summary>
+public class MenuRunTests : EngineTest
+{
+	/// <summary>The scene's tutorial as on the first run: not passed yet, with its clip and pistol set.</summary>
+	static TutorialManager FirstRun(RunScene scene)
+	{
+		ObscuredPrefs.SetInt("tutorialPassed", 0);
+		TutorialManager tutorial = TutorialManager.instance;
+		tutorial.clip = RunScene.Item<ClipItem>("clip");
+		tutorial.desertEagleItem = scene.pistol;
+		scene.equipment.afterTutorialPowerups = ScriptableObject.CreateInstance<GearItemCollection>();
+		return tutorial;
+	}
+
+	[Fact]
+	public void PauseStopsTheRunAndResumeGoesOn()
+	{
+		RunScene scene = new RunScene();
+		GameObject pauseButton = new GameObject("BtnPause");
+		pauseButton.AddComponent<PauseButton>();
+		GameObject resumeButton = new GameObject("BtnResume");
+		resumeButton.AddComponent<ResumeGame>();
+		Animation hudAnimation = new GameObject("HudAnimation").AddComponent<Animation>();
+		hudAnimation.gameObject.AddComponent<PauseComponent>().component = hudAnimation;
+		scene.Play();
+
+		// A second tap while the pause screen opens is ignored, so one resume is enough.
+		pauseButton.SendMessage("OnClick");
+		pauseButton.SendMessage("OnClick");
+		EngineLoop.Frame();
+		Assert.True(scene.manager.paused);
+		Assert.True(scene.ui.pauseMenu.activeSelf);
+		Assert.True(scene.score.paused);
+		Assert.False(hudAnimation.enabled);
+
+		resumeButton.SendMessage("OnClick");
+		EngineLoop.Frame();
+		Assert.False(scene.manager.paused);
+		Assert.False(scene.ui.pauseMenu.activeSelf);
+		Assert.False(scene.score.paused);
+		Assert.True(hudAnimation.enabled);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void ExitButtonLeavesTheRunForTheMainMenu()
+	{
+		RunScene scene = new RunScene();
+		TutorialManager tutorial = FirstRun(scene);
+		GameObject exit = new GameObject("BtnExit");
+		exit.AddComponent<ExitToMainMenuButton>();
+		scene.Play();
+		scene.manager.ShowPause();
+		Assert.False(tutorial.TutorialPassed());
+
+		exit.SendMessage("OnClick");
+		EngineLoop.Frame();
+		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+		Assert.Equal(Global.BattleResultInStage.BattleResultInStage_ManualExit, Global.Instance.battleResultInStage);
+		Assert.False(UserPreferences.backToMenu);
+		// Leaving in the middle of the tutorial counts it as passed.
+		Assert.True(tutorial.TutorialPassed());
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void TutorialStepsFollowThePlayersActionsToItsEnd()
+	{
+		RunScene scene = new RunScene();
+		TutorialManager tutorial = FirstRun(scene);
+		GameObject reloadHint = new GameObject("NotificationReloadFire");
+		reloadHint.AddComponent<UIButtonEvt>().eventName = "NotificationReloadFireClicked";
+		GameObject enemyObject = new GameObject("soldier");
+		enemyObject.SetActive(false);
+		Enemy enemy = enemyObject.AddComponent<Enemy>();
+		GameObject dropObject = new GameObject("diehard");
+		dropObject.SetActive(false);
+		DroppedItem drop = dropObject.AddComponent<DroppedItem>();
+		drop.item = RunScene.Item<DieHardItem>("diehard");
+		List<string> steps = new List<string>();
+		foreach (string hint in new[] { "enableNotificationReloadFire", "enableNotificationKillEnemy", "enableNotificationDrops", "enableNotificationGoodLuck" })
+			Evt.Register(hint, () => steps.Add(hint));
+
+		// The prepare-to-play screen closes: the pistol is taken out and a free clip given.
+		scene.Play();
+		Assert.Equal(1, PersistentDataAccessors.AmountOfItem(tutorial.clip));
+		Assert.True(RunScene.RunUntil(() => scene.weapon.CurrentWeapon.itemKey == "desert_eagle"));
+
+		// The first enemy comes on (its wave's event command), the reload hint is tapped, and it is shot.
+		Evt.Dispatch("TutorialEnemyOnScene");
+		reloadHint.SendMessage("OnClick");
+		Evt<WeaponItem, Enemy, bool, bool>.Dispatch("TaskKillEvent", scene.pistol, enemy, false, false);
+		// Two more come on; with none left alive, the tutorial waits for the die-hard drop, then for its pick-up.
+		Evt.Dispatch("TutorialEnemyOnScene");
+		Evt.Dispatch("TutorialEnemyOnScene");
+		EngineLoop.Frames(5);
+		Evt<DroppedItem>.Dispatch("itemDropped", drop);
+		Assert.False(tutorial.TutorialPassed());
+		Evt<string>.Dispatch("TaskCollectEvent", drop.name);
+		EngineLoop.Frame();
+
+		Assert.Equal(new[] { "enableNotificationReloadFire", "enableNotificationKillEnemy", "enableNotificationDrops", "enableNotificationGoodLuck" }, steps);
+		Assert.True(tutorial.TutorialPassed());
+		Assert.True(tutorial == null);
+		Assert.Empty(scene.errors);
 	}
 }
