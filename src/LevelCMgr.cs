@@ -604,7 +604,7 @@ public class LevelCMgr
         if (nextLevelCfg != null)
         {
             int nextState = ObscuredPrefs.GetInt(GameConsts.LEVEL_STATE_ + nextLevelID.ToString());
-            // Only UNLOCK moves to CLEARED, so replaying a cleared level changes nothing.
+            // Only UNLOCK moves to PASS, so replaying a passed level changes nothing.
             if (state == (int)GameConsts.LevelState.ELS_UNLOCK)
                 ObscuredPrefs.SetInt(GameConsts.LEVEL_STATE_ + _currentLevelID.ToString(), (int)GameConsts.LevelState.ELS_PASS);
 
