@@ -4,10 +4,8 @@ using UnityEngine;
 /// Text field that takes the keyboard when clicked and keeps it until it loses the selection.
 /// The typed text is shown on label.
 /// </summary>
-public class UIInputClick : MonoBehaviour
+public class UIInputClick : UIInput
 {
-	public UILabel label;
-
 	private string mValue = string.Empty;
 
 	public bool isSelected { get; private set; }

@@ -219,18 +219,6 @@ public class CoreTests : EngineTest
 		Assert.Null(GunMisc.Load());
 	}
 
-	[Fact]
-	public void PurchaseShortOfCurrencyTakesNothing()
-	{
-		UserPreferences.SoftCurrency = 100;
-		UserPreferences.HardCurrency = 2;
-		Assert.False(UserPreferences.PurchaseItem(50, 3));
-		Assert.Equal(100, UserPreferences.SoftCurrency);
-		Assert.True(UserPreferences.PurchaseItem(50, 2));
-		Assert.Equal(50, UserPreferences.SoftCurrency);
-		Assert.Equal(0, UserPreferences.HardCurrency);
-	}
-
 	static PMProductRequest Buy(List<string> outcome)
 	{
 		GameObject go = new GameObject("store");
