@@ -114,7 +114,7 @@ namespace UnityEngine
 
 		public new T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public new T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public new T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
 		}
