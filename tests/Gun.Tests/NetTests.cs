@@ -159,20 +159,55 @@ public class NetTests : EngineTest
 		Assert.False(checkin.BtnAchieveReward.activeSelf);
 	}
 
-	[Fact]
-	public void BestScoreShowsInTheRankLists()
+	/// <summary>A rank slot as the leaderboard's prefab holds it: number, name, score and the two backgrounds.</summary>
+	static SlotLevelSummary SlotPrototype()
 	{
+		GameObject go = new GameObject("slot");
+		go.SetActive(false);
+		SlotLevelSummary slot = go.AddComponent<SlotLevelSummary>();
+		slot.number = Label("number", go.transform).gameObject.AddComponent<UIText>();
+		slot.userName = Label("name", go.transform);
+		slot.highscore = Label("score", go.transform).gameObject.AddComponent<UIText>();
+		slot.backgroundYou = new GameObject("you");
+		slot.backgroundYou.transform.parent = go.transform;
+		slot.backgroundFriend = new GameObject("friend");
+		slot.backgroundFriend.transform.parent = go.transform;
+		return slot;
+	}
+
+	[Fact]
+	public void BestScoresShowInTheLeaderboardAndTheDeadRankList()
+	{
+		Player player = Global.Instance.LocalPlayer;
+		player.ID = 7;
+		NetLogic.Instance.SendBestScoreRequest(2000, 5);
+		player.ID = 8;
 		NetLogic.Instance.SendBestScoreRequest(1234, 3);
-		int errorCode = -1;
-		NetLogic.Instance.SendGameRankListNewRequest(code => errorCode = code);
+
+		GameObject panel = new GameObject("PanelLeaderboard");
+		panel.SetActive(false);
+		panel.AddComponent<PanelLeaderboard>();
+		UI_RankList list = Make<UI_RankList>("UI_RankList");
+		list.transform.parent = panel.transform;
+		list.slotPrototype = SlotPrototype();
+		list.listRoot = list.transform;
+		panel.SetActive(true);
+		Assert.Equal(0, list.listRoot.childCount);
 		EngineLoop.Frame();
-		RankAttrib rank = Global.Instance.LocalPlayer.RankAttrib;
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(1, (int)rank.GGunStageScoreRankNum);
-		Assert.Equal(1234L, (long)rank.GGunStageScoreRankData.Single().RankValue);
-		rank.GGunStageScoreRankData.Clear();
-		NetLogic.Instance.SendUpdateDataRequest();
-		Assert.Equal(3, (int)rank.GGunStageScoreRankData.Single().MulitaryRank);
+		SlotLevelSummary[] slots = list.listRoot.GetComponentsInChildren<SlotLevelSummary>();
+		Assert.Equal(new[] { "2000", "1234" }, slots.Select(s => s.highscore.text));
+		Assert.Equal("2", slots[1].number.text);
+		Assert.True(slots[1].backgroundYou.activeSelf);
+
+		GameObject dead = new GameObject("UI_DeadRankList");
+		new GameObject("panel").transform.parent = dead.transform;
+		player.RankAttrib.GGunStageScoreRankData.Clear();
+		dead.AddComponent<UI_DeadRankList>();
+		EngineLoop.Frame();
+		Assert.True(dead.transform.GetChild(0).gameObject.activeSelf);
+		Assert.Equal(2, (int)player.RankAttrib.GGunStageScoreRankNum);
+		Assert.Equal(new[] { 5, 3 }, player.RankAttrib.GGunStageScoreRankData.Select(u => (int)u.MulitaryRank));
+		Assert.NotEqual(default, player.LastUpdateDataTime);
 	}
 
 	[Fact]
@@ -220,6 +255,10 @@ public class NetTests : EngineTest
 		EngineLoop.Frame();
 		Assert.Equal("发送成功！", form.Label_Log.text);
 		Assert.Equal("13800000000", server.Phones.Values.Single());
+		form.ActivityType = 2;
+		form.SendTelePhoneNumber();
+		EngineLoop.Frame();
+		Assert.Equal("13800000000", server.Phones.Single(kv => kv.Key.StartsWith("elite:11:")).Value);
 	}
 
 	[Fact]
