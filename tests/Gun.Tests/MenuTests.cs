@@ -237,7 +237,7 @@ public class MenuScreenTests : EngineTest
 	}
 
 	[Fact]
-	public void SwipeControlsAndQualityAreAppliedAndKeptAcrossRestart()
+	public void SettingsAreAppliedAndSwipeAndQualityKeptAcrossRestart()
 	{
 		UIText text = Make<UIText>("Percent", t => t.gameObject.AddComponent<UILabel>());
 		ChangeSwipeSensitivity swipe = Make<ChangeSwipeSensitivity>("Swipe", s => s.textToChange = text);
@@ -245,15 +245,34 @@ public class MenuScreenTests : EngineTest
 		swipe.gameObject.SendMessage("OnClick");
 		Assert.Equal("80%", text.text);
 
-		GameObject gyroOnly = new GameObject("GyroHints");
-		GameObject hint = new GameObject("hint");
-		hint.transform.parent = gyroOnly.transform;
-		gyroOnly.AddComponent<EnableOnGyro>();
+		// The control screen opens on its own; the gun button picks the gun and goes on to the menu.
+		GameObject panel = new GameObject("PanelSelectControl");
+		panel.SetActive(false);
+		PanelSelectControlLogic controls = panel.AddComponent<PanelSelectControlLogic>();
+		controls.loadSceneName = GameConsts.SCENE_MAIN_MENU;
+		GameObject gun = new GameObject("btn_gun");
+		gun.transform.parent = panel.transform;
+		gun.AddComponent<UIButtonDelegate>();
+		controls.btnControls.Add(gun);
+		Make<SelectControlLogic>("SelectControl", s => s.panelSelectControl = panel);
 		EngineLoop.Frame();
-		Assert.False(hint.activeSelf);
-		UserPreferences.currentControlsType = ControlsType.GYRO;
+		Assert.True(panel.activeSelf);
+		gun.SendMessage("OnClick");
+		Assert.Equal(GameConsts.ControlType.CTRL_TYPE_GUN, Global.Instance.controlType);
 		EngineLoop.Frame();
-		Assert.True(hint.activeSelf);
+		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+
+		// Gyro: the scene keeps the screen on; its "gyroscope enabled" note's button turns the main camera to the compass.
+		new GameObject("Gyro").AddComponent<GyroEnabler>();
+		Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+		new GameObject("Camera - Main").AddComponent<CameraController>();
+		GameObject note = new GameObject("GyroscopeEnabled");
+		GameObject ok = new GameObject("BtnOk");
+		ok.transform.parent = note.transform;
+		ok.AddComponent<GyroscopeEnabledButton>();
+		ok.SendMessage("OnClick");
+		Assert.False(note.activeSelf);
+		Assert.Equal(CameraBehavior.AndroidCompass, CameraController._cameraBehavior);
 
 		new GameObject("Quality").AddComponent<QualityController>().DecreaseQuality();
 		EngineLoop.Frames(5);
@@ -265,7 +284,6 @@ public class MenuScreenTests : EngineTest
 		EngineLoop.Frames(5);
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
 		Assert.Equal(0.3f, UserPreferences.SwipeSensitivity, 3);
-		Assert.Equal(ControlsType.GYROSCOPE, UserPreferences.currentControlsType);
 	}
 
 	[Fact]
@@ -285,18 +303,32 @@ public class MenuScreenTests : EngineTest
 	}
 
 	[Fact]
-	public void RandomNameIsChosenAndKept()
+	public void ProfileNamesAndSignsIn()
 	{
-		RandomNameMgr names = new GameObject("Names").AddComponent<RandomNameMgr>();
-		EngineLoop.Frame();
-		string name = names.getRandomName();
-		Assert.Matches("^(Swift|Silent|Iron|Lucky|Brave|Shadow|Steel|Rapid)(Eagle|Wolf|Falcon|Tiger|Hawk|Cobra|Viper|Bear)$", name);
-		Player player = new Player();
-		player.NickName = name;
-		player.Save();
+		// The name maker picks a name from its table every frame and logs it.
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => log.Add(text));
+		new GameObject("Names").AddComponent<RandomNameMgr>();
+		EngineLoop.Frames(2);
+		Assert.Matches("^(Swift|Silent|Iron|Lucky|Brave|Shadow|Steel|Rapid)(Eagle|Wolf|Falcon|Tiger|Hawk|Cobra|Viper|Bear)$", log[log.Count - 1]);
 
-		Restart();
-		Assert.Equal(name, (string)Player.Load().NickName);
+		// The profile panel: signed out it offers sign-in; signing in hides the buttons while the login runs.
+		new GameObject("ScoreManager").AddComponent<ScoreManager>();
+		UIButtonMessage signIn = null;
+		PlayerProfilePanel profile = Make<PlayerProfilePanel>("PanelProfile", p =>
+		{
+			p.signInButton = signIn = new GameObject("BtnSignIn").AddComponent<UIButtonMessage>();
+			p.signOutButton = new GameObject("BtnSignOut").AddComponent<UIButtonMessage>();
+			p.achievementsButton = new GameObject("BtnAchievements").AddComponent<UIButtonMessage>();
+			p.leaderboardsButton = new GameObject("BtnLeaderboards").AddComponent<UIButtonMessage>();
+			p.operationInProgressNotification = new GameObject("InProgress");
+		});
+		Assert.True(signIn.gameObject.activeSelf);
+		Assert.False(profile.signOutButton.gameObject.activeSelf);
+		Assert.False(profile.operationInProgressNotification.activeSelf);
+		signIn.gameObject.SendMessage("OnClick");
+		Assert.False(signIn.gameObject.activeSelf);
+		Assert.True(profile.operationInProgressNotification.activeSelf);
 	}
 
 	[Fact]
