@@ -237,7 +237,7 @@ public class MenuScreenTests : EngineTest
 	}
 
 	[Fact]
-	public void SettingsAreAppliedAndSwipeAndQualityKeptAcrossRestart()
+	public void SettingsAreAppliedAndKeptAcrossRestart()
 	{
 		UIText text = Make<UIText>("Percent", t => t.gameObject.AddComponent<UILabel>());
 		ChangeSwipeSensitivity swipe = Make<ChangeSwipeSensitivity>("Swipe", s => s.textToChange = text);
@@ -274,6 +274,12 @@ public class MenuScreenTests : EngineTest
 		Assert.False(note.activeSelf);
 		Assert.Equal(CameraBehavior.AndroidCompass, CameraController._cameraBehavior);
 
+		// Swipe or gyro: the settings' checkboxes store the checked one under the controls type key.
+		foreach (ControlsType type in new[] { ControlsType.SWIPE, ControlsType.GYRO })
+			Make<PersistentCheckbox>(type.ToString(), b => { b.ID = (int)type; b.PersistantStoreKeyName = "controlsType"; b.GetComponent<UIToggle>().eventReceiver = b.gameObject; });
+		EngineLoop.Frame();
+		GameObject.Find("GYRO").SendMessage("OnClick");
+
 		new GameObject("Quality").AddComponent<QualityController>().DecreaseQuality();
 		EngineLoop.Frames(5);
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -284,6 +290,7 @@ public class MenuScreenTests : EngineTest
 		EngineLoop.Frames(5);
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
 		Assert.Equal(0.3f, UserPreferences.SwipeSensitivity, 3);
+		Assert.Equal(ControlsType.GYRO, UserPreferences.currentControlsType);
 	}
 
 	[Fact]

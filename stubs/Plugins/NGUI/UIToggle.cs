@@ -11,6 +11,10 @@ public class UIToggle : MonoBehaviour
 	public bool startsActive = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
+	/// The older notification that a scene may wire: functionName is sent to eventReceiver with the new state.
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+
 	bool mIsActive = true;
 	bool mStarted;
 
@@ -40,5 +44,7 @@ public class UIToggle : MonoBehaviour
 		current = this;
 		EventDelegate.Execute(onChange);
 		current = before;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
 	}
 }
