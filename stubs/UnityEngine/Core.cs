@@ -80,17 +80,11 @@ namespace UnityEngine
 		}
 
 		public static void LoadLevel(string name) { EngineLoop.pendingLevel = name; }
-		public static AsyncOperation LoadLevelAsync(string name)
+		public static AsyncOperation LoadLevelAsync(string name) { return LoadAsync(name); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return LoadAsync("+" + name); }
+		static AsyncOperation LoadAsync(string level)
 		{
-			LoadLevel(name);
-			AsyncOperation op = new AsyncOperation();
-			EngineLoop.pendingOperations.Add(op);
-			return op;
-		}
-		public static AsyncOperation LoadLevelAdditiveAsync(string name)
-		{
-			EngineLoop.pendingLevel = "+" + name;
-			AsyncOperation op = new AsyncOperation();
+			AsyncOperation op = new AsyncOperation { level = level };
 			EngineLoop.pendingOperations.Add(op);
 			return op;
 		}
@@ -115,10 +109,13 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A scene loading in the background: it is loaded by the end of its first frame (progress 0.9) and
+	/// comes in at the end of a frame once allowSceneActivation is set.</summary>
 	public partial class AsyncOperation : YieldInstruction
 	{
+		internal string level;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 

@@ -43,7 +43,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 		}
 
-		/// <summary>Runs one frame: FixedUpdate, Start, Update, coroutines, LateUpdate, end of frame, destruction and scene loads.</summary>
+		/// <summary>Runs one frame: FixedUpdate, Start, Update, coroutines, LateUpdate, OnGUI, end of frame, destruction and scene loads.</summary>
 		public static void Frame()
 		{
 			Time.Advance();
@@ -53,6 +53,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.started) SendLifecycle(mb, "Update");
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.started) SendLifecycle(mb, "LateUpdate");
+			GUI.drawn.Clear();
+			foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.started) SendLifecycle(mb, "OnGUI");
 			RunCoroutines(true);
 			RunDestroys();
 			LoadPendingLevel();
@@ -251,6 +253,15 @@ namespace UnityEngine
 
 		internal static void LoadPendingLevel()
 		{
+			AsyncOperation activated = null;
+			foreach (AsyncOperation op in pendingOperations.ToArray())
+			{
+				op.progress = 0.9f;
+				if (!op.allowSceneActivation || activated != null || pendingLevel != null) continue;
+				activated = op;
+				pendingOperations.Remove(op);
+				pendingLevel = op.level;
+			}
 			if (pendingLevel == null) return;
 			string level = pendingLevel;
 			pendingLevel = null;
@@ -265,8 +276,7 @@ namespace UnityEngine
 				Application.loadedLevelName = level;
 				Application.loadedLevel = Application.LevelIndex(level);
 			}
-			foreach (AsyncOperation op in pendingOperations) op.isDone = true;
-			pendingOperations.Clear();
+			if (activated != null) { activated.progress = 1f; activated.isDone = true; }
 			foreach (MonoBehaviour mb in LiveBehaviours()) Invoke(mb, "OnLevelWasLoaded", Application.loadedLevel, true);
 		}
 

@@ -31,6 +31,41 @@ public class CoreTests : EngineTest
 	}
 
 	[Fact]
+	public void TheOtherLoadersOpenTheirNextScene()
+	{
+		// The logo stays two seconds.
+		new GameObject("logo").AddComponent<LogoTexture>().sceneName = "MainMenuSceneLoading";
+		EngineLoop.Frames(55);
+		Assert.Equal("", Application.loadedLevelName);
+		EngineLoop.Frames(10);
+		Assert.Equal("MainMenuSceneLoading", Application.loadedLevelName);
+
+		// The loading bar holds the scene back until it is full.
+		AsyncLoader loading = new GameObject("loading").AddComponent<AsyncLoader>();
+		loading.sceneName = "Tutorial";
+		EngineLoop.Frames(20);
+		Assert.Equal("MainMenuSceneLoading", Application.loadedLevelName);
+		EngineLoop.Frames(20);
+		Assert.Equal("Tutorial", Application.loadedLevelName);
+
+		// A failed stage's retry enters the same level again.
+		Global.Instance.levelManager.setCurrentLevel(1);
+		Global.Instance.selectResultInStage = Global.SelectInStageResult.SelectInStageResult_Failed_Retry;
+		new GameObject("toMenu").AddComponent<LoaderLogicToMainMenu>().sceneName = "MainMenuSceneLoading";
+		EngineLoop.Frames(35);
+		Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
+		Assert.Equal(1, Global.Instance.levelManager.getCurrentLevel());
+		Assert.Equal(Global.SelectInStageResult.SelectInStageResult_None, Global.Instance.selectResultInStage);
+
+		// The debug switch loads its scene when its button is clicked.
+		new GameObject("switch").AddComponent<SwitchScene>().scene = "MainMenuSceneLoading";
+		EngineLoop.Frame();
+		GUI.clicks.Add("Switch to MainMenuSceneLoading");
+		EngineLoop.Frame();
+		Assert.Equal("MainMenuSceneLoading", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void WaitingLoaderShowsATipAndLoadsAfterOneSecond()
 	{
 		GameObject tips = new GameObject("tips");
