@@ -1,7 +1,6 @@
 // Engine stand-in: members the run's scripts call that the engine files lack (input, text mesh,
 // render settings, frustum tests, transform matrices, particle emitters, static batching).
 // Input and rendering are inert: they hold the values set on them.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -25,9 +24,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -44,28 +41,23 @@ namespace UnityEngine
 		public Vector3 rawVector;
 	}
 
-	/// <summary>Input is inert: keys, buttons and touches are what a caller (a test) puts in.</summary>
+	/// <summary>Input is inert: no key, button or touch is ever down.</summary>
 	public static partial class Input
 	{
-		public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		public static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-		public static readonly bool[] mouseButtons = new bool[3], mouseButtonsDown = new bool[3], mouseButtonsUp = new bool[3];
-		public static readonly List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition;
 		public static Vector3 acceleration;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
 		public static readonly Gyroscope gyro = new Gyroscope();
 		public static readonly Compass compass = new Compass();
 
-		public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-		public static bool GetMouseButton(int button) { return mouseButtons[button]; }
-		public static bool GetMouseButtonDown(int button) { return mouseButtonsDown[button]; }
-		public static bool GetMouseButtonUp(int button) { return mouseButtonsUp[button]; }
-		public static int touchCount { get { return touchList.Count; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static int touchCount { get { return 0; } }
+		public static Touch GetTouch(int index) { throw new System.ArgumentOutOfRangeException("index"); }
 	}
 
 	public static partial class RenderSettings
@@ -75,8 +67,7 @@ namespace UnityEngine
 
 	public static partial class Handheld
 	{
-		public static int vibrations;
-		public static void Vibrate() { vibrations++; }
+		public static void Vibrate() { }
 	}
 
 	public static partial class StaticBatchingUtility
@@ -84,11 +75,10 @@ namespace UnityEngine
 		public static void Combine(GameObject staticBatchRoot) { }
 	}
 
-	/// <summary>Old particle emitter: holds the count of particles asked for.</summary>
+	/// <summary>Old particle emitter: inert.</summary>
 	public partial class ParticleEmitter : Component
 	{
-		public int emitted;
-		public void Emit() { emitted++; }
+		public void Emit() { }
 	}
 
 	public sealed partial class GameObject
