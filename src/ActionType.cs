@@ -5,8 +5,10 @@ public enum ActionType
 {
 	UpdateData = 2001,
 	GetAffiche = 2002,
+	Login = 2003,
 	GameRankListNew = 2006,
 	Checkin = 2008,
+	UpdateMisc = 2010,
 	GetNationalReward = 2014,
 	GetEliteReward = 2015,
 	SendBestScore = 2016,

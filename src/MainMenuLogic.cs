@@ -23,6 +23,7 @@ public class MainMenuLogic : MonoBehaviour {
     void Awake() {
         UserPreferences.TestMode = false;
         MonoSingleton<GetTimeStamp>.instance.Refresh();
+        NetLogic.Instance.SendStartRequests();
 
         // Registered here and removed in OnDestroy, so a destroyed menu never receives level
         // selection.

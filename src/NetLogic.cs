@@ -101,6 +101,53 @@ public class NetLogic
 		return errorCode;
 	}
 
+	/// <summary>
+	/// Seconds the server's misc settings stay current; until they first come in this launch, they are asked at once.
+	/// </summary>
+	private float updateMiscTimeInterval;
+
+	/// <summary>
+	/// At the game's start: the login when the player has no identity yet, then the misc settings when they are due.
+	/// </summary>
+	public void SendStartRequests()
+	{
+		if (!LocalPlayer.Registed)
+		{
+			SendLoginRequest();
+		}
+		if ((DateTime.Now - Global.Instance.LocalMisc.LastUpdateMiscTime).TotalSeconds >= updateMiscTimeInterval)
+		{
+			SendUpdateMiscRequest();
+		}
+	}
+
+	/// <summary>
+	/// The server gives the player an identity and the check-in configuration.
+	/// </summary>
+	private void SendLoginRequest()
+	{
+		Response2003Pack response;
+		if (Send(ActionType.Login, new Request2003Pack { UID = UID, ID = PlayerID }, out response) == NetConsts.NO_ERROR)
+		{
+			LocalPlayer.UID = response.UID;
+			LocalPlayer.ID = response.ID;
+			SetCheckin(response.CheckinID, response.LastCheckinTime, response.RewardItems);
+		}
+	}
+
+	private void SendUpdateMiscRequest()
+	{
+		GunMisc misc = Global.Instance.LocalMisc;
+		Response2010Pack response;
+		if (Send(ActionType.UpdateMisc, new Request2010Pack { UID = UID, ID = PlayerID, ConfigID = misc.ConfigID }, out response) == NetConsts.NO_ERROR)
+		{
+			updateMiscTimeInterval = response.UpdateMiscTimeInterval;
+			misc.ConfigID = response.ConfigID;
+			misc.LastUpdateMiscTime = DateTime.Now;
+			misc.LoadData(ProtoBufUtils.Deserialize<GunMiscData>(response.BinaryMiscData));
+		}
+	}
+
 	public void SendUpdateDataRequest()
 	{
 		Response2001Pack response;
@@ -115,6 +162,7 @@ public class NetLogic
 			player.CanRankReward = response.CanRankReward;
 			player.LastUpdateDataTime = DateTime.Now;
 			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
+			player.Save();
 		}
 	}
 
@@ -125,6 +173,7 @@ public class NetLogic
 		if (errorCode == NetConsts.NO_ERROR)
 		{
 			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
+			LocalPlayer.Save();
 		}
 		if (callback != null) Reply(() => callback(errorCode));
 	}
@@ -168,25 +217,31 @@ public class NetLogic
 		int errorCode = Send(ActionType.Checkin, new Request2008Pack { UID = UID, ID = PlayerID }, out response);
 		if (errorCode == NetConsts.NO_ERROR)
 		{
-			CheckinAttrib checkin = LocalPlayer.CheckinAttrib;
-			checkin.CheckinID = response.CheckinID;
-			checkin.CheckinDays = response.CheckinDays;
-			checkin.LastCheckinTime = response.LastCheckinTime;
-			if (response.RewardItems != null)
-			{
-				checkin.CheckinItems.Clear();
-				foreach (CheckinRewardItem reward in response.RewardItems)
-				{
-					CheckinItem item = new CheckinItem();
-					item.Day = reward.Day;
-					item.ItemKey = reward.ItemKey;
-					item.Count = reward.Count;
-					checkin.CheckinItems.Add(item);
-				}
-			}
-			LocalPlayer.LastGetCheckinDataTime = DateTime.Now;
+			LocalPlayer.CheckinAttrib.CheckinDays = response.CheckinDays;
+			SetCheckin(response.CheckinID, response.LastCheckinTime, response.RewardItems);
 		}
 		if (callback != null) Reply(() => callback(errorCode));
+	}
+
+	private void SetCheckin(int checkinID, DateTime lastCheckinTime, List<CheckinRewardItem> rewardItems)
+	{
+		CheckinAttrib checkin = LocalPlayer.CheckinAttrib;
+		checkin.CheckinID = checkinID;
+		checkin.LastCheckinTime = lastCheckinTime;
+		if (rewardItems != null)
+		{
+			checkin.CheckinItems.Clear();
+			foreach (CheckinRewardItem reward in rewardItems)
+			{
+				CheckinItem item = new CheckinItem();
+				item.Day = reward.Day;
+				item.ItemKey = reward.ItemKey;
+				item.Count = reward.Count;
+				checkin.CheckinItems.Add(item);
+			}
+		}
+		LocalPlayer.LastGetCheckinDataTime = DateTime.Now;
+		LocalPlayer.Save();
 	}
 
 	public void SendBestScoreRequest(int score, int militaryRank)
@@ -195,6 +250,7 @@ public class NetLogic
 		if (Send(ActionType.SendBestScore, new Request2016Pack { UID = UID, ID = PlayerID, GunStageScore = score, MulitaryRank = militaryRank }, out response) == NetConsts.NO_ERROR)
 		{
 			LocalPlayer.RankAttrib.GunStageScore = score;
+			LocalPlayer.Save();
 		}
 	}
 
@@ -234,6 +290,7 @@ public class NetLogic
 		{
 			LocalPlayer.AfficheMsg = response.AfficheMsg;
 			LocalPlayer.LastAfficheMsgTime = DateTime.Now;
+			LocalPlayer.Save();
 		}
 		if (callback != null) Reply(() => callback(errorCode));
 	}
@@ -263,6 +320,7 @@ public class NetLogic
 		if (errorCode == NetConsts.NO_ERROR)
 		{
 			LocalPlayer.NationalActivity.LastRewardTime = new DateTime(response.LastRewardTime);
+			LocalPlayer.Save();
 			Reply(() => callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID));
 		}
 		else
@@ -278,6 +336,7 @@ public class NetLogic
 		if (errorCode == NetConsts.NO_ERROR)
 		{
 			LocalPlayer.EliteActivity.LastRewardTime = new DateTime(response.LastRewardTime);
+			LocalPlayer.Save();
 			Reply(() => callback(errorCode, response.ItemKey, response.ItemCount, response.ActivityID));
 		}
 		else

@@ -1,7 +1,7 @@
 // Stands in for the game server: listens on loopback, reads each request with the game's own packs (4-byte head
 // length, MessagePack head, body; EncodeType 1 in the top bits of MsgId means an LZPSS body) and answers with a
-// ResponsePack head and the reply pack. Gift codes, notices and rewards come from data.json; scores and stars sent by
-// earlier requests make up the rank lists.
+// ResponsePack head and the reply pack. Gift codes, notices, rewards and the misc settings come from data.json; scores
+// and stars sent by earlier requests make up the rank lists; each new install is given its own identity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,9 @@ namespace GameServer
 			public Reward NationalReward { get; set; }
 			public Reward EliteReward { get; set; }
 			public float CurrentBuyCurrencyMulti { get; set; }
+			public int MiscConfigID { get; set; }
+			public float UpdateMiscTimeInterval { get; set; }
+			public GunMiscData Misc { get; set; }
 		}
 
 		class Score
@@ -55,6 +58,7 @@ namespace GameServer
 		readonly Dictionary<string, DateTime> lastCheckin = new Dictionary<string, DateTime>();
 		readonly Dictionary<string, int> checkinDays = new Dictionary<string, int>();
 		readonly HashSet<string> claimed = new HashSet<string>();
+		readonly Dictionary<string, int> playerIds = new Dictionary<string, int>();
 		public readonly Dictionary<string, string> Phones = new Dictionary<string, string>();
 		public readonly List<Request2020Pack> Recharges = new List<Request2020Pack>();
 
@@ -178,6 +182,17 @@ namespace GameServer
 					var req = ProtoBufUtils.Deserialize<Request2002Pack>(body);
 					return new Response2002Pack { ID = req.ID, UID = req.UID, AfficheMsg = Config.Affiche };
 				}
+				case 2003:
+				{
+					// A new identity for an install that has none; a known one gets its own back, with its check-in state.
+					var req = ProtoBufUtils.Deserialize<Request2003Pack>(body);
+					string uid = string.IsNullOrEmpty(req.UID) ? Guid.NewGuid().ToString("N") : req.UID;
+					int id;
+					if (!playerIds.TryGetValue(uid, out id)) playerIds[uid] = id = 10001 + playerIds.Count;
+					DateTime last;
+					lastCheckin.TryGetValue(uid, out last);
+					return new Response2003Pack { UID = uid, ID = id, CheckinID = Config.CheckinID, LastCheckinTime = last, RewardItems = Config.CheckinItems };
+				}
 				case 2006:
 				{
 					var req = ProtoBufUtils.Deserialize<Request2006Pack>(body);
@@ -197,6 +212,11 @@ namespace GameServer
 					checkinDays[key] = days;
 					lastCheckin[key] = now;
 					return new Response2008Pack { ID = req.ID, UID = req.UID, CheckinID = Config.CheckinID, CheckinDays = days, LastCheckinTime = now, RewardItems = Config.CheckinItems };
+				}
+				case 2010:
+				{
+					var req = ProtoBufUtils.Deserialize<Request2010Pack>(body);
+					return new Response2010Pack { ID = req.ID, UID = req.UID, ConfigID = Config.MiscConfigID, UpdateMiscTimeInterval = Config.UpdateMiscTimeInterval, BinaryMiscData = ProtoBufUtils.Serialize(Config.Misc, true) };
 				}
 				case 2014:
 				{

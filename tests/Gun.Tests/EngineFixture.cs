@@ -23,11 +23,13 @@ public abstract class EngineTest : IDisposable
 		typeof(Global).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
-	/// <summary>As on a restart: the objects are gone and the prefs are read again from their file.</summary>
+	/// <summary>As on a restart: the objects are gone, and the prefs and the game's state across scenes are read again
+	/// from their file.</summary>
 	protected static void Restart()
 	{
 		PlayerPrefs.Save();
 		EngineLoop.Reset();
+		typeof(Global).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public virtual void Dispose()

@@ -118,32 +118,89 @@ public class NetTests : EngineTest
 		Assert.Equal(500f, UserPreferences.SoftCurrency);
 	}
 
-	[Fact]
-	public void CheckinScreenCreditsTodaysRewardOncePerDay()
+	/// <summary>The check-in screen and its red point, after the main menu's start has talked to the server.</summary>
+	static (UI_MessageBox, UI_EverdayAchieve, RedPoint) CheckinScreen()
 	{
-		Player player = Global.Instance.LocalPlayer;
-		// As saved from an earlier day: the check-in configuration and its rewards.
-		player.CheckinAttrib = new CheckinAttrib { CheckinID = 1, LastCheckinTime = DateTime.Now.AddDays(-1) };
-		foreach (CheckinRewardItem reward in server.Config.CheckinItems)
-		{
-			player.CheckinAttrib.CheckinItems.Add(new CheckinItem { Day = reward.Day, ItemKey = reward.ItemKey, Count = reward.Count });
-		}
+		Make<MainMenuLogic>("MainMenuLogic");
 		var (_, box, checkin) = Popups();
+		RedPoint redPoint = Make<RedPoint>("RedPoint");
+		redPoint.mRedPointType = RedPointType.RT_EVERDAYACHIEVE;
+		redPoint.RedPointObj = new GameObject("dot");
 		EngineLoop.Frame();
 		checkin.ShowWindow();
+		return (box, checkin, redPoint);
+	}
+
+	[Fact]
+	public void FreshInstallChecksInOnDayOneAndFindsItClaimedAfterRestart()
+	{
+		var (box, checkin, redPoint) = CheckinScreen();
+		Assert.True(redPoint.RedPointObj.activeSelf);
 		Assert.True(checkin.BtnAchieveReward.activeSelf);
 
 		checkin.AchieveReward();
 		EngineLoop.Frame();
-		Assert.Equal(1, (int)player.CheckinAttrib.CheckinDays);
 		Assert.Equal(100f, UserPreferences.SoftCurrency);
 		Assert.Equal("每日奖励", box.Tittle.text);
 		Assert.False(checkin.BtnAchieveReward.activeSelf);
-		Assert.True(checkin.EverdayItemListParent.GetChild(0).GetChild(2).gameObject.activeSelf);
 
-		checkin.AchieveReward();
-		EngineLoop.Frame();
-		Assert.Equal(100f, UserPreferences.SoftCurrency);
+		Restart();
+		(_, checkin, redPoint) = CheckinScreen();
+		Assert.False(redPoint.RedPointObj.activeSelf);
+		Assert.False(checkin.BtnAchieveReward.activeSelf);
+		Assert.True(checkin.EverdayItemListParent.GetChild(0).GetChild(2).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void EachFreshInstallIsAPlayerOfItsOwn()
+	{
+		for (int install = 1; install <= 2; install++)
+		{
+			PlayerPrefs.DeleteAll();
+			Restart();
+			Make<MainMenuLogic>("MainMenuLogic");
+			RedeemCode redeem = Make<RedeemCode>("RedeemCode");
+			redeem.uiinput = redeem.gameObject.AddComponent<UIInputClick>();
+			Popups();
+			redeem.uiinput.value = "WELCOME2015";
+			redeem.OnClickOK();
+			EngineLoop.Frame();
+			Assert.Equal(500f, UserPreferences.SoftCurrency);
+			NetLogic.Instance.SendBestScoreRequest(100 * install, 1);
+		}
+		NetLogic.Instance.SendGameRankListNewRequest(null);
+		Assert.Equal(2, Global.Instance.LocalPlayer.RankAttrib.GGunStageScoreRankData.Count);
+		Assert.Equal(1, (int)Global.Instance.LocalPlayer.RankAttrib.GGunStageScoreRankNum);
+	}
+
+	[Fact]
+	public void ServerMiscSettingsAreUsedAndKeptWithTheServerDown()
+	{
+		Make<MainMenuLogic>("MainMenuLogic");
+		Restart();
+		server.Stop();
+		Make<MainMenuLogic>("MainMenuLogic");
+		// The armory's try offer with too few eagles: the purchase popup opens where the server allows buying in the game.
+		GameObject go = new GameObject("ArmoryTryPopup");
+		go.AddComponent<UIPlayTween>();
+		ArmoryTryPopup popup = go.AddComponent<ArmoryTryPopup>();
+		popup.purchasePopup = GearScreens.PurchasePopup();
+		popup.buyButton = new GameObject("buy");
+		popup.exitButton = new GameObject("exit");
+		popup.labelCostPrice = Label("cost", go.transform);
+		popup.labelReducePrice = Label("reduce", go.transform);
+		popup.labelArmoryName = Label("name", go.transform);
+		popup.weaponIcon = new GameObject("icon").AddComponent<UISprite>();
+		WeaponItem weapon = RunScene.Weapon("ak47", 10f, 30);
+		weapon.price = 50;
+		UISprite nameTag = GearScreens.Prefab("Prefabs/GUI/items/" + weapon.gameObjectName).GetComponent<UISprite>();
+		nameTag.atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+		nameTag.atlas.spriteList.Add(new UISpriteData());
+		nameTag.spriteName = "Sprite";
+		new GameObject("Store").AddComponent<PMPurchaseController>().Products = new List<PMProductInfo> { new PMProductInfo { productType = PMProductType.HardCurrency, value = 100 } };
+		popup.PushPanel(weapon, null, null);
+		GearScreens.Click(popup.buyButton);
+		Assert.True(popup.purchasePopup.gameObject.activeSelf);
 	}
 
 	[Fact]
