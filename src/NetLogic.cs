@@ -107,7 +107,8 @@ public class NetLogic
 	private float updateMiscTimeInterval;
 
 	/// <summary>
-	/// At the game's start: the login when the player has no identity yet, then the misc settings when they are due.
+	/// At the game's start: the login when the player has no identity yet, the misc settings when they are due, and
+	/// the update data.
 	/// </summary>
 	public void SendStartRequests()
 	{
@@ -119,6 +120,7 @@ public class NetLogic
 		{
 			SendUpdateMiscRequest();
 		}
+		SendUpdateDataRequest();
 	}
 
 	/// <summary>
@@ -163,6 +165,121 @@ public class NetLogic
 			player.LastUpdateDataTime = DateTime.Now;
 			SetRankList(response.GGunStageScoreRankNum, response.GGunStageScoreRankData);
 			player.Save();
+			// The activities the player can join, fetched when the player's record holds another (-1: none).
+			if (response.NationalActivityID != -1 && response.NationalActivityID != (int)player.NationalActivity.ActivityID)
+			{
+				SendGetNationalActivityRequest(response.NationalActivityID);
+			}
+			if (response.EliteActivityID != -1 && response.EliteActivityID != (int)player.EliteActivity.ActivityID)
+			{
+				SendGetEliteActivityRequest(response.EliteActivityID);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The national activity's dates, reward and targets, and the player's totals toward them.
+	/// </summary>
+	private void SendGetNationalActivityRequest(int activityId)
+	{
+		Response2011Pack response;
+		if (Send(ActionType.GetNationalActivity, new Request2011Pack { UID = UID, ID = PlayerID, ActivityID = activityId }, out response) == NetConsts.NO_ERROR)
+		{
+			NationalActivityAttrib activity = LocalPlayer.NationalActivity;
+			ActivityInf info = response.Activity;
+			activity.ActivityID = info.ActivityID;
+			activity.BeginTime = info.BeginTime;
+			activity.EndTime = info.EndTime;
+			activity.NextRoundTime = info.NextRoundTime;
+			activity.ItemKey = info.ItemKey;
+			activity.ItemCount = info.ItemCount;
+			activity.EntityReward = info.EntityReward;
+			activity.EntityDesc = info.EntityDesc;
+			activity.AccumStageScoreNeed = info.AccumStageScoreNeed;
+			activity.AccumStageKillNeed = info.AccumStageKillNeed;
+			activity.AccumStageCoinNeed = info.AccumStageCoinNeed;
+			activity.AccumStageBossNeed = info.AccumStageBossNeed;
+			activity.AccumStageItemNeed = info.AccumStageItemNeed;
+			activity.AccumStageGrenadeNeed = info.AccumStageGrenadeNeed;
+			activity.AccumStageMissileNeed = info.AccumStageMissileNeed;
+			activity.AccumStageScore = response.AccumStageScore;
+			activity.AccumStageKillNum = response.AccumStageKillNum;
+			activity.AccumStageCoinNum = response.AccumStageCoinNum;
+			activity.AccumStageBossNum = response.AccumStageBossNum;
+			activity.AccumStageItemNum = response.AccumStageItemNum;
+			activity.AccumStageGrenadeNum = response.AccumStageGrenadeNum;
+			activity.AccumStageMissileNum = response.AccumStageMissileNum;
+			LocalPlayer.Save();
+		}
+	}
+
+	/// <summary>
+	/// The same for the elite activity.
+	/// </summary>
+	private void SendGetEliteActivityRequest(int activityId)
+	{
+		Response2012Pack response;
+		if (Send(ActionType.GetEliteActivity, new Request2012Pack { UID = UID, ID = PlayerID, ActivityID = activityId }, out response) == NetConsts.NO_ERROR)
+		{
+			EliteActivityAttrib activity = LocalPlayer.EliteActivity;
+			ActivityInf info = response.Activity;
+			activity.ActivityID = info.ActivityID;
+			activity.BeginTime = info.BeginTime;
+			activity.EndTime = info.EndTime;
+			activity.NextRoundTime = info.NextRoundTime;
+			activity.ItemKey = info.ItemKey;
+			activity.ItemCount = info.ItemCount;
+			activity.EntityReward = info.EntityReward;
+			activity.EntityDesc = info.EntityDesc;
+			activity.AccumStageScoreNeed = info.AccumStageScoreNeed;
+			activity.AccumStageKillNeed = info.AccumStageKillNeed;
+			activity.AccumStageCoinNeed = info.AccumStageCoinNeed;
+			activity.AccumStageBossNeed = info.AccumStageBossNeed;
+			activity.AccumStageItemNeed = info.AccumStageItemNeed;
+			activity.AccumStageGrenadeNeed = info.AccumStageGrenadeNeed;
+			activity.AccumStageMissileNeed = info.AccumStageMissileNeed;
+			activity.AccumStageScore = response.AccumStageScore;
+			activity.AccumStageKillNum = response.AccumStageKillNum;
+			activity.AccumStageCoinNum = response.AccumStageCoinNum;
+			activity.AccumStageBossNum = response.AccumStageBossNum;
+			activity.AccumStageItemNum = response.AccumStageItemNum;
+			activity.AccumStageGrenadeNum = response.AccumStageGrenadeNum;
+			activity.AccumStageMissileNum = response.AccumStageMissileNum;
+			LocalPlayer.Save();
+		}
+	}
+
+	/// <summary>
+	/// A finished run's counts; the reply holds the player's totals toward both activities. Deaths, eagles, items and
+	/// the like that the run does not count go as 0.
+	/// </summary>
+	public void SendStageResultRequest(ScoreManager score)
+	{
+		Request2013Pack request = new Request2013Pack { UID = UID, ID = PlayerID, GunStageScore = (int)score.GetStageScore,
+			StageKillNum = score.KillCount, StageHeadshotNum = score.HeadshotNum, StageCoinNum = score.CoinsHit,
+			StageEagleNum = score.EaglesCollected, StageBossNum = score.BossKilledCount, StageItemNum = score.ItemsCollected,
+			StageGrenadaNum = score.GrenadeCount, StageMissileNum = score.MissileCount,
+			StageHeadshotKillNum = score.HeadshotKillNum, StageCoinCollectedNum = score.CoinsCollected };
+		Response2013Pack response;
+		if (Send(ActionType.SendStageResult, request, out response) == NetConsts.NO_ERROR)
+		{
+			NationalActivityAttrib national = LocalPlayer.NationalActivity;
+			national.AccumStageScore = response.NationalAccumStageScore;
+			national.AccumStageKillNum = response.NationalAccumKillNum;
+			national.AccumStageCoinNum = response.NationalAccumCoinNum;
+			national.AccumStageBossNum = response.NationalBossNum;
+			national.AccumStageItemNum = response.NationalItemNum;
+			national.AccumStageGrenadeNum = response.NationalGrenadeNum;
+			national.AccumStageMissileNum = response.NationalMissileNum;
+			EliteActivityAttrib elite = LocalPlayer.EliteActivity;
+			elite.AccumStageScore = response.EliteAccumStageScore;
+			elite.AccumStageKillNum = response.EliteAccumKillNum;
+			elite.AccumStageCoinNum = response.EliteAccumCoinNum;
+			elite.AccumStageBossNum = response.EliteBossNum;
+			elite.AccumStageItemNum = response.EliteItemNum;
+			elite.AccumStageGrenadeNum = response.EliteGrenadeNum;
+			elite.AccumStageMissileNum = response.EliteMissileNum;
+			LocalPlayer.Save();
 		}
 	}
 

@@ -34,6 +34,7 @@ public class QuickReviveProgress : MonoBehaviour
     if (reviveTimer < 0f)
     {
       NetLogic.Instance.SendUploadLevelStarRequest(null);
+      NetLogic.Instance.SendStageResultRequest(ScoreManager.Instance);
       if (Platform.CHANNEL_IDENTITY_YIXIN == Platform.ChannelIdentity)
       {
         Platform.Instance.SendUploadStarsRequest();

@@ -1,7 +1,8 @@
 // Stands in for the game server: listens on loopback, reads each request with the game's own packs (4-byte head
 // length, MessagePack head, body; EncodeType 1 in the top bits of MsgId means an LZPSS body) and answers with a
-// ResponsePack head and the reply pack. Gift codes, notices, rewards and the misc settings come from data.json; scores
-// and stars sent by earlier requests make up the rank lists; each new install is given its own identity.
+// ResponsePack head and the reply pack. Gift codes, notices, the activities and the misc settings come from data.json;
+// scores and stars sent by earlier requests make up the rank lists, and run reports the activities' totals; each new
+// install is given its own identity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,21 +18,14 @@ namespace GameServer
 {
 	public class Server
 	{
-		public class Reward
-		{
-			public int ActivityID { get; set; }
-			public string ItemKey { get; set; }
-			public int ItemCount { get; set; }
-		}
-
 		public class Data
 		{
 			public string Affiche { get; set; }
 			public int CheckinID { get; set; }
 			public List<CheckinRewardItem> CheckinItems { get; set; }
 			public Dictionary<string, List<Gun.MessagePack.GearItem>> GiftCodes { get; set; }
-			public Reward NationalReward { get; set; }
-			public Reward EliteReward { get; set; }
+			public ActivityInf NationalActivity { get; set; }
+			public ActivityInf EliteActivity { get; set; }
 			public float CurrentBuyCurrencyMulti { get; set; }
 			public int MiscConfigID { get; set; }
 			public float UpdateMiscTimeInterval { get; set; }
@@ -43,6 +37,12 @@ namespace GameServer
 			public int ID;
 			public long Value;
 			public int MulitaryRank;
+		}
+
+		/// <summary>A player's totals toward an activity, added up from the run reports.</summary>
+		class Totals
+		{
+			public int Score, Kill, Die, Coin, Boss, Item, Grenade, Missile;
 		}
 
 		/// <summary>A refusal: the reply carries this code and text and no body.</summary>
@@ -59,6 +59,7 @@ namespace GameServer
 		readonly Dictionary<string, int> checkinDays = new Dictionary<string, int>();
 		readonly HashSet<string> claimed = new HashSet<string>();
 		readonly Dictionary<string, int> playerIds = new Dictionary<string, int>();
+		readonly Dictionary<string, Totals> totals = new Dictionary<string, Totals>();
 		public readonly Dictionary<string, string> Phones = new Dictionary<string, string>();
 		public readonly List<Request2020Pack> Recharges = new List<Request2020Pack>();
 
@@ -175,7 +176,8 @@ namespace GameServer
 					var req = ProtoBufUtils.Deserialize<Request2001Pack>(body);
 					byte[] rankData;
 					int rankNum = RankList(Key(req.UID, req.ID), out rankData);
-					return new Response2001Pack { ID = req.ID, UID = req.UID, GGunStageScoreRankNum = rankNum, GGunStageScoreRankData = rankData };
+					return new Response2001Pack { ID = req.ID, UID = req.UID, GGunStageScoreRankNum = rankNum, GGunStageScoreRankData = rankData,
+						NationalActivityID = Config.NationalActivity.ActivityID, EliteActivityID = Config.EliteActivity.ActivityID };
 				}
 				case 2002:
 				{
@@ -218,16 +220,53 @@ namespace GameServer
 					var req = ProtoBufUtils.Deserialize<Request2010Pack>(body);
 					return new Response2010Pack { ID = req.ID, UID = req.UID, ConfigID = Config.MiscConfigID, UpdateMiscTimeInterval = Config.UpdateMiscTimeInterval, BinaryMiscData = ProtoBufUtils.Serialize(Config.Misc, true) };
 				}
+				case 2011:
+				{
+					var req = ProtoBufUtils.Deserialize<Request2011Pack>(body);
+					Totals t = TotalsOf(Key(req.UID, req.ID), Config.NationalActivity);
+					return new Response2011Pack { ID = req.ID, UID = req.UID, Activity = Config.NationalActivity, AccumStageScore = t.Score, AccumStageKillNum = t.Kill,
+						AccumStageCoinNum = t.Coin, AccumStageBossNum = t.Boss, AccumStageItemNum = t.Item, AccumStageGrenadeNum = t.Grenade, AccumStageMissileNum = t.Missile };
+				}
+				case 2012:
+				{
+					var req = ProtoBufUtils.Deserialize<Request2012Pack>(body);
+					Totals t = TotalsOf(Key(req.UID, req.ID), Config.EliteActivity);
+					return new Response2012Pack { ID = req.ID, UID = req.UID, Activity = Config.EliteActivity, AccumStageScore = t.Score, AccumStageKillNum = t.Kill,
+						AccumStageCoinNum = t.Coin, AccumStageBossNum = t.Boss, AccumStageItemNum = t.Item, AccumStageGrenadeNum = t.Grenade, AccumStageMissileNum = t.Missile };
+				}
+				case 2013:
+				{
+					var req = ProtoBufUtils.Deserialize<Request2013Pack>(body);
+					string key = Key(req.UID, req.ID);
+					foreach (ActivityInf activity in new[] { Config.NationalActivity, Config.EliteActivity })
+					{
+						Totals t = TotalsOf(key, activity);
+						t.Score += req.GunStageScore;
+						t.Kill += req.StageKillNum;
+						t.Die += req.StageDieNum;
+						t.Coin += req.StageCoinNum;
+						t.Boss += req.StageBossNum;
+						t.Item += req.StageItemNum;
+						t.Grenade += req.StageGrenadaNum;
+						t.Missile += req.StageMissileNum;
+					}
+					Totals n = TotalsOf(key, Config.NationalActivity), e = TotalsOf(key, Config.EliteActivity);
+					return new Response2013Pack { ID = req.ID, UID = req.UID,
+						NationalActivityID = Config.NationalActivity.ActivityID, NationalAccumStageScore = n.Score, NationalAccumKillNum = n.Kill, NationalAccumDieNum = n.Die,
+						NationalAccumCoinNum = n.Coin, NationalBossNum = n.Boss, NationalItemNum = n.Item, NationalGrenadeNum = n.Grenade, NationalMissileNum = n.Missile,
+						EliteActivityID = Config.EliteActivity.ActivityID, EliteAccumStageScore = e.Score, EliteAccumKillNum = e.Kill, EliteAccumDieNum = e.Die,
+						EliteAccumCoinNum = e.Coin, EliteBossNum = e.Boss, EliteItemNum = e.Item, EliteGrenadeNum = e.Grenade, EliteMissileNum = e.Missile };
+				}
 				case 2014:
 				{
 					var req = ProtoBufUtils.Deserialize<Request2014Pack>(body);
-					Reward reward = Claim(Key(req.UID, req.ID), Config.NationalReward);
+					ActivityInf reward = Claim(Key(req.UID, req.ID), Config.NationalActivity);
 					return new Response2014Pack { ID = req.ID, UID = req.UID, ItemKey = reward.ItemKey, ItemCount = reward.ItemCount, ActivityID = reward.ActivityID, LastRewardTime = DateTime.Now.Ticks };
 				}
 				case 2015:
 				{
 					var req = ProtoBufUtils.Deserialize<Request2015Pack>(body);
-					Reward reward = Claim(Key(req.UID, req.ID), Config.EliteReward);
+					ActivityInf reward = Claim(Key(req.UID, req.ID), Config.EliteActivity);
 					return new Response2015Pack { ID = req.ID, UID = req.UID, ItemKey = reward.ItemKey, ItemCount = reward.ItemCount, ActivityID = reward.ActivityID, LastRewardTime = DateTime.Now.Ticks };
 				}
 				case 2016:
@@ -302,10 +341,22 @@ namespace GameServer
 			return own;
 		}
 
-		Reward Claim(string key, Reward reward)
+		Totals TotalsOf(string key, ActivityInf activity)
 		{
-			if (!claimed.Add("activity:" + reward.ActivityID + ":" + key)) throw new Refusal(4, "reward already claimed");
-			return reward;
+			Totals t;
+			if (!totals.TryGetValue(activity.ActivityID + ":" + key, out t)) totals[activity.ActivityID + ":" + key] = t = new Totals();
+			return t;
+		}
+
+		/// <summary>The activity's reward, once the player's totals reach each of its targets.</summary>
+		ActivityInf Claim(string key, ActivityInf activity)
+		{
+			Totals t = TotalsOf(key, activity);
+			if (t.Score < activity.AccumStageScoreNeed || t.Kill < activity.AccumStageKillNeed || t.Coin < activity.AccumStageCoinNeed
+				|| t.Boss < activity.AccumStageBossNeed || t.Item < activity.AccumStageItemNeed || t.Grenade < activity.AccumStageGrenadeNeed
+				|| t.Missile < activity.AccumStageMissileNeed) throw new Refusal(6, "activity target not reached");
+			if (!claimed.Add("activity:" + activity.ActivityID + ":" + key)) throw new Refusal(4, "reward already claimed");
+			return activity;
 		}
 
 		void Join(string kind, string key, int activityId, string phone)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Gun.MessagePack;
 using UnityEngine;
 using Xunit;
@@ -318,52 +319,78 @@ public class NetTests : EngineTest
 		Assert.Equal("13800000000", server.Phones.Single(kv => kv.Key.StartsWith("elite:11:")).Value);
 	}
 
-	[Fact]
-	public void NationalActivityScreenClaimsAReachedTarget()
+	/// <summary>An activity screen (national and elite have the same fields), closed until the player opens it.</summary>
+	static T ActivityScreen<T>() where T : MonoBehaviour
 	{
-		NationalActivityAttrib activity = Global.Instance.LocalPlayer.NationalActivity = new NationalActivityAttrib
-		{
-			ActivityID = 11, BeginTime = DateTime.Now.AddDays(-1), EndTime = DateTime.Now.AddDays(1),
-			AccumStageScoreNeed = 100, AccumStageScore = 150, ItemKey = "coin", ItemCount = 1000
-		};
-		Popups();
-		GameObject go = new GameObject("UI_NationalActivity");
+		GameObject go = new GameObject(typeof(T).Name);
 		go.SetActive(false);
-		UI_NationalActivity screen = go.AddComponent<UI_NationalActivity>();
-		screen.ValidTran = new GameObject("valid").transform;
-		screen.NoValidTran = new GameObject("novalid").transform;
-		Label("text", screen.NoValidTran);
-		screen.Label_CurText = Label("cur", go.transform);
-		screen.Label_TargetText = Label("target", go.transform);
-		screen.Label_NeedText = Label("need", go.transform);
-		screen.Label_NeedScore = Label("needScore", go.transform);
-		screen.Label_CurAccumulateScore = Label("curScore", go.transform);
-		screen.Label_TargetAccumulateScore = Label("targetScore", go.transform);
-		screen.Label_AchieveItem = Label("item", go.transform);
-		screen.Sprite_AchieveItem = new GameObject("icon").AddComponent<UISprite>();
-		screen.AchieveItemCanBeDone = new GameObject("done").transform;
-		screen.Label_RemainTime = Label("remain", go.transform);
-		screen.Label_BodyGift = Label("gift", go.transform);
-		go.SetActive(true);
-		Assert.True(screen.ValidTran.gameObject.activeSelf);
-		Assert.Equal("金币 1000", screen.Label_AchieveItem.text);
+		T screen = go.AddComponent<T>();
+		foreach (FieldInfo field in typeof(T).GetFields())
+		{
+			GameObject part = new GameObject(field.Name);
+			part.transform.parent = go.transform;
+			Label("text", part.transform);
+			field.SetValue(screen, field.FieldType == typeof(Transform) ? part.transform : part.AddComponent(field.FieldType));
+		}
+		return screen;
+	}
 
-		EngineLoop.Frame();
-		Assert.Equal(1000f, UserPreferences.SoftCurrency);
-		Assert.False(activity.CanAchieveAward);
-		Assert.True(screen.AchieveItemCanBeDone.gameObject.activeSelf);
+	/// <summary>An endless run: its score made, one enemy killed, then the death whose revive countdown runs out.</summary>
+	static void Run(int score)
+	{
+		RunScene scene = new RunScene();
+		scene.reviveProgress.ReviveMaxTime = 0.1f;
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(0), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+		EnemyHitHelpers.HitEnemyLogic(wave.spawns[0].enemy, 100, Vector3.zero, scene.weapon.CurrentWeapon, false);
+		ScoreManager.Instance.AddToStageScore(score);
+		scene.health.TakeDamage(1000);
+		Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 90));
 	}
 
 	[Fact]
-	public void ActivityRewardIsRefusedTheSecondTime()
+	public void RunsCountTowardTheActivitiesWhoseScreensPayOnceTheTargetIsReached()
 	{
-		var rewards = new List<string>();
-		Action<int, string, int, int> collect = (code, key, count, id) => rewards.Add(code + ":" + key + ":" + count + ":" + id);
-		NetLogic.Instance.SendGetEliteRewardRequest(collect);
-		NetLogic.Instance.SendGetEliteRewardRequest(collect);
+		// The server's national activity wants 500 points, the elite one 2 kills.
+		Make<MainMenuLogic>("MainMenuLogic");
+		Run(150);
+		Restart();
+		Popups();
+		UI_NationalActivity national = ActivityScreen<UI_NationalActivity>();
+		UI_EliteActivity elite = ActivityScreen<UI_EliteActivity>();
+		// The runs' kills pay coins of their own; the screens add only their rewards.
+		float coins = UserPreferences.SoftCurrency, eagles = UserPreferences.HardCurrency;
+		national.gameObject.SetActive(true);
+		elite.gameObject.SetActive(true);
+		Assert.Equal("250", national.Label_CurAccumulateScore.text);
+		Assert.Equal("250", national.Label_NeedScore.text);
+		Assert.Equal("1", elite.Label_CurAccumulateScore.text);
 		EngineLoop.Frame();
-		Assert.Equal("0:eagle:10:21", rewards[0]);
-		Assert.NotEqual("0", rewards[1].Split(':')[0]);
+		Assert.Equal(coins, UserPreferences.SoftCurrency);
+		national.gameObject.SetActive(false);
+		elite.gameObject.SetActive(false);
+
+		Run(150);
+		coins = UserPreferences.SoftCurrency;
+		national.gameObject.SetActive(true);
+		elite.gameObject.SetActive(true);
+		EngineLoop.Frame();
+		Assert.Equal(coins + 1000, UserPreferences.SoftCurrency);
+		Assert.Equal(eagles + 10, UserPreferences.HardCurrency);
+		Assert.True(national.AchieveItemCanBeDone.gameObject.activeSelf);
+
+		Restart();
+		Make<MainMenuLogic>("MainMenuLogic");
+		national = ActivityScreen<UI_NationalActivity>();
+		national.gameObject.SetActive(true);
+		ActivityScreen<UI_EliteActivity>().gameObject.SetActive(true);
+		EngineLoop.Frame();
+		Assert.Equal("500", national.Label_CurAccumulateScore.text);
+		Assert.True(national.AchieveItemCanBeDone.gameObject.activeSelf);
+		Assert.Equal(coins + 1000, UserPreferences.SoftCurrency);
+		Assert.Equal(eagles + 10, UserPreferences.HardCurrency);
 	}
 
 	[Fact]
