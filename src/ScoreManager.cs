@@ -684,7 +684,7 @@ public class ScoreManager : MonoBehaviour
         // PreviousHighScore must be written before RefreshLastResults, which carries only that
         // entry over into the rebuilt dictionaries.
         if (lastResults == null) lastResults = new Dictionary<string, float>();
-        var score = (int) Global.Instance.levelManager.getTotalCmpTaskCount();
+        var score = (int) PersistentDataAccessors.GetMissionHighScore(SHIP_ENDLESS_MISSION);
         if (lastResults.ContainsKey("PreviousHighScore")) lastResults["PreviousHighScore"] = score;
         else
             lastResults.Add("PreviousHighScore", score);

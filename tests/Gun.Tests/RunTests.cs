@@ -218,6 +218,33 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void DeathBelowTheKeptBestSendsNothingAndABetterOneSendsItsScore()
+	{
+		GameServer.Server server = new GameServer.Server();
+		server.Start(0);
+		NetWriter.ServerAddress = "localhost:" + server.Port;
+		PersistentDataAccessors.SetMissionHighScore(ScoreManager.SHIP_ENDLESS_MISSION, 90);
+		RunScene scene = new RunScene();
+		PersistentDataAccessors.AddItemFree(scene.rebirth, 1);
+		scene.Play();
+		ScoreManager.Instance.AddToStageScore(35);
+		scene.health.TakeDamage(1000);
+		// The summary reads the kept best as the previous high score.
+		Assert.Equal(90, ScoreManager.lastResults["PreviousHighScore"]);
+		Assert.Equal(0, (int)Global.Instance.LocalPlayer.RankAttrib.GunStageScore);
+
+		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
+		scene.revivePanel.btnRevive.SendMessage("OnClick");
+		ScoreManager.Instance.AddToStageScore(85);
+		scene.health.TakeDamage(1000);
+		server.Stop();
+		Assert.Equal(90, ScoreManager.lastResults["PreviousHighScore"]);
+		Assert.Equal(120, (int)Global.Instance.LocalPlayer.RankAttrib.GunStageScore);
+		Assert.Equal(120, PersistentDataAccessors.GetMissionHighScore(ScoreManager.SHIP_ENDLESS_MISSION));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void PlayerWalksThePathAndMovesOnOnlyOnceTheWaveIsDone()
 	{
 		RunScene scene = new RunScene();
