@@ -4,8 +4,7 @@ using System.Collections.Generic;
 public class UI_DeadRankList : MonoBehaviour {
     void OnEnable()
     {
-        // Only the failure path acts here: it hides the panel. On success nothing in this class
-        // shows it, and ShowMyScore is never called from the code shown.
+        // On success ShowMyScore fills the panel or hides it; on failure the panel is hidden.
         NetLogic.Instance.SendGameRankListNewRequest((int errorCoded) =>
         {
             // The data refresh is sent on every reply, success or failure, before the error code
@@ -13,7 +12,7 @@ public class UI_DeadRankList : MonoBehaviour {
             NetLogic.Instance.SendUpdateDataRequest();
             if (errorCoded == NetConsts.NO_ERROR)
             {
-              
+                ShowMyScore();
             }
             else
             {

@@ -199,12 +199,24 @@ public class NetTests : EngineTest
 		Assert.Equal("2", slots[1].number.text);
 		Assert.True(slots[1].backgroundYou.activeSelf);
 
+		// The death screen's strip: the place and score of the next player up, and the gap to the run's score.
 		GameObject dead = new GameObject("UI_DeadRankList");
-		new GameObject("panel").transform.parent = dead.transform;
+		Transform strip = new GameObject("panel").transform;
+		strip.parent = dead.transform;
+		foreach (int labels in new[] { 1, 2, 2 })
+		{
+			Transform group = new GameObject("group").transform;
+			group.parent = strip;
+			for (int i = 0; i < labels; i++) Label("label", group);
+		}
+		Make<ScoreManager>("ScoreManager").AddToStageScore(1500);
 		player.RankAttrib.GGunStageScoreRankData.Clear();
 		dead.AddComponent<UI_DeadRankList>();
 		EngineLoop.Frame();
-		Assert.True(dead.transform.GetChild(0).gameObject.activeSelf);
+		Assert.True(strip.gameObject.activeSelf);
+		Assert.Equal("1.", strip.GetChild(0).GetChild(0).GetComponent<UILabel>().text);
+		Assert.Equal("2000", strip.GetChild(1).GetChild(1).GetComponent<UILabel>().text);
+		Assert.Equal("500", strip.GetChild(2).GetChild(1).GetComponent<UILabel>().text);
 		Assert.Equal(2, (int)player.RankAttrib.GGunStageScoreRankNum);
 		Assert.Equal(new[] { 5, 3 }, player.RankAttrib.GGunStageScoreRankData.Select(u => (int)u.MulitaryRank));
 		Assert.NotEqual(default, player.LastUpdateDataTime);
