@@ -261,6 +261,24 @@ public class GearTests : EngineTest
 	}
 
 	[Fact]
+	public void BuyBenefits_ProgressNoticeClosesOnTheUnpaidAnswer()
+	{
+		Store(new PMProductInfo { productID = "benefits", name = "benefits", displayPrice = 6f });
+		BenefitsPanel panel = new GameObject("Benefits").AddComponent<BenefitsPanel>();
+		panel.ProductID = "benefits";
+		panel.exitButton = new GameObject("exit");
+		panel.buyButton = new GameObject("buy");
+		panel.operationInProgressNotification = new GameObject("notice");
+		panel.operationInProgressNotification.SetActive(false);
+		EngineLoop.Frame();
+
+		GearScreens.Click(panel.buyButton);
+		Assert.True(panel.operationInProgressNotification.activeSelf);
+		EngineLoop.Frame();
+		Assert.False(panel.operationInProgressNotification.activeSelf);
+	}
+
+	[Fact]
 	public void MysteryBox_BoughtInShop_OpenedOnItsScreen_RewardDrawnAddedAndShown()
 	{
 		CoinItem coins = Item<CoinItem>("coin", 1);

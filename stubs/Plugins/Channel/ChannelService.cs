@@ -26,12 +26,21 @@ public class ChannelService
 
 	/// <summary>
 	/// No payment can be made here, so every payment ends unpaid ("false"), unless a test asked for
-	/// "true".
+	/// "true". The answer comes on the next frame, as the service's answer comes back to the game.
 	/// </summary>
 	public void Pay(int userID, string orderKey, float price, string productID, string productName, Action<string> onResult)
 	{
 		string result = answerPaid ? "true" : "false";
 		Debug.Log("Channel: payment " + orderKey + " for " + productID + " (" + price + "): " + result);
-		onResult(result);
+		GameObject go = new GameObject("ChannelService");
+		UnityEngine.Object.DontDestroyOnLoad(go);
+		go.AddComponent<Answer>().onAnswer = () => onResult(result);
+	}
+
+	class Answer : MonoBehaviour
+	{
+		public Action onAnswer;
+
+		void Update() { Destroy(gameObject); onAnswer(); }
 	}
 }
