@@ -86,6 +86,7 @@ static class GearScreens
 		shop.unlockedStats = Child(go, "unlockedStats");
 		Button(shop.unlockedStats, "unlockButton");
 		Button(shop.unlockedStats, "upgradeStatButton");
+		Label(shop.unlockedStats, "upgradeLevelLabel");
 		Child(shop.unlockedStats, "equipButton");
 		Child(shop.unlockedStats, "equipped");
 		shop.lockedStats = Child(go, "lockedStats");

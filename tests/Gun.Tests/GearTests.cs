@@ -187,6 +187,7 @@ public class GearTests : EngineTest
 
 		Assert.Equal(50f, UserPreferences.SoftCurrency);
 		Assert.Equal(8f, dieHard.Duration);
+		Assert.Equal("DURATION: 8 SECONDS", GearScreens.Text(shop.unlockedStats, "upgradeLevelLabel"));
 		Assert.False(upgradeButton.activeSelf);
 	}
 

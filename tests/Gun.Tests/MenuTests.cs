@@ -294,6 +294,19 @@ public class MenuScreenTests : EngineTest
 	}
 
 	[Fact]
+	public void AboutPanelShowsTheChannelsText()
+	{
+		GameObject about = new GameObject("AboutPanel");
+		new GameObject("btn_close").transform.parent = about.transform;
+		about.SetActive(false);
+		GameObject button = new GameObject("BtnAbout");
+		PanelSettingAbout settings = Make<PanelSettingAbout>("PanelSettingAbout", p => { p.aboutButton = button; p.aboutPanel = about; p.aboutLabel = about.AddComponent<UILabel>(); });
+		button.SendMessage("OnClick");
+		Assert.True(about.activeSelf);
+		Assert.Equal("About this game: the official edition.", settings.aboutLabel.text);
+	}
+
+	[Fact]
 	public void LoaderShowsTheTutorialOnceThenSkipsIt()
 	{
 		Make<ExtendedLoaderLogic>("Loader", l => { l.firstSceneName = "Tutorial"; l.sceneName = GameConsts.SCENE_MAIN_MENU; });
