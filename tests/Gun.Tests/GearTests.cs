@@ -187,6 +187,7 @@ public class GearTests : EngineTest
 
 		Assert.Equal(50f, UserPreferences.SoftCurrency);
 		Assert.Equal(8f, dieHard.Duration);
+		Assert.Equal("DURATION: 8 SECONDS", GearScreens.Text(shop.unlockedStats, "upgradeLevelLabel"));
 		Assert.False(upgradeButton.activeSelf);
 	}
 
@@ -258,6 +259,24 @@ public class GearTests : EngineTest
 			NetWriter.ServerAddress = null;
 			server.Stop();
 		}
+	}
+
+	[Fact]
+	public void BuyBenefits_ProgressNoticeClosesOnTheUnpaidAnswer()
+	{
+		Store(new PMProductInfo { productID = "benefits", name = "benefits", displayPrice = 6f });
+		BenefitsPanel panel = new GameObject("Benefits").AddComponent<BenefitsPanel>();
+		panel.ProductID = "benefits";
+		panel.exitButton = new GameObject("exit");
+		panel.buyButton = new GameObject("buy");
+		panel.operationInProgressNotification = new GameObject("notice");
+		panel.operationInProgressNotification.SetActive(false);
+		EngineLoop.Frame();
+
+		GearScreens.Click(panel.buyButton);
+		Assert.True(panel.operationInProgressNotification.activeSelf);
+		EngineLoop.Frame();
+		Assert.False(panel.operationInProgressNotification.activeSelf);
 	}
 
 	[Fact]
