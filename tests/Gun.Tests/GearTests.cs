@@ -253,6 +253,9 @@ public class GearTests : EngineTest
 			Assert.Same(coins, failed);
 			Assert.Equal(0f, UserPreferences.SoftCurrency);
 			Assert.Equal(0f, UserPreferences.AccumRechargeNum);
+			// The button asked the server's currency multiplier first; the unpaid order was reported.
+			Assert.Equal(server.Config.CurrentBuyCurrencyMulti, (float)Global.Instance.LocalMisc.CurBuyCurrencyMulti);
+			Assert.False(Assert.Single(server.Recharges).Succeed);
 		}
 		finally
 		{

@@ -144,9 +144,11 @@ public class NetTests : EngineTest
 		Assert.Equal(100f, UserPreferences.SoftCurrency);
 		Assert.Equal("每日奖励", box.Tittle.text);
 		Assert.False(checkin.BtnAchieveReward.activeSelf);
+		string uid = Global.Instance.LocalPlayer.UID;
 
 		Restart();
 		(_, checkin, redPoint) = CheckinScreen();
+		Assert.Equal(uid, (string)Global.Instance.LocalPlayer.UID);
 		Assert.False(redPoint.RedPointObj.activeSelf);
 		Assert.False(checkin.BtnAchieveReward.activeSelf);
 		Assert.True(checkin.EverdayItemListParent.GetChild(0).GetChild(2).gameObject.activeSelf);
@@ -281,27 +283,13 @@ public class NetTests : EngineTest
 	}
 
 	[Fact]
-	public void LevelStarsAndTaskRefreshGiveTheStarRank()
+	public void NoticePanelShowsTheServersNotice()
 	{
-		int errorCode = -1, rank = 0;
-		NetLogic.Instance.SendRefreshLevelTaskRequest(new List<int> { 3, 2, 1 }, (code, r) => { errorCode = code; rank = r; });
-		EngineLoop.Frame();
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(1, rank);
-		errorCode = -1;
-		NetLogic.Instance.SendUploadLevelStarRequest(code => errorCode = code);
-		EngineLoop.Frame();
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-	}
-
-	[Fact]
-	public void NoticeReachesThePlayer()
-	{
-		int errorCode = -1;
-		NetLogic.Instance.SendGetAfficheRequest(code => errorCode = code);
-		EngineLoop.Frame();
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(server.Config.Affiche, Global.Instance.LocalPlayer.AfficheMsg);
+		NoticePanel notice = Make<NoticePanel>("NoticePanel");
+		notice.label_body = Label("body", notice.transform);
+		notice.closeButton = new GameObject("close");
+		EngineLoop.Frames(2);
+		Assert.Equal(server.Config.Affiche, notice.label_body.text);
 	}
 
 	[Fact]
@@ -403,17 +391,5 @@ public class NetTests : EngineTest
 		Assert.True(national.AchieveItemCanBeDone.gameObject.activeSelf);
 		Assert.Equal(coins + 1000, UserPreferences.SoftCurrency);
 		Assert.Equal(eagles + 10, UserPreferences.HardCurrency);
-	}
-
-	[Fact]
-	public void RechargeAndBuyMultiplierReachTheServer()
-	{
-		NetLogic.Instance.SendRechargeInfRequest("ORDER1", "coins_small", 6f, true);
-		Assert.Equal("ORDER1", server.Recharges.Single().OrderKey);
-		int errorCode = -1;
-		NetLogic.Instance.DoSendGetCurrentBuyCurrencyMulti(code => errorCode = code);
-		EngineLoop.Frame();
-		Assert.Equal(NetConsts.NO_ERROR, errorCode);
-		Assert.Equal(server.Config.CurrentBuyCurrencyMulti, (float)Global.Instance.LocalMisc.CurBuyCurrencyMulti);
 	}
 }

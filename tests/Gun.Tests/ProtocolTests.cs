@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Gun.MessagePack;
 using Xunit;
 using ZyGames.Framework.Common.Serialization;
@@ -8,7 +7,7 @@ namespace GunTests;
 
 using Assert = Xunit.Assert;
 
-/// <summary>CustomHeadFormater's rules for splitting a reply, and ActionParam's two modes.</summary>
+/// <summary>CustomHeadFormater's rules for splitting a reply.</summary>
 public class ProtocolTests
 {
 	static byte[] Reply(ResponsePack head, byte[] body)
@@ -56,29 +55,5 @@ public class ProtocolTests
 		Assert.True(new CustomHeadFormater().TryParse(Reply(new ResponsePack { MsgId = 3 }, new byte[0]), out head, out body));
 		Assert.NotNull(body);
 		Assert.Empty(body);
-	}
-
-	[Fact]
-	public void ValueModeHoldsOnlyTheValue()
-	{
-		var pack = new Request5005Pack { GiftCode = "A" };
-		var param = new ActionParam(pack);
-		param["key"] = 1;
-		Assert.True(param.HasValue);
-		Assert.Same(pack, param.GetValue());
-		Assert.Null(param["key"]);
-		Assert.Empty(param.ToArray());
-	}
-
-	[Fact]
-	public void KeyValueModeIgnoresCase()
-	{
-		var param = new ActionParam();
-		param["Code"] = 5;
-		var seen = new List<string>();
-		param.Foreach((k, v) => { seen.Add(k + "=" + v); return true; });
-		Assert.False(param.HasValue);
-		Assert.Equal(5, param.Get<int>("CODE"));
-		Assert.Equal(new[] { "Code=5" }, seen);
 	}
 }

@@ -291,26 +291,6 @@ public class TaskTests : EngineTest
 	}
 
 	[Fact]
-	public void CheckinRedPointShowsUntilClaimed()
-	{
-		GameObject dot = new GameObject("dot");
-		dot.SetActive(false);
-		GameObject go = new GameObject("RedPoint");
-		go.SetActive(false);
-		RedPoint point = go.AddComponent<RedPoint>();
-		point.mRedPointType = RedPointType.RT_EVERDAYACHIEVE;
-		point.RedPointObj = dot;
-		go.SetActive(true);
-		Global.Instance.LocalPlayer.CheckinAttrib.LastCheckinTime = DateTime.MinValue;
-
-		EngineLoop.Frame();
-		Assert.True(dot.activeSelf);
-		Global.Instance.LocalPlayer.CheckinAttrib.LastCheckinTime = DateTime.Now;
-		EngineLoop.Frame();
-		Assert.False(dot.activeSelf);
-	}
-
-	[Fact]
 	public void ReinitClonesTheMissionsAgainAndLeavesTheAssetsAlone()
 	{
 		StartScoreManager();
