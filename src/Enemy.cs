@@ -836,6 +836,19 @@ public class Enemy : MonoBehaviour
 
     public void DropItems()
     {
+		DropItemComponent dropComponent = GetComponent<DropItemComponent>();
+		DroppableItem drop = dropComponent != null ? dropComponent.DropItem() : null;
+		if(drop == null) return;
+
+		DroppedItemPool pool = MonoSingleton<DroppedItemPool>.instance;
+		// The last foe of the wave holds the wave until its power-up is taken or the delay ends.
+		bool last = pool.waitForLastPowerup && _wave.CheckEnemyIsLastFromWave(this);
+		pool.CreateDroppedItem(drop.item, transform.position, last ? this : null);
+		if(last)
+		{
+			_wave.WaitForPowerup();
+			powerupWaitTweenId = LeanTween.delayedCall(gameObject, pool.lastPowerupDelay, "PowerupWaitFinished");
+		}
 	}
 	
 	public void PowerupWaitFinished()

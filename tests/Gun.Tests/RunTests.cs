@@ -165,6 +165,37 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void KilledEnemyDropsItsRolledPowerupAndTheWaveWaitsForItsPickup()
+	{
+		RunScene scene = new RunScene();
+		MedikitItem medikit = RunScene.Item<MedikitItem>("medikit");
+		medikit.dropIncreaseUpgrades = new[] { new GearItemUpgrade() };
+		scene.equipment.allAvailableInGamePowerups.items.Add(medikit);
+		DroppedItem drop = RunScene.Prefab("drop_medikit").AddComponent<DroppedItem>();
+		drop.item = medikit;
+		drop.itemType = DroppableItemEnum.medikit;
+		drop.gameObject.AddComponent<SphereCollider>();
+		new GameObject("DroppedItemPool").AddComponent<DroppedItemPool>().droppedItemPrefabs = new[] { drop };
+		GameObject prefab = RunScene.EnemyPrefab(4);
+		prefab.AddComponent<DropItemComponent>().items = new[] { new DroppableItem { item = DroppableItemEnum.medikit, probability = 100 } };
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(prefab, RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+
+		Enemy enemy = wave.spawns[0].enemy;
+		EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+		DroppedItem dropped = GameObject.Find("drop_medikit(Clone)").GetComponent<DroppedItem>();
+		Assert.Equal(enemy.transform.position, dropped.transform.position);
+		// The last enemy's power-up holds the wave until it is shot.
+		EngineLoop.Frames(20);
+		Assert.False(wave.IsWaveDone());
+		dropped.ActivateBonus();
+		Assert.True(wave.IsWaveDone());
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void DeathOpensTheRevivePanelAndARebirthItemContinuesTheRun()
 	{
 		RunScene scene = new RunScene();
