@@ -375,6 +375,14 @@ public class PlayerWeapon : MonoBehaviour
                 }
                 secondaryWeaponIndex++;
             }
+            // The skin saved in the armory for the slot's weapon, matched as the armory's stats match it:
+            // its first skin unless another is saved.
+            WeaponItem slotWeapon = EquipmentManager.Instance.GetWeaponItem(slotItemName);
+            if (slotWeapon != null && slotWeapon.availableSkins != null && slotWeapon.availableSkins.Length > 0)
+            {
+                string skinKey = PersistentDataAccessors.GetEquippedSkin(slotItemName);
+                equippedSkin = Array.Find(slotWeapon.availableSkins, skin => skin.uniqueKey == skinKey) ?? slotWeapon.availableSkins[0];
+            }
         }
 
         if (secondaryWeaponIndex >= collection.items.Count)

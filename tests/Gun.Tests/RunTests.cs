@@ -43,6 +43,25 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void SkinEquippedInTheArmoryAddsItsFireRateInTheRun()
+	{
+		WeaponItem rifle = RunScene.Weapon("ak-47", 20, 30);
+		rifle.availableSkins = new[] { ScriptableObject.CreateInstance<WeaponSkin>(), ScriptableObject.CreateInstance<WeaponSkin>() };
+		rifle.availableSkins[1].uniqueKey = "ak-47_gold";
+		rifle.availableSkins[1].rateOfFire = 20;
+		PersistentDataAccessors.SetEquippedSkin("ak-47", "ak-47_gold");
+		RunScene scene = new RunScene(rifle);
+		scene.Play();
+		EngineLoop.Frames(10);
+
+		// Rate 10 + 20: a shot each frame of 1/30 s instead of each third frame.
+		scene.weapon.ShootStart();
+		EngineLoop.Frames(9);
+		Assert.InRange(scene.weapon.CurrentWeaponBulletsLeft(), 20, 22);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void SpecialWeaponFiresOnlyOnceSpunUp()
 	{
 		WeaponItem minigun = RunScene.Weapon("minigun", 5, 20);
