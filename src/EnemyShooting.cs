@@ -112,7 +112,8 @@ public class EnemyShooting : MonoBehaviour {
 
 	public float Damage {
 		get {
-			return Get("damage");
+			EnemyBalance b = Global.Instance.enemyBalance;
+			return b.GetHurt(enemy.getTypeName(), Get("damage"));
 		}
 	}
 
@@ -646,7 +647,7 @@ public class EnemyShooting : MonoBehaviour {
 			// their arc.
 			float time = lengthVector.magnitude / bulletVelocity;
 
-			float damageToApply = shouldHit ? this.damage : 0;
+			float damageToApply = shouldHit ? Damage : 0;
 
 			Enemy enemy = gameObject.GetComponent<Enemy>();
 			if (grenadeThrower || bazookaThrower) {

@@ -131,15 +131,31 @@ public class RunTests : EngineTest
 		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
 		wave.Start();
 		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
-		// It aims first, then every shot after the first second hits for 4; a hit gives a short grace.
+		// It aims first, then every shot after the first second hits for 4, doubled in the endless run (no level's
+		// balance); a hit gives a short grace.
 		EngineLoop.Frames(30);
 		Assert.Equal(30, scene.health.Health);
 		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 60));
-		Assert.Equal(26, scene.health.Health);
+		Assert.Equal(22, scene.health.Health);
 		EngineLoop.Frames(30);
-		Assert.Equal(26, scene.health.Health);
-		Assert.True(RunScene.RunUntil(() => scene.health.Health < 26, 60));
+		Assert.Equal(22, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 22, 60));
 		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void EnemyOfALevelHitsForItsBalanceTablesHurt()
+	{
+		RunScene scene = new RunScene(null, 1);
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		// The first level's soldier hurts for the table's 1, not the prefab's 4.
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 400));
+		Assert.Equal(29, scene.health.Health);
+		Assert.Empty(scene.errors);
+		// Leaving for the menu ends the level's mission, whose tasks would otherwise count later tests' kills.
+		scene.manager.ExitToMainMenu();
 	}
 
 	[Fact]
