@@ -150,8 +150,8 @@ public class RunTests : EngineTest
 		scene.Play();
 		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
 		wave.Start();
-		// The first level's soldier hurts for the table's 1, not the prefab's 4.
-		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 400));
+		// The first level's soldier hits after 3 to 10 s (the table's shoot column), for the table's 1, not the prefab's 4.
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 600));
 		Assert.Equal(29, scene.health.Health);
 		Assert.Empty(scene.errors);
 		// Leaving for the menu ends the level's mission, whose tasks would otherwise count later tests' kills.
