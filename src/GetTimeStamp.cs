@@ -12,6 +12,10 @@ public class GetTimeStamp : MonoSingleton<GetTimeStamp> {
 
 	private bool isSync = false;
 
+	public override void Init() {
+		DontDestroyOnLoad(gameObject);
+	}
+
 	public bool IsSync {
 		get {
 			return isSync;

@@ -209,6 +209,50 @@ public class TaskTests : EngineTest
 	}
 
 	[Fact]
+	public void DailyWordDropsInTheRunAfterTheMenuAndPaysOnce()
+	{
+		// The menu syncs the clock, then the run's scene is loaded.
+		StartBonusManager("GUN");
+		new GameObject("MainMenu").AddComponent<MainMenuLogic>();
+		Application.LoadLevel("ShipEndlessLoading");
+		EngineLoop.Frame();
+		RunScene scene = new RunScene();
+		BonusManager bonus = BonusManager.instance;
+		bonus.coinsRewards = new[] { 10, 20, 30, 40 };
+		bonus.letterSet = ScriptableObject.CreateInstance<LetterSet>();
+		foreach (string letter in new[] { "G", "U", "N" })
+		{
+			bonus.letterSet.characters.Add(letter);
+			bonus.letterSet.prefabs.Add(RunScene.Prefab(letter));
+		}
+		// A module's letter slot a metre ahead of the player.
+		Module module = ScriptableObject.CreateInstance<Module>();
+		module._lettersSetsIndices = new() { 0 };
+		module._lettersPrefabs = new() { RunScene.Prefab("drop_letter") };
+		module._lettersPrefabs[0].AddComponent<DroppedItem>().itemType = DroppableItemEnum.letter;
+		module._lettersTransforms = new() { new Module.TransformData(new GameObject("slot").transform) { position = new Vector3(-1, 0, 0) } };
+		// The module after the start one, as its levels bring it in; the player enters it on taking up the path.
+		ModuleInfo info = new GameObject("ModuleInfo").AddComponent<ModuleInfo>();
+		info.bonusDist = 8;
+		scene.manager.PushNewModule(info);
+		scene.AddPath("Level 0", true, new EnemyWave[] { null });
+		scene.Play();
+		EngineLoop.Frame();
+		float coins = UserPreferences.SoftCurrency;
+
+		// Each module drops the next letter of the word; shot, it is collected.
+		foreach (string letter in new[] { "G", "U", "N" })
+		{
+			bonus.AddModule(module, Vector3.zero);
+			EngineLoop.Frame();
+			GameObject.Find(letter).GetComponent<DroppedItem>().ActivateBonus();
+		}
+		Assert.True(DailyChallengeController.CurrentWordIsCollected());
+		Assert.Equal(coins + 10, UserPreferences.SoftCurrency);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void LevelMissionTasksCountDuringTheLevel()
 	{
 		Mission level = MakeMission("level_mission_1", (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskKillMulti>("multi"), 2), (MakeTask<TaskKillEx>("chain"), 2));
