@@ -43,6 +43,25 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void SkinEquippedInTheArmoryAddsItsFireRateInTheRun()
+	{
+		WeaponItem rifle = RunScene.Weapon("ak-47", 20, 30);
+		rifle.availableSkins = new[] { ScriptableObject.CreateInstance<WeaponSkin>(), ScriptableObject.CreateInstance<WeaponSkin>() };
+		rifle.availableSkins[1].uniqueKey = "ak-47_gold";
+		rifle.availableSkins[1].rateOfFire = 20;
+		PersistentDataAccessors.SetEquippedSkin("ak-47", "ak-47_gold");
+		RunScene scene = new RunScene(rifle);
+		scene.Play();
+		EngineLoop.Frames(10);
+
+		// Rate 10 + 20: a shot each frame of 1/30 s instead of each third frame.
+		scene.weapon.ShootStart();
+		EngineLoop.Frames(9);
+		Assert.InRange(scene.weapon.CurrentWeaponBulletsLeft(), 20, 22);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void SpecialWeaponFiresOnlyOnceSpunUp()
 	{
 		WeaponItem minigun = RunScene.Weapon("minigun", 5, 20);
@@ -112,15 +131,31 @@ public class RunTests : EngineTest
 		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
 		wave.Start();
 		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
-		// It aims first, then every shot after the first second hits for 4; a hit gives a short grace.
+		// It aims first, then every shot after the first second hits for 4, doubled in the endless run (no level's
+		// balance); a hit gives a short grace.
 		EngineLoop.Frames(30);
 		Assert.Equal(30, scene.health.Health);
 		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 60));
-		Assert.Equal(26, scene.health.Health);
+		Assert.Equal(22, scene.health.Health);
 		EngineLoop.Frames(30);
-		Assert.Equal(26, scene.health.Health);
-		Assert.True(RunScene.RunUntil(() => scene.health.Health < 26, 60));
+		Assert.Equal(22, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 22, 60));
 		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void EnemyOfALevelHitsForItsBalanceTablesHurt()
+	{
+		RunScene scene = new RunScene(null, 1);
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		// The first level's soldier hits after 3 to 10 s (the table's shoot column), for the table's 1, not the prefab's 4.
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 600));
+		Assert.Equal(29, scene.health.Health);
+		Assert.Empty(scene.errors);
+		// Leaving for the menu ends the level's mission, whose tasks would otherwise count later tests' kills.
+		scene.manager.ExitToMainMenu();
 	}
 
 	[Fact]
@@ -161,6 +196,37 @@ public class RunTests : EngineTest
 		Assert.True(wave.IsWaveDone());
 		Enemy body = wave.spawns[0].enemy;
 		Assert.True(RunScene.RunUntil(() => !body, 200));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void KilledEnemyDropsItsRolledPowerupAndTheWaveWaitsForItsPickup()
+	{
+		RunScene scene = new RunScene();
+		MedikitItem medikit = RunScene.Item<MedikitItem>("medikit");
+		medikit.dropIncreaseUpgrades = new[] { new GearItemUpgrade() };
+		scene.equipment.allAvailableInGamePowerups.items.Add(medikit);
+		DroppedItem drop = RunScene.Prefab("drop_medikit").AddComponent<DroppedItem>();
+		drop.item = medikit;
+		drop.itemType = DroppableItemEnum.medikit;
+		drop.gameObject.AddComponent<SphereCollider>();
+		new GameObject("DroppedItemPool").AddComponent<DroppedItemPool>().droppedItemPrefabs = new[] { drop };
+		GameObject prefab = RunScene.EnemyPrefab(4);
+		prefab.AddComponent<DropItemComponent>().items = new[] { new DroppableItem { item = DroppableItemEnum.medikit, probability = 100 } };
+		scene.Play();
+		EnemyWave wave = RunScene.Wave(prefab, RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+
+		Enemy enemy = wave.spawns[0].enemy;
+		EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+		DroppedItem dropped = GameObject.Find("drop_medikit(Clone)").GetComponent<DroppedItem>();
+		Assert.Equal(enemy.transform.position, dropped.transform.position);
+		// The last enemy's power-up holds the wave until it is shot.
+		EngineLoop.Frames(20);
+		Assert.False(wave.IsWaveDone());
+		dropped.ActivateBonus();
+		Assert.True(wave.IsWaveDone());
 		Assert.Empty(scene.errors);
 	}
 
