@@ -162,8 +162,8 @@ public class PanelLevelSummary : MonoBehaviour
     int _previousHighScore = Mathf.FloorToInt(ScoreManager.lastResults["PreviousHighScore"]);
 
     int b = 0;
-    int t = Global.Instance.levelManager.getTotalCmpTaskCount();
-    // With b at 0, this only keeps a negative task count from becoming the high-score target.
+    int t = _previousHighScore;
+    // With b at 0, this only keeps a negative previous score from becoming the high-score target.
     int highscore_amount = Mathf.Max(b, t);
     int score = Mathf.FloorToInt(ScoreManager.lastResults["StageScore"]);
     bool isHighScore = score >= highscore_amount || (score >= _previousHighScore) ? true : false;

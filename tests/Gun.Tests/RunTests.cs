@@ -283,6 +283,25 @@ public class RunTests : EngineTest
 		Assert.Empty(scene.errors);
 	}
 
+	/// <summary>The level summary as its scene holds it, counted up to its high-score line, then closed.</summary>
+	static string SummaryHighScore()
+	{
+		EvtDelegate<System.Action> showMysteryBox = done => done();
+		EvtBase<EvtDelegate<System.Action>>.Register("showMysteryBox", showMysteryBox);
+		GameObject go = new GameObject("PanelLevelSummary");
+		go.SetActive(false);
+		PanelLevelSummary summary = go.AddComponent<PanelLevelSummary>();
+		summary.bottomBar = new GameObject("bottomBar");
+		summary.shareButton = new GameObject("share");
+		summary.yourHighScore = GearScreens.Label(go, "highscore");
+		new GameObject("rankList").AddComponent<UI_ResultRankList>();
+		go.SetActive(true);
+		EngineLoop.Frames(70);
+		EvtBase<EvtDelegate<System.Action>>.Unregister("showMysteryBox", showMysteryBox);
+		go.SetActive(false);
+		return summary.yourHighScore.text;
+	}
+
 	[Fact]
 	public void DeathBelowTheKeptBestSendsNothingAndABetterOneSendsItsScore()
 	{
@@ -295,9 +314,10 @@ public class RunTests : EngineTest
 		scene.Play();
 		ScoreManager.Instance.AddToStageScore(35);
 		scene.health.TakeDamage(1000);
-		// The summary reads the kept best as the previous high score.
+		// The summary reads the kept best as the previous high score and shows it.
 		Assert.Equal(90, ScoreManager.lastResults["PreviousHighScore"]);
 		Assert.Equal(0, (int)Global.Instance.LocalPlayer.RankAttrib.GunStageScore);
+		Assert.Equal("YOUR HIGHSCORE: 90", SummaryHighScore());
 
 		Assert.True(RunScene.RunUntil(() => scene.ui.revivePanel.activeSelf, 40));
 		scene.revivePanel.btnRevive.SendMessage("OnClick");
