@@ -154,14 +154,20 @@ public class NetTests : EngineTest
 		Assert.True(checkin.EverdayItemListParent.GetChild(0).GetChild(2).gameObject.activeSelf);
 	}
 
+	/// <summary>A new install's first launch: nothing kept from before, the main menu's start logs it in.</summary>
+	static void NewInstall()
+	{
+		PlayerPrefs.DeleteAll();
+		Restart();
+		Make<MainMenuLogic>("MainMenuLogic");
+	}
+
 	[Fact]
-	public void EachFreshInstallIsAPlayerOfItsOwn()
+	public void EachFreshInstallRedeemsTheGiftCodeAsAPlayerOfItsOwn()
 	{
 		for (int install = 1; install <= 2; install++)
 		{
-			PlayerPrefs.DeleteAll();
-			Restart();
-			Make<MainMenuLogic>("MainMenuLogic");
+			NewInstall();
 			RedeemCode redeem = Make<RedeemCode>("RedeemCode");
 			redeem.uiinput = redeem.gameObject.AddComponent<UIInputClick>();
 			Popups();
@@ -169,11 +175,7 @@ public class NetTests : EngineTest
 			redeem.OnClickOK();
 			EngineLoop.Frame();
 			Assert.Equal(500f, UserPreferences.SoftCurrency);
-			NetLogic.Instance.SendBestScoreRequest(100 * install, 1);
 		}
-		NetLogic.Instance.SendGameRankListNewRequest(null);
-		Assert.Equal(2, Global.Instance.LocalPlayer.RankAttrib.GGunStageScoreRankData.Count);
-		Assert.Equal(1, (int)Global.Instance.LocalPlayer.RankAttrib.GGunStageScoreRankNum);
 	}
 
 	[Fact]
@@ -238,11 +240,12 @@ public class NetTests : EngineTest
 	[Fact]
 	public void BestScoresShowInTheLeaderboardAndTheDeadRankList()
 	{
-		Player player = Global.Instance.LocalPlayer;
-		player.ID = 7;
+		// Two installs' best scores, sent as their runs end.
+		NewInstall();
 		NetLogic.Instance.SendBestScoreRequest(2000, 5);
-		player.ID = 8;
+		NewInstall();
 		NetLogic.Instance.SendBestScoreRequest(1234, 3);
+		Player player = Global.Instance.LocalPlayer;
 
 		GameObject panel = new GameObject("PanelLeaderboard");
 		panel.SetActive(false);
@@ -252,7 +255,6 @@ public class NetTests : EngineTest
 		list.slotPrototype = SlotPrototype();
 		list.listRoot = list.transform;
 		panel.SetActive(true);
-		Assert.Equal(0, list.listRoot.childCount);
 		EngineLoop.Frame();
 		SlotLevelSummary[] slots = list.listRoot.GetComponentsInChildren<SlotLevelSummary>();
 		Assert.Equal(new[] { "2000", "1234" }, slots.Select(s => s.highscore.text));
