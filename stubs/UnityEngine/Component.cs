@@ -18,7 +18,15 @@ namespace UnityEngine
 
 		internal Component CloneFor(GameObject go)
 		{
-			Component copy = (Component)MemberwiseClone();
+			Component copy;
+			if (this is MonoBehaviour && GetType().Assembly != typeof(Component).Assembly)
+			{
+				// A script, as the engine copies it: a new instance given a copy of the serialized fields.
+				copy = (Component)Activator.CreateInstance(GetType(), true);
+				CopySerialized(this, copy, typeof(MonoBehaviour));
+				((Behaviour)copy).enabled = ((Behaviour)this).enabled;
+			}
+			else copy = (Component)MemberwiseClone();
 			copy.destroyed = false;
 			copy.ResetForClone();
 			copy.AttachTo(go);

@@ -78,7 +78,7 @@ namespace UnityEngine
 			return clone;
 		}
 
-		static void CopySerialized(object from, object to, Type stop)
+		internal static void CopySerialized(object from, object to, Type stop)
 		{
 			for (Type t = from.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -221,6 +221,8 @@ public class RunScene
 		result.uiSuccess = Child("Success", result.gameObject).AddComponent<UIBattleResultSuccess>();
 		result.uiFailed = Child("Failed", result.gameObject).AddComponent<UIBattleResultFailed>();
 		result.uiFailed.labelScore = Child("Score", result.uiFailed.gameObject).AddComponent<UILabel>();
+		result.uiFailed.labelKo = Child("Ko", result.uiFailed.gameObject).AddComponent<UILabel>();
+		result.uiFailed.BtnRight = Child("Retry", result.uiFailed.gameObject);
 		result.gameObject.SetActive(false);
 		manager.balance = ScriptableObject.CreateInstance<BalanceGlobal>();
 		manager.balance.CreateInit();
@@ -231,7 +233,7 @@ public class RunScene
 
 		// The module assets as the game's Resources folder holds them.
 		GameObject crate = Prefab("crate");
-		foreach (string name in location.moduleContainer.modules)
+		foreach (string name in Global.Instance.levelManager.getCurLevelModule() ?? location.moduleContainer.modules)
 			Resources.Register(global::Module.ModulesPathForResources + name + ".module", Module(name, crate));
 		modules = new GameObject("ModuleManager");
 		modules.AddComponent<ModuleManager>();
@@ -279,6 +281,30 @@ public class RunScene
 		EnemyCommandDelay delay = ScriptableObject.CreateInstance<EnemyCommandDelay>();
 		delay.duration = duration;
 		return delay;
+	}
+
+	/// <summary>The menu's chapter panel with a slot for each of the chapter's first levels, filled.</summary>
+	public static PanelLevelLogic LevelPanel(int slots)
+	{
+		Tasks();
+		new GameObject("MainMenu").AddComponent<MainMenuLogic>();
+		PanelLevelLogic panel = new GameObject("PanelLevel").AddComponent<PanelLevelLogic>();
+		for (int s = 0; s < slots; s++)
+		{
+			LevelSlotInfo slot = new GameObject("Slot").AddComponent<LevelSlotInfo>();
+			slot.btn = Child("Button", slot.gameObject);
+			for (int i = 0; i < 3; i++)
+			{
+				LevelStart star = new GameObject("Star").AddComponent<LevelStart>();
+				star.ImgLightStar = new GameObject("Light");
+				slot.StarList.Add(star);
+			}
+			panel.slotUIList.Add(slot);
+		}
+		panel.label_rank = new GameObject("Rank").AddComponent<UILabel>();
+		EngineLoop.Frame();
+		panel.initUI();
+		return panel;
 	}
 
 	/// <summary>A module asset: one crate in a 10 m box.</summary>
@@ -363,8 +389,8 @@ public class RunScene
 	}
 
 	/// <summary>
-	/// The task manager (it outlives scenes): a main mission of long kill tasks, and the first level's mission,
-	/// whose three stars are one kill, two kills and ten kills.
+	/// The task manager (it outlives scenes): a main mission of long kill tasks, and the first two levels'
+	/// missions, whose three stars are one kill, two (level 2: three) kills and ten kills.
 	/// </summary>
 	public static TaskManager Tasks()
 	{
@@ -375,7 +401,7 @@ public class RunScene
 		manager.missions = ScriptableObject.CreateInstance<Missions>();
 		manager.missions.array = new[] { KillMission("mission", 100, 100, 100) };
 		manager.levelMissions = ScriptableObject.CreateInstance<Missions>();
-		manager.levelMissions.array = new[] { KillMission("Level1", 1, 2, 10) };
+		manager.levelMissions.array = new[] { KillMission("Level1", 1, 2, 10), KillMission("Level2", 1, 3, 10) };
 		manager.ranks = ScriptableObject.CreateInstance<RanksDefinition>();
 		manager.ranks.ranks = new List<RanksDefinition.Rank> { new RanksDefinition.Rank() };
 		go.SetActive(true);

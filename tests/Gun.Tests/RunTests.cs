@@ -417,22 +417,8 @@ public class RunTests : EngineTest
 			// A fresh install: the level states are seeded (Global, made once per process, may predate this test's prefs).
 			Global.Instance.levelManager.initSaveData();
 			// The menu: the chapter panel with a slot for each level of the chapter.
-			RunScene.Tasks();
-			new GameObject("MainMenu").AddComponent<MainMenuLogic>();
-			PanelLevelLogic panel = new GameObject("PanelLevel").AddComponent<PanelLevelLogic>();
-			LevelSlotInfo slot = new GameObject("Slot").AddComponent<LevelSlotInfo>();
-			slot.btn = new GameObject("Button");
-			slot.btn.transform.parent = slot.transform;
-			for (int i = 0; i < 3; i++)
-			{
-				LevelStart star = new GameObject("Star").AddComponent<LevelStart>();
-				star.ImgLightStar = new GameObject("Light");
-				slot.StarList.Add(star);
-			}
-			panel.slotUIList.Add(slot);
-			panel.label_rank = new GameObject("Rank").AddComponent<UILabel>();
-			EngineLoop.Frame();
-			panel.initUI();
+			PanelLevelLogic panel = RunScene.LevelPanel(1);
+			LevelSlotInfo slot = panel.slotUIList[0];
 			Assert.Equal(1, slot._levelID);
 			Assert.False(slot._isLock);
 			// The server's answer, the player's star rank, comes on the next frame.
@@ -472,6 +458,46 @@ public class RunTests : EngineTest
 		{
 			server.Stop();
 		}
+	}
+
+	[Fact]
+	public void ChapterLevelTwoKillsAPlayerWhoStopsShootingAndRetryEntersItAgain()
+	{
+		// Level 1 passed in an earlier run; level 2 is chosen in the menu.
+		LevelCMgr levels = Global.Instance.levelManager;
+		levels.initSaveData();
+		levels.setCurrentLevel(1);
+		levels.onCurrentLevelPassed();
+		RunScene.LevelPanel(2).slotUIList[1].btn.SendMessage("OnClick");
+		EngineLoop.Frame();
+		Assert.Equal("ShipEndlessLoading", Application.loadedLevelName);
+
+		// The level's riflemen and helmeted riflemen, two of each from one prefab each.
+		RunScene scene = new RunScene(null, -1);
+		scene.Play();
+		GameObject soldier = RunScene.EnemyPrefab(1), helmet = RunScene.EnemyPrefab(1);
+		helmet.GetComponent<Enemy>().enemyType = "soldier_helmet";
+		EnemyWave soldiers = RunScene.Wave(soldier, RunScene.ShootingPath(new Vector3(0, 0, 10)), RunScene.ShootingPath(new Vector3(2, 0, 10)));
+		EnemyWave helmets = RunScene.Wave(helmet, RunScene.ShootingPath(new Vector3(-2, 0, 10)), RunScene.ShootingPath(new Vector3(4, 0, 10)));
+		soldiers.Start();
+		helmets.Start();
+		Assert.True(RunScene.RunUntil(() => soldiers.spawns[1].enemy != null && helmets.spawns[1].enemy != null, 5));
+
+		// The player kills the first of each and shoots no more; the other two kill him.
+		foreach (Enemy enemy in new[] { soldiers.spawns[0].enemy, helmets.spawns[0].enemy })
+			EnemyHitHelpers.HitEnemyLogic(enemy, 100, enemy.transform.position, scene.weapon.CurrentWeapon, false);
+		Assert.True(RunScene.RunUntil(() => scene.result.gameObject.activeSelf, 200 * 30));
+		Assert.True(scene.result.uiFailed.gameObject.activeSelf);
+		Assert.Equal("2", scene.result.uiFailed.labelKo.text);
+
+		// Retry goes through the menu's loading scene, which enters level 2 again.
+		scene.result.uiFailed.BtnRight.SendMessage("OnClick");
+		EngineLoop.Frame();
+		Assert.Equal(GameConsts.SCENE_MAIN_MENU, Application.loadedLevelName);
+		new GameObject("Loader").AddComponent<LoaderLogicToMainMenu>().sceneName = "MainMenu";
+		Assert.True(RunScene.RunUntil(() => Application.loadedLevelName == "ShipEndlessLoading", 60));
+		Assert.Equal(2, levels.getCurrentLevel());
+		Assert.Empty(scene.errors);
 	}
 
 	[Fact]
