@@ -286,11 +286,22 @@ public class MenuScreenTests : EngineTest
 
 		Restart();
 		QualitySettings.SetQualityLevel(5, true);
-		new GameObject("Quality").AddComponent<QualityController>();
+		QualityController quality = new GameObject("Quality").AddComponent<QualityController>();
 		EngineLoop.Frames(5);
 		Assert.Equal(2, QualitySettings.GetQualityLevel());
 		Assert.Equal(0.3f, UserPreferences.SwipeSensitivity, 3);
 		Assert.Equal(ControlsType.GYRO, UserPreferences.currentControlsType);
+
+		// The lowest quality has no antialiasing: the confirm asks first, and its cancel keeps the quality.
+		GameObject message = new GameObject("Message");
+		UILabel label = message.AddComponent<UILabel>();
+		quality.okCancelPanel = Make<InfoPanel>("OkCancel", p => { p.message = message.AddComponent<UIText>(); p.cancelButton = new GameObject("Cancel"); });
+		quality.DecreaseQuality();
+		Assert.True(quality.okCancelPanel.gameObject.activeSelf);
+		Assert.Equal("The lower quality switches antialiasing. The game closes to apply it. Continue?", label.text);
+		quality.okCancelPanel.cancelButton.SendMessage("OnClick");
+		EngineLoop.Frames(5);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
 	}
 
 	[Fact]
