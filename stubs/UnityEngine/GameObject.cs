@@ -1,6 +1,5 @@
 // Engine stand-in: GameObject, holding components, the active flag and the messages sent to its scripts.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -198,12 +197,6 @@ namespace UnityEngine
 						Array copy = (Array)arr.Clone();
 						for (int i = 0; i < copy.Length; i++)
 							if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object me)) copy.SetValue(me, i);
-						f.SetValue(c, copy);
-					}
-					else if (v is IList list && f.FieldType.IsGenericType && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]))
-					{
-						IList copy = (IList)Activator.CreateInstance(f.FieldType);
-						foreach (object e in list) copy.Add(e is Object o2 && map.TryGetValue(o2, out Object me) ? me : e);
 						f.SetValue(c, copy);
 					}
 				}
