@@ -390,7 +390,7 @@ public class RunScene
 
 	/// <summary>
 	/// The task manager (it outlives scenes): a main mission of long kill tasks, and the first two levels'
-	/// missions, whose three stars are one kill, two (level 2: three) kills and ten kills.
+	/// missions, whose three stars are one kill, two kills and ten kills.
 	/// </summary>
 	public static TaskManager Tasks()
 	{
@@ -401,7 +401,7 @@ public class RunScene
 		manager.missions = ScriptableObject.CreateInstance<Missions>();
 		manager.missions.array = new[] { KillMission("mission", 100, 100, 100) };
 		manager.levelMissions = ScriptableObject.CreateInstance<Missions>();
-		manager.levelMissions.array = new[] { KillMission("Level1", 1, 2, 10), KillMission("Level2", 1, 3, 10) };
+		manager.levelMissions.array = new[] { KillMission("Level1", 1, 2, 10), KillMission("Level2", 1, 2, 10) };
 		manager.ranks = ScriptableObject.CreateInstance<RanksDefinition>();
 		manager.ranks.ranks = new List<RanksDefinition.Rank> { new RanksDefinition.Rank() };
 		go.SetActive(true);
