@@ -84,8 +84,9 @@ public class AnimationStateSet : ScriptableObject
                 }
             }
         }
-        // Removal runs from the end so earlier indexes stay valid, which assumes the indexes were
-        // queued in ascending order.
+        // Removal runs from the end so earlier indexes stay valid, so the indexes are sorted into
+        // ascending order first.
+        indexes.Sort();
         for (int i = (indexes.Count - 1); i >= 0; i--)
         {
             int index = indexes[i];
@@ -352,19 +353,20 @@ public class AnimationStateSet : ScriptableObject
     }
 
     /// <summary>
-    /// Each setRandom delegate writes the random flag of its own entry; i is per-iteration because
-    /// the loop is inside an iterator.
+    /// Each setRandom delegate writes the random flag of its own entry through a per-iteration copy
+    /// of the index.
     /// </summary>
     public IEnumerable<StateData> AllStates()
     {
         RepairRandomsCount();
         for (int i = 0; i < _complexStates.Count; ++i)
         {
+            int index = i;
             yield return new StateData(
                 _complexStates[i],
                 _states[i].array,
                 _randoms[i],
-                delegate (bool random) { _randoms[i] = random; });
+                delegate (bool random) { _randoms[index] = random; });
         }
     }
 
