@@ -43,7 +43,7 @@ public class ArmoryTryPopup : UnityEngine.MonoBehaviour
 			this.weaponIcon.spriteName = gameObject.GetComponent<UISprite>().spriteName;
 			UISpriteData atlasSprite = this.weaponIcon.GetAtlasSprite();
 			this.weaponIcon.SetDimensions(atlasSprite.width, atlasSprite.height);
-			this.weaponIcon.transform.localScale.Set(0.5f, 0.5f, 1f);
+			this.weaponIcon.transform.localScale = new UnityEngine.Vector3(0.5f, 0.5f, 1f);
 			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
