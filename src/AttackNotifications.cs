@@ -195,6 +195,9 @@ public class AttackNotifications:MonoBehaviour {
             };
 
             uiWidget.SetCamera(PlayerCamera);
+            if (timeToDisappear >= 0) {
+                uiWidget.timeToDisappear = timeToDisappear;
+            }
             uiWidget.centerOffset = centerOffset;
             uiWidget.Target = gameObject;
             uiWidget.Show();
