@@ -309,7 +309,7 @@ public class CameraAnimations : MonoBehaviour
 
     /// <summary>
     /// Pelvis-targeted sequence: fast approach to the side of the enemy, then a 0.2 time scale push
-    /// forward, then OnExit. It never calls OnExitTimeScale.
+    /// forward, then OnExit and OnExitTimeScale.
     /// </summary>
     private void CameraTween1(Enemy enemy, float time)
     {
@@ -372,8 +372,10 @@ public class CameraAnimations : MonoBehaviour
 
         UnityHelpers.ActionInstant ina_ch = new UnityHelpers.Call(OnExit);
 
+        UnityHelpers.ActionInstant ina_ch3 = new UnityHelpers.Call(OnExitTimeScale);
+
         UnityHelpers.Action action = new UnityHelpers.Sequence(
-            ina_1, ina_2, ina_ch);
+            ina_1, ina_2, ina_ch, ina_ch3);
 
         action.Start(movieCamera);
     }
