@@ -211,6 +211,8 @@ public class Console : MonoBehaviour
         if (GUILayout.Button(clearLabel))
         {
             entries.Clear();
+            infoCount = 0;
+            warningCount = 0;
         }
         collapse = GUILayout.Toggle(collapse, collapseLabel, GUILayout.ExpandWidth(false));
         GUILayout.EndHorizontal();
