@@ -19,8 +19,8 @@ public class DebugModuleList : MonoBehaviour
     {
         List<string> loaded = GetList();
         List<string> all = new List<string>(moduleContainer.modules);
-		// Sorted, then names containing "init" are swapped to index 0 and "start" to index 1; with
-		// one module, a "start" match reads index 1 and throws.
+		// Sorted, then names containing "init" are swapped to index 0 and "start" to index 1 (only
+		// when there are at least two).
 		all.Sort();
 		// PUT Init and Start first !!! 
 		for ( int i=0 ; i < all.Count; i++ )
@@ -31,7 +31,7 @@ public class DebugModuleList : MonoBehaviour
 				all[0]=all[i];
 				all[i]=s;				
 			}
-			if( all[i].ToLower().Contains("start") )
+			if( all.Count > 1 && all[i].ToLower().Contains("start") )
 			{
 				string s=all[1];
 				all[1]=all[i];
@@ -130,7 +130,7 @@ public class DebugModuleList : MonoBehaviour
 						debugModules[0]=debugModules[i];
 						debugModules[i]=s;				
 					}
-		   			if( debugModules[i].ToLower().Contains("start") )
+		   			if( debugModules.Count > 1 && debugModules[i].ToLower().Contains("start") )
 					{
 						string s=debugModules[1];
 						debugModules[1]=debugModules[i];
