@@ -26,6 +26,8 @@ public class Enemy : MonoBehaviour
 	
 	// EnemyPath script from current path game object
 	private EnemyPath enemyPath;
+	// The wave keys its running enemies by the spawn's own path, not by this enemy's copy of it.
+	private EnemyPath wavePath;
 	
 	//define lists for the enemy walkpoints and actions to do
 	[HideInInspector]
@@ -44,6 +46,7 @@ public class Enemy : MonoBehaviour
 			if(value != null)
 			{
 				EnemyPath ep = value.GetComponent<EnemyPath>();
+				wavePath = ep;
 
 				// A shield-replacement enemy gets its own copy of the path so waypoints can be
 				// swapped without touching the shared path object.
@@ -52,8 +55,8 @@ public class Enemy : MonoBehaviour
 					_path = GameObject.Instantiate(value) as GameObject;
 					_path.transform.parent = value.transform.parent;
 					_path.transform.localPosition = value.transform.localPosition;
-					// ep is taken from the source path, not from the new copy held in _path.
-					enemyPath = ep.GetComponent<EnemyPath>();
+					// enemyPath is taken from the new copy held in _path, not from the source path.
+					enemyPath = _path.GetComponent<EnemyPath>();
 					enemyPath.ChangeWaypoints(SwapPrefabs.shieldActionToReplace, SwapPrefabs.shieldActionAsReplacement);
 				}
 				else
@@ -808,7 +811,7 @@ public class Enemy : MonoBehaviour
 	
 	private void RemoveFromWave()
 	{
-		_wave.RemoveEnemyFromPath(enemyPath);
+		_wave.RemoveEnemyFromPath(wavePath);
 	}
 
 	private float GetBalanceValue(string prop , float def)
