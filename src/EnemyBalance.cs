@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Balance values for one enemy type, read from the "hp", "shoot" and "hurt" children of one XML
@@ -61,7 +62,7 @@ public class EnemyBalance
             foreach (XmlNode levelNode in rootNode.ChildNodes)
             {
                 // Children without a "type" attribute are skipped.
-                XmlNode typeNode = levelNode.Attributes.GetNamedItem("type");
+                XmlNode typeNode = levelNode.Attributes == null ? null : levelNode.Attributes.GetNamedItem("type");
                 if (typeNode != null)
                 {
                     EnemyBalanceCfgInfo info = new EnemyBalanceCfgInfo();
@@ -77,12 +78,12 @@ public class EnemyBalance
                                 XmlNode baseNode = node.Attributes.GetNamedItem("base");
                                 if (baseNode != null)
                                 {
-                                    info.baseHP = float.Parse(baseNode.Value);
+                                    info.baseHP = float.Parse(baseNode.Value, CultureInfo.InvariantCulture);
                                 }
                                 baseNode = node.Attributes.GetNamedItem("multi");
                                 if (baseNode != null)
                                 {
-                                    info.multiHP = float.Parse(baseNode.Value);
+                                    info.multiHP = float.Parse(baseNode.Value, CultureInfo.InvariantCulture);
                                 }
                             }
                             else if (node.Name == "shoot")
@@ -90,17 +91,17 @@ public class EnemyBalance
                                 XmlNode maxNode = node.Attributes.GetNamedItem("max_base");
                                 if (maxNode != null)
                                 {
-                                    info.maxShoot = float.Parse(maxNode.Value);
+                                    info.maxShoot = float.Parse(maxNode.Value, CultureInfo.InvariantCulture);
                                 }
                                 maxNode = node.Attributes.GetNamedItem("min_base");
                                 if (maxNode != null)
                                 {
-                                    info.minShoot = float.Parse(maxNode.Value);
+                                    info.minShoot = float.Parse(maxNode.Value, CultureInfo.InvariantCulture);
                                 }
                                 maxNode = node.Attributes.GetNamedItem("multi");
                                 if (maxNode != null)
                                 {
-                                    info.shootMulti = float.Parse(maxNode.Value);
+                                    info.shootMulti = float.Parse(maxNode.Value, CultureInfo.InvariantCulture);
                                 }
                             }
                             else if (node.Name == "hurt")
@@ -108,12 +109,12 @@ public class EnemyBalance
                                 XmlNode hurtNode = node.Attributes.GetNamedItem("base");
                                 if (hurtNode != null)
                                 {
-                                    info.baseHurt = float.Parse(hurtNode.Value);
+                                    info.baseHurt = float.Parse(hurtNode.Value, CultureInfo.InvariantCulture);
                                 }
                                 hurtNode = node.Attributes.GetNamedItem("multi");
                                 if (hurtNode != null)
                                 {
-                                    info.hurtMulti = float.Parse(hurtNode.Value);
+                                    info.hurtMulti = float.Parse(hurtNode.Value, CultureInfo.InvariantCulture);
                                 }
                             }
                         }

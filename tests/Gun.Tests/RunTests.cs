@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -559,6 +560,23 @@ public class RunTests : EngineTest
 		// Without a current level the default is doubled.
 		Assert.Equal(20f, balance.GetEnemyHp("soldier", 10f));
 		Assert.Equal(15f, balance.EnemyBalanceTable["soldier_helmet"].baseHP);
+
+		// On a device whose culture writes decimals with a comma the table reads the same.
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			balance = new EnemyBalance();
+			Assert.True(balance.Init());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = before;
+		}
+		Assert.Equal(1.5f, balance.EnemyBalanceTable["soldier_helmet"].baseHurt);
 	}
 
 	[Fact]
