@@ -56,6 +56,10 @@ public sealed class EnemyCommandCustom : EnemyCommand
 	/// </summary>
 	public EnemyCommand GetChildCommand()
 	{
+		if(_currentIndex >= commands.Count)
+		{
+			return null;
+		}
 		EnemyCommand current = commands[_currentIndex];
 		if(current != null)
 		{
