@@ -81,11 +81,13 @@ public class EnemyCommandRepeat : EnemyCommand {
 			if(this.otherCommand.isDone) {
 				counter++;
 				// Counter counts finished runs, e.g. amount 3 starts 2 more clones after the
-				// first; after the last run the finished command stays and isDone is never set
-				// here.
+				// first; after the last run the finished command stays and the repeat is
+				// marked done.
 				if(counter < amount || amount < 0) {
 					this.otherCommand = this.prefabCommand.Clone();
 					this.otherCommand.StartCommand(this.target);
+				} else {
+					this.isDone = true;
 				}
 			}
 		}

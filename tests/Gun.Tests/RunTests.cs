@@ -129,7 +129,14 @@ public class RunTests : EngineTest
 	{
 		RunScene scene = new RunScene();
 		scene.Play();
-		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		// Its half-second wait before shooting is a quarter-second wait repeated twice.
+		GameObject path = RunScene.ShootingPath(new Vector3(0, 0, 10));
+		EnemyCommandRepeat wait = ScriptableObject.CreateInstance<EnemyCommandRepeat>();
+		wait.amount = 2;
+		wait.otherCommand = ScriptableObject.CreateInstance<EnemyCommandDelay>();
+		((EnemyCommandDelay)wait.otherCommand).duration = 0.25f;
+		path.GetComponent<EnemyPath>()._points[0].command.commands[0] = wait;
+		EnemyWave wave = RunScene.Wave(RunScene.EnemyPrefab(4), path);
 		wave.Start();
 		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
 		// It aims first, then every shot after the first second hits for 4, doubled in the endless run (no level's
