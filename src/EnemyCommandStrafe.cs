@@ -26,7 +26,7 @@ public class EnemyCommandStrafe : EnemyCommandWalk
 		// Strafing always uses strafe speed; strafeRun only changes the animation state.
 		this.targetOriginalVelocity = enemy.velocityRunStrafe;
 		this.targetVelocity = enemy.VelocityRunStrafe;
-		this.targetMovingState = this.strafeRun ? "strafe" : "run";
+		this.targetMovingState = this.strafeRun ? "run" : "strafe";
 		base.StartCommand(enemy);
 		
 		// Start posture: "crouch" for any move that ends crouched, "standing" when rising from a
