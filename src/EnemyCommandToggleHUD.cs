@@ -43,11 +43,11 @@ public class EnemyCommandToggleHUD : EnemyCommand {
 			PlayerManager.instance.boostsArePaused = !hud.activeSelf;
       }
 
-      // If the "UI" child is missing, hud is null here and this throws.
-      if (hud.activeSelf) {
+      // If the "UI" child is missing, no view events are dispatched.
+      if (hud && hud.activeSelf) {
         Evt.Dispatch("enableAimView");
         Evt.Dispatch("MakeWeaponsAndHandVisible");
-      } else {
+      } else if (hud) {
         Evt.Dispatch("disableAimView");
         Evt.Dispatch("MakeWeaponsAndHandInvisible");
       }
