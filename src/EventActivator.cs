@@ -78,7 +78,7 @@ public class EventActivator : MonoBehaviour
                     if (!string.IsNullOrEmpty(config.enableEventName)
                         && !string.IsNullOrEmpty(config.disableEventName))
                     {
-                        if (config.go != null)
+                        if (config.enableCallback != null)
                         {
                             EvtBase<EvtDelegate>.Unregister(config.enableEventName, config.enableCallback);
                             EvtBase<EvtDelegate>.Unregister(config.disableEventName, config.disableCallback);
