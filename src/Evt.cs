@@ -76,6 +76,12 @@ public class EvtBase<DT>
 			EventPair pair = new EventPair();
 			pair.eventName = eventName;
 			pair.listener = listener;
+			int pending = toRegister.FindLastIndex(p => p.eventName == eventName && EqualityComparer<DT>.Default.Equals(p.listener, listener));
+			if(pending >= 0)
+			{
+				toRegister.RemoveAt(pending);
+				return;
+			}
 			toUnregister.Add(pair);
 			return;
 		}
@@ -88,14 +94,15 @@ public class EvtBase<DT>
 	}
 	
 	/// <summary>
-	/// Iterating from the last listener backwards calls the newest first. The counter drops only
-	/// when enumeration runs to completion, so leaving the foreach early via an exception keeps
-	/// later changes deferred.
+	/// Iterating from the last listener backwards calls the newest first. The counter drops when
+	/// enumeration completes or the enumerator is disposed, including when the foreach is left
+	/// early via an exception.
 	/// </summary>
 	protected static IEnumerable<DT> Enumerate(string eventName) 
 	{
 		duringEnumerate += 1;
-		
+		try
+		{
 		List<DT> listenerList;
 		if (listeners.TryGetValue(eventName, out listenerList)) 
 		{
@@ -103,8 +110,11 @@ public class EvtBase<DT>
 			for (int i = listenerList.Count - 1; i >= 0; --i) 
 				yield return listenerList[i];
 		}
-		
+		}
+		finally
+		{
 		duringEnumerate -= 1;
+		}
 	}
 }
 

@@ -108,6 +108,13 @@ public class CoreTests : EngineTest
 
 		// Newest first; both still run in the dispatch that removed them, none in the next.
 		Assert.Equal(new[] { "second", "first" }, calls);
+
+		// A listener that throws leaves no later registering deferred.
+		Evt.Register("core-test-throws", () => throw new System.InvalidOperationException());
+		Assert.Throws<System.InvalidOperationException>(() => Evt.Dispatch("core-test-throws"));
+		Evt.Register("core-test-after", () => calls.Add("after"));
+		Evt.Dispatch("core-test-after");
+		Assert.Equal("after", calls[^1]);
 	}
 
 	[Fact]
