@@ -52,6 +52,7 @@ public class Fx_MuzzleFlash : MonoBehaviour
 
 	public void SetReferences()
 	{
+		this._isActivate = true;
 		this._muzzleFlash = this.GetChildGameObject("muzzle");
 	}
 
