@@ -51,11 +51,11 @@ public class GameHudButtomPanel : MonoBehaviour
 		wait = gameObject.FindGameObjectWithNameInChilds("wait");
 		ready = gameObject.FindGameObjectWithNameInChilds("ready");
 
-		// For the "secondaryClipAmount" child, the text sits on its "label" child, while the count
-		// in Update is written to the parent object found below.
+		// For the "secondaryClipAmount" child, the text sits on its "label" child, and the count
+		// in Update is written to that label as well.
 		secondaryClipAmount = gameObject.FindGameObjectWithNameInChilds("secondaryClipAmount").FindGameObjectWithNameInChilds("label");
 		primaryClipAmount = gameObject.FindGameObjectWithNameInChilds("primaryClipAmount");
-		secondaryBulletsAmount = gameObject.FindGameObjectWithNameInChilds("secondaryClipAmount");
+		secondaryBulletsAmount = gameObject.FindGameObjectWithNameInChilds("secondaryClipAmount").FindGameObjectWithNameInChilds("label");
 		// Child lookups return null when a name is missing, and the calls after them would then
 		// throw; the prefab must contain every child named here.
 		wait.SetActive(false);
