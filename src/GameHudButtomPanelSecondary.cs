@@ -20,6 +20,7 @@ public class GameHudButtomPanelSecondary : MonoBehaviour
 	private UnityHelpers.Action currentAction = null;
 	private PlayerWeapon playerWeapon;
 	private bool showed = false;
+	private bool wantShown = false;
 	private GameObject weaponIcons;
 
 	void Awake()
@@ -112,6 +113,7 @@ public class GameHudButtomPanelSecondary : MonoBehaviour
 
 	private void Show()
 	{
+		wantShown = true;
 		if (showed || currentAction != null) return;
 		currentAction = new UnityHelpers.Sequence(
 			new UnityHelpers.EaseExponentialOut(new UnityHelpers.MoveLocalTo(originalLocalPosition, showDuration)),
@@ -119,6 +121,7 @@ public class GameHudButtomPanelSecondary : MonoBehaviour
 			{
 				currentAction = null;
 				showed = true;
+				if (!wantShown) Hide();
 			}),
 			new UnityHelpers.UpdateValue(0, 1, 0.3f, v =>
 			{
@@ -130,6 +133,7 @@ public class GameHudButtomPanelSecondary : MonoBehaviour
 
 	private void Hide()
 	{
+		wantShown = false;
 		if (!showed || currentAction != null) return;
 		currentAction = new UnityHelpers.Sequence(
 			new UnityHelpers.EaseExponentialIn(new UnityHelpers.MoveLocalTo(originalLocalPosition + offset, hideDuration)),
@@ -137,6 +141,7 @@ public class GameHudButtomPanelSecondary : MonoBehaviour
 			{
 				currentAction = null;
 				showed = false;
+				if (wantShown) Show();
 			})
 		);
 		currentAction.Start(gameObject);
