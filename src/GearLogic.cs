@@ -48,8 +48,11 @@ public class GearLogic : MonoBehaviour {
 				// and the NGUI panels refreshed for both.
 				if (currentPanel != panel)
 				{
-					currentPanel.SetActive(false);
-					NGUIHelpers.RefreshPanelForGameObject(currentPanel);
+					if (currentPanel != null)
+					{
+						currentPanel.SetActive(false);
+						NGUIHelpers.RefreshPanelForGameObject(currentPanel);
+					}
 					currentPanel = panel;
 					currentPanel.SetActive(true);
 					NGUIHelpers.RefreshPanelForGameObject(currentPanel);
@@ -95,8 +98,11 @@ public class GearLogic : MonoBehaviour {
 			GameObject panel = allPanels[requestTabIndex];
 			if (currentPanel != panel)
 			{
-				currentPanel.SetActive(false);
-				NGUIHelpers.RefreshPanelForGameObject(currentPanel);
+				if (currentPanel != null)
+				{
+					currentPanel.SetActive(false);
+					NGUIHelpers.RefreshPanelForGameObject(currentPanel);
+				}
 				currentPanel = panel;
 				GearCategory categoryCtrl = panel.GetComponent<GearCategory>();
 				if (categoryCtrl != null)
@@ -123,12 +129,14 @@ public class GearLogic : MonoBehaviour {
 	
 	void SwipeRight()
 	{
+		if (currentPanel == null) return;
 		GearCategory categoryCtrl = currentPanel.GetComponent<GearCategory>();
 		if(categoryCtrl != null) categoryCtrl.SwipeRightDetected(1);
 	}
 	
 	void SwipeLeft()
 	{
+		if (currentPanel == null) return;
 		GearCategory categoryCtrl = currentPanel.GetComponent<GearCategory>();
 		if(categoryCtrl != null) categoryCtrl.SwipeLeftDetected(1);
 	}
