@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 public class InstructHeadInfo
 {
@@ -86,7 +87,7 @@ public class InstructMgr
 							// center holds three numbers split on spaces, e.g. "10 -5 0". Any
 							// other count leaves it at zero.
 							this.getVector3FromString(xmlNode10.Value, " ", out instructHeadInfo.center);
-							instructHeadInfo.scale = float.Parse(xmlNode11.Value);
+							instructHeadInfo.scale = float.Parse(xmlNode11.Value, CultureInfo.InvariantCulture);
 							instructCfgInfo.headList.Add(instructHeadInfo);
 						}
 					}
@@ -141,9 +142,9 @@ public class InstructMgr
 		string[] array = val.Split(flag.ToCharArray());
 		if (array.Length == 3)
 		{
-			outValue.x = float.Parse(array[0]);
-			outValue.y = float.Parse(array[1]);
-			outValue.z = float.Parse(array[2]);
+			outValue.x = float.Parse(array[0], CultureInfo.InvariantCulture);
+			outValue.y = float.Parse(array[1], CultureInfo.InvariantCulture);
+			outValue.z = float.Parse(array[2], CultureInfo.InvariantCulture);
 		}
 	}
 
