@@ -341,6 +341,7 @@ public class LevelCMgr
                     // same length and index-aligned.
                     XmlNode childXmlNode = node.FirstChild;
 
+                    if (childXmlNode != null)
                     foreach (XmlNode taskNode in childXmlNode)
                     {
                         if(taskNode != null)
