@@ -104,7 +104,11 @@ public class LevelMissionScreen : MonoBehaviour
 			}
 			
 			int levelIndex = 0;
-			if (loop == 0)
+			if (curMission == null)
+			{
+				levelIndex = 0;
+			}
+			else if (loop == 0)
 			{
 				levelIndex = curMission.missionIndex;
 			}else{
