@@ -148,7 +148,7 @@ public class LevelMissionManager
         {
             foreach (var task in CurrentMission.tasks)
             {
-                task.OnEnter();
+                if (task) task.OnEnter();
             }
         }
     }
@@ -159,7 +159,7 @@ public class LevelMissionManager
         {
             foreach (var task in CurrentMission.tasks)
             {
-                task.OnExit();
+                if (task) task.OnExit();
             }
             CurrentMission = null;
         }

@@ -66,6 +66,7 @@ public class LevelMissionScreen : MonoBehaviour
 					// Assumes a mission has no more tasks than slots were created.
 					foreach (var task in mission.tasks)
 					{
+						if (!task) { ++index; continue; }
 						bool isDone = task.IsDone();
 						doneCount += isDone ? 1 : 0;
 						allSlots[index].GetComponent<MissionScreenLevelTaskSlot>().UpdateSlot(task,index);
@@ -100,7 +101,7 @@ public class LevelMissionScreen : MonoBehaviour
 			Mission lastMission = TaskManager.instance.missions.array[levelCount - 1];
 			foreach (var task in lastMission.tasks)
 			{
-				skipCost = Mathf.Max(skipCost, task.skipCost);
+				if (task) skipCost = Mathf.Max(skipCost, task.skipCost);
 			}
 			
 			int levelIndex = 0;
@@ -125,7 +126,7 @@ public class LevelMissionScreen : MonoBehaviour
 				slotIndex = 0;
 				foreach (var task in curMission.tasks)
 				{
-				    bool isDone = task.IsDone();
+				    bool isDone = task && task.IsDone();
 					doneCount += isDone ? 1 : 0;
 					++slotIndex;
 				}

@@ -26,7 +26,7 @@ public class Mission : ScriptableObject
 			var proto = instance.task;
 
 
-			// An empty task slot leaves tasks[i] null, and ResetAllTasks would then fail on that
+			// An empty task slot leaves tasks[i] null, and ResetAllTasks then skips that
 			// slot.
 			if(proto == null)
 				continue;
@@ -56,7 +56,8 @@ public class Mission : ScriptableObject
 
 		for(int i=0; i < Mission.tasksPerMission; i++)
         {
-			tasks[i].Reset(loop);
+			if(tasks[i] != null)
+				tasks[i].Reset(loop);
 		}
 	}
 

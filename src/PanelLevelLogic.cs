@@ -184,6 +184,7 @@ public class PanelLevelLogic : MonoBehaviour
 						//显示该关卡的所有任务及对应的完成情况
 						int taskIndex = 0;
 						foreach(Task task in mission.tasks){
+							if(!task){ ++taskIndex; continue; }
 							labelTask[taskIndex].text = task.DecorateDescription(false);
 							//设置该任务的完成情况
 							starts[taskIndex].setLight(task.IsDone());

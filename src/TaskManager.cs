@@ -129,7 +129,7 @@ public class TaskManager : MonoSingleton<TaskManager>
             bool isMissionFinised = true;
             foreach (Task l_task in CurrentMission.tasks)
             { // check if mission is done
-                if (l_task.ProgressStatus() == Task.ConfirmStatus.New)
+                if (l_task && l_task.ProgressStatus() == Task.ConfirmStatus.New)
                 {
                     isMissionFinised = false;
                     break;
@@ -222,7 +222,7 @@ public class TaskManager : MonoSingleton<TaskManager>
         {
             foreach (Task item in CurrentMission.tasks)
             {
-                item.OnEnter();
+                if (item) item.OnEnter();
             }
         }
     }
@@ -233,7 +233,7 @@ public class TaskManager : MonoSingleton<TaskManager>
         {
             foreach (Task item in CurrentMission.tasks)
             {
-                item.OnExit();
+                if (item) item.OnExit();
             }
         }
     }

@@ -47,6 +47,7 @@ public class UICurrentTaskSetDescription : MonoBehaviour
 
             foreach (var t in mission.tasks)
             {
+                if (!t) continue;
                 // The slider shows the share of tasks done; e.g. 2 of 3 gives about 0.67.
                 completed += t.IsDone() ? 1 : 0;
                 text += t.ToString();

@@ -120,7 +120,7 @@ public class UITaskNotifications : MonoBehaviour
 						}
 					}
 
-					if (t.ProgressStatus() == TaskProgress.Failed)
+					if (t && t.ProgressStatus() == TaskProgress.Failed)
 					{
 						missionDone = false;
 					}
