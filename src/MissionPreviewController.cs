@@ -70,7 +70,7 @@ public class MissionPreviewController : MonoBehaviour
 			TaskWithAmount taskWithAmount2 = null;
 			foreach (TaskWithAmount taskWithAmount3 in this.currentMission.tasks)
 			{
-				if (!taskWithAmount3.IsDone())
+				if (taskWithAmount3 != null && !taskWithAmount3.IsDone())
 				{
 					// Progress ratio, e.g. 3 of 10 gives 0.3. On a tie the earlier task is kept.
 					float num3 = (float)taskWithAmount3.GetAmount() / (float)taskWithAmount3.amount;
