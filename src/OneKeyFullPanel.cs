@@ -28,6 +28,8 @@ public class OneKeyFullPanel : MonoBehaviour
 		
 		onConfirm = cbConfirm;
 		onCancel = cbCancel;
+		// A fade-out still running from the last pop is stopped, so it cannot hide the panel again.
+		UnityHelpers.ActionManager.AbortTarget(gameObject);
 		
 		gameObject.SetActive(true);
 		
