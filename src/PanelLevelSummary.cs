@@ -383,7 +383,7 @@ public class PanelLevelSummary : MonoBehaviour
           // The wallet display moves from the pre-level balance up to the balance minus the coins
           // not yet counted, e.g. 1000 before and 100 earned with 50 shot gives 1000 to 1050.
           duration = UserPreferences.SoftCurrency - allCollectedCoins;
-          from = UserPreferences.SoftCurrency - freeCoins;
+          from = UserPreferences.SoftCurrency - allCollectedCoins + freeCoins;
 
           Evt<float, float, float, float>.Dispatch("GlobalCoinsCount", duration, from, delayInSeconds, durationInSeconds);
 
@@ -407,7 +407,7 @@ public class PanelLevelSummary : MonoBehaviour
 
           // Each later stage carries on from where the previous one stopped, so the wallet total
           // reaches SoftCurrency only after the hostage stage.
-          duration = UserPreferences.SoftCurrency - freeCoins;
+          duration = UserPreferences.SoftCurrency - allCollectedCoins + freeCoins;
           from = UserPreferences.SoftCurrency - hostageCollectedCoins;
 
           Evt<float, float, float, float>.Dispatch("GlobalCoinsCount", duration, from, delayInSeconds, durationInSeconds);
