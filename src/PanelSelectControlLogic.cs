@@ -65,7 +65,7 @@ public class PanelSelectControlLogic : MonoBehaviour
 			UnityHelpers.Delayed.Call(0, () => {
                 ObscuredPrefs.SetInt("LOADER_LOGIC_FIRST_TIME", 1);
                 ObscuredPrefs.Save();
-				Application.LoadLevel(loadSceneName);
+				Application.LoadLevel(string.IsNullOrEmpty(firstEnterSceneName) ? loadSceneName : firstEnterSceneName);
                 System.GC.Collect();
 			});
 		}
@@ -73,7 +73,7 @@ public class PanelSelectControlLogic : MonoBehaviour
             Application.LoadLevel(loadSceneName);
             System.GC.Collect();
 		}
-		if(!string.IsNullOrEmpty(loadSceneName)){
+		else if(!string.IsNullOrEmpty(loadSceneName)){
             Application.LoadLevel(loadSceneName);
             System.GC.Collect();
         }
