@@ -16,10 +16,12 @@ public class PlayerHealthBar : MonoBehaviour {
   }
 
   private void Update() {
+    float fHealth = health.Health;
     int cHealth = Mathf.RoundToInt(health.Health);
     // Readings above 666000 fall back to the previous health, and the bar is left unchanged while
     // the value stays that high.
     if (cHealth > 666 * 1000) {
+      fHealth = health.previousHealth;
       cHealth = Mathf.RoundToInt(health.previousHealth);
     }
     
@@ -32,7 +34,7 @@ public class PlayerHealthBar : MonoBehaviour {
       if(maxHealth > 0) {
         // The fill uses the raw fractional health, so only the change check works on the rounded
         // value.
-        bar.setHPPercent(health.Health / maxHealth);
+        bar.setHPPercent(fHealth / maxHealth);
       }
     }
   }
