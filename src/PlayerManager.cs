@@ -231,8 +231,11 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
             var clone = new System.Collections.Generic.List<GameObject>();
             foreach (Transform node in newLevels.transform)
             {
-                node.parent = levelsNode.transform;
                 clone.Add(node.gameObject);
+            }
+            foreach (GameObject child in clone)
+            {
+                child.transform.parent = levelsNode.transform;
             }
 
             // New nodes are sorted on their own and appended, so the existing order and indices
@@ -841,7 +844,7 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
         Evt.Dispatch("HidePrepareToPlay");
         UIManager.Instance.HidePrepareToPlay();
         // The game stays paused from ShowPrepareToPlay; _onInstructFinished resumes it when the
-        // instruction ends on a non-success result.
+        // instruction ends on a non-success result, and with no instruction shown it resumes here.
         UIManager.Instance.setCameraLocked(true);
         if (this.instructLogic)
         {
@@ -850,8 +853,12 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
             if (levelInfo != null && levelInfo.startInstruct != string.Empty)
             {
                 this.instructLogic.showInstruct(levelInfo.startInstruct);
+                return;
             }
+            this.instructLogic.gameObject.SetActive(false);
         }
+        UIManager.Instance.setCameraLocked(false);
+        Resume(true);
     }
 
     public void ExitToMainMenu(bool resignGame = true)
@@ -1494,7 +1501,7 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
     private void PopPreviusLevel()
     {
         // Keeps the current and previous path loaded; the one two back is removed from all three
-        // lists and destroyed, and both indices drop by one.
+        // lists and destroyed, and the current index drops by one while the base rises by one.
         if (currentPathNumber > 1 && currentPathNumber < _paths.Count)
         {
             var i = currentPathNumber - 2;
@@ -1503,9 +1510,9 @@ public class PlayerManager : UnityHelpers.MonoSingleton<PlayerManager>
             var prevLevel = levels[i];
             levels.RemoveAt(i);
             --currentPathNumber;
-            // basePathNumber drops with currentPathNumber so their sum still gives the absolute
+            // basePathNumber rises as currentPathNumber drops so their sum still gives the absolute
             // level index.
-            --basePathNumber;
+            ++basePathNumber;
             Destroy(prevLevel);
         }
 

@@ -441,7 +441,16 @@ public class RunTests : EngineTest
 
 			RunScene scene = new RunScene(null, -1);
 			scene.player.AddComponent<CameraAnimations>();
-			scene.Play();
+			// The prepare screen's tap hands over to the level's start instruction; with no instruction panel in the
+			// scene, play starts at once.
+			PrepareToPlay prepare = scene.ui.prepareToPlay.AddComponent<PrepareToPlay>();
+			prepare.lookUp = new GameObject("LookUp");
+			prepare.tapToPlay = new GameObject("TapToPlay");
+			prepare.sprites = new UITexture[0];
+			scene.AddPath("Level 0", true, (EnemyWave)null);
+			Assert.True(RunScene.RunUntil(() => scene.manager.PlayerInited, 30));
+			prepare.OnClick();
+			Assert.False(scene.manager.paused);
 			GameObject boss = RunScene.EnemyPrefab(4);
 			boss.GetComponent<Enemy>().boss = true;
 			EnemyWave wave = RunScene.Wave(boss, RunScene.ShootingPath(new Vector3(0, 0, 10)));
