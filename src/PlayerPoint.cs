@@ -109,25 +109,25 @@ public class PlayerPoint : ScriptableObject
 	/// </summary>
 	public PlayerPoint Copy()
 	{
-		return new PlayerPoint(){
-			position = position,
-			rotation = rotation,
-			rotationEnabled = rotationEnabled,
-			shootingEnabled = shootingEnabled,
-			moveToNextPoint = moveToNextPoint,
-			waitForPreviousWave = waitForPreviousWave,
-			removePreviousWave = removePreviousWave,
-			reloadingEnabled = reloadingEnabled,
-			startingPoint = startingPoint,
-			velocityToNext = velocityToNext,
-			nativeSpeed = nativeSpeed,
-			cutScene = cutScene,
-			waveStartSound = waveStartSound,
-			isCheckpoint = isCheckpoint,
-			container = container,
-			enemyWave = enemyWave,
-			enemyWaveSet = enemyWaveSet
-		};
+		PlayerPoint copy = ScriptableObject.CreateInstance<PlayerPoint>();
+		copy.position = position;
+		copy.rotation = rotation;
+		copy.rotationEnabled = rotationEnabled;
+		copy.shootingEnabled = shootingEnabled;
+		copy.moveToNextPoint = moveToNextPoint;
+		copy.waitForPreviousWave = waitForPreviousWave;
+		copy.removePreviousWave = removePreviousWave;
+		copy.reloadingEnabled = reloadingEnabled;
+		copy.startingPoint = startingPoint;
+		copy.velocityToNext = velocityToNext;
+		copy.nativeSpeed = nativeSpeed;
+		copy.cutScene = cutScene;
+		copy.waveStartSound = waveStartSound;
+		copy.isCheckpoint = isCheckpoint;
+		copy.container = container;
+		copy.enemyWave = enemyWave;
+		copy.enemyWaveSet = enemyWaveSet;
+		return copy;
 	}
 
 	public bool hasEnemyWave()
