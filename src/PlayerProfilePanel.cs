@@ -19,7 +19,7 @@ public class PlayerProfilePanel : MonoBehaviour
 			return;
 		}
 
-        // These handlers are added on every enable, and this class never removes them.
+        // These handlers are added on every enable and removed on disable.
         ScoreManager.Instance.OnLoggedInAction += OnLoggedIn;
         ScoreManager.Instance.OnLoggedOutAction += OnLoggedOut;
         ScoreManager.Instance.OnLoginFail += OnLoginFail;
@@ -38,6 +38,16 @@ public class PlayerProfilePanel : MonoBehaviour
 		leaderboardsButton.functionName = "PlayerProfileLeaderboards";
 		
 		RefreshPanel();
+	}
+
+	private void OnDisable()
+	{
+		// The score manager may already be gone when the scene or the game closes.
+		if (ScoreManager.Instance == null)
+			return;
+		ScoreManager.Instance.OnLoggedInAction -= OnLoggedIn;
+		ScoreManager.Instance.OnLoggedOutAction -= OnLoggedOut;
+		ScoreManager.Instance.OnLoginFail -= OnLoginFail;
 	}
 
 	private void PlayerProfileSignIn()
