@@ -113,9 +113,9 @@ public class PlayerWeapon : MonoBehaviour
 
     public bool ApplyInfinityClip(MegaClipItem megaClip)
     {
-        // Save only when no boost is active and none is being applied. If a boost is already
+        // Save only when no boost is active. If a boost is already
         // active, the clip holds the sentinel and previousBulletsLeft already has the real count.
-        if (clip == null && megaClip == null)
+        if (clip == null && infinityClip == null)
         {
             if (currentWeaponIndex == primaryWeaponIndex || currentWeaponIndex == secondaryWeaponIndex)
             {
