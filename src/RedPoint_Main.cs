@@ -108,6 +108,7 @@ public class RedPoint_Main : MonoBehaviour {
 		// Counts every item, including non-weapons, so the index is 1-based over the whole
 		// collection.
 		int curWeaponIndex=0;
+		firstWeaponIndex=-1;
 		foreach(GearItem gearitem in Weapons.collection.items)
 		{
 			curWeaponIndex++;
@@ -121,8 +122,8 @@ public class RedPoint_Main : MonoBehaviour {
 				//check if this weapon can be unlcoked
 				if((!weapon.CurrencyTypeIsSoft && weapon.Price <=nowEagle )||(weapon.CurrencyTypeIsSoft && weapon.Price<=nowMoney))
 				{
-					// Records only the first hit ever; it is never reset to -1, so later calls
-					// keep the old index even after that weapon is unlocked.
+					// Records the first hit of this pass; the index is reset to -1 at the start
+					// of each call.
 					if(firstWeaponIndex==-1)
 					{
 						firstWeaponIndex = curWeaponIndex;
@@ -134,7 +135,7 @@ public class RedPoint_Main : MonoBehaviour {
 		return false;
 	}
 	/// <summary>
-	/// Returns null when nothing affordable has been found so far, because a firstWeaponIndex of -1
+	/// Returns null when no locked weapon is affordable now, because a firstWeaponIndex of -1
 	/// matches no 1-based position.
 	/// </summary>
 	public GearItem GetFirstNotUnlockedWeapon(){
