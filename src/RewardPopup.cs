@@ -14,10 +14,11 @@ public class RewardPopup : MonoBehaviour {
 
 			// Falls back to a scene lookup by exact object name when Awake has not run yet, since
 			// the popup starts inactive.
-			GameObject go = GameObject.Find("Popup - Reward");
-			if (go != null) {
-				instance = go.GetComponent<RewardPopup>();
-				return instance;
+			foreach (RewardPopup p in Resources.FindObjectsOfTypeAll<RewardPopup>()) {
+				if (p.gameObject.name == "Popup - Reward" && p.gameObject.scene.IsValid()) {
+					instance = p;
+					return instance;
+				}
 			}
 
 			TestFlightUnity.PassCheckpointWithLogError("No reward popup on the scene!");

@@ -31,6 +31,9 @@ namespace UnityEngine
 				foreach (Type t in components) AddComponent(t);
 		}
 
+		/// <summary>The scene the object lies in; invalid for a registered asset and what it holds.</summary>
+		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(!Resources.IsAsset(transform.root.gameObject)); } }
+
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy
 		{
@@ -219,4 +222,14 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		readonly bool valid;
+		internal Scene(bool valid) { this.valid = valid; }
+		public bool IsValid() { return valid; }
+	}
 }

@@ -11,6 +11,18 @@ namespace UnityEngine
 		/// <summary>Puts an asset at a Resources path, as the project's asset folder would hold it.</summary>
 		public static void Register(string path, Object asset) { assets[path] = asset; }
 
+		/// <summary>Every loaded object of the type, inactive ones and the registered assets included.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in EngineLoop.AllGameObjects())
+				foreach (Component c in go.components)
+					if (c is T t) found.Add(t);
+			return found.ToArray();
+		}
+
+		internal static bool IsAsset(GameObject root) { return assets.ContainsValue(root); }
+
 		static Object RegisteredAsset(string path, System.Type type)
 		{
 			Object asset;
