@@ -571,6 +571,9 @@ public class ScoreManager : MonoBehaviour
     {
         enemiesKillsGroups = new Hashtable();
 
+        if (cleanReviveCounter)
+            reviveCount = 0;
+
         hostageSavedCount = 0;
         shootCount = 0;
         hitCount = 0;
