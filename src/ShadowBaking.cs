@@ -121,7 +121,7 @@ private static DS_Decals shadowWallDecals = null;
 		ShadowType wallShadowType = settings.wallType;
 		bool makeSoft = false;
 		Vector3 testRotation = objectTransform.rotation.eulerAngles;
-		if(testRotation.x > 5f || testRotation.z > 5f || testRotation.x > 355f || testRotation.z > 355f)
+		if(testRotation.x > 5f && testRotation.x < 355f || testRotation.z > 5f && testRotation.z < 355f)
 		{
 			// WHEN PARENT IS ROTATED AT ALL
 			makeSoft = true;
