@@ -38,9 +38,11 @@ public class Shake : MonoBehaviour {
 	public void StartShake(float _strength = 5f, float _duration = 0.2f) {
 		strength = _strength;
 		duration = _duration;
-		// The start position is captured here, so calling again mid-shake keeps the current offset
-		// as the new rest position.
-		originalPosition = shakeTarget.localPosition;
+		// The start position is captured only when idle, so calling again mid-shake keeps the
+		// original rest position.
+		if (!started) {
+			originalPosition = shakeTarget.localPosition;
+		}
 		started = true;
 		timer = 0f;
 	}	
