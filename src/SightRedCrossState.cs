@@ -8,6 +8,9 @@ public class UISightCrossState : UIState
 
 	// 状态时间
 	protected float stateTime;
+
+	// 开枪时是否有目标
+	protected static bool shootWithTarget;
 	
 	// 当前目标改变响应
 	public virtual void onAimChange()
@@ -77,6 +80,7 @@ public class UISightCrossState_Idle : UISightCrossState
 			}
 
 			// Recoil grows the ring first, then shake starts.
+			shootWithTarget = false;
 			mgr.changeState("start_shake");
 		}
 	}
@@ -197,6 +201,7 @@ public class UISightCrossState_Aim : UISightCrossState
 	
 	public override void onShoot(float recoil)
 	{
+		shootWithTarget = true;
 		if (mgr != null)
 		{
 			if (parent != null)
@@ -271,8 +276,8 @@ public class UISightCrossState_StartShake : UISightCrossState
 public class UISightCrossState_Shake : UISightCrossState
 {
 	/// <summary>
-	/// This flag starts false and is set only by aim changes seen while in shake, so a target
-	/// acquired earlier ends the shake in idle.
+	/// This flag is taken on entry from the target state at the last shot and is updated by
+	/// aim changes seen while in shake.
 	/// </summary>
 	private bool _stillHasTarget;
 	
@@ -289,6 +294,7 @@ public class UISightCrossState_Shake : UISightCrossState
 	
 	public override void onShoot(float recoil)
 	{
+		shootWithTarget = _stillHasTarget;
 		if (mgr != null)
 		{
 			if (parent != null)
@@ -303,6 +309,7 @@ public class UISightCrossState_Shake : UISightCrossState
 	public override void onEnter()
 	{
 		base.onEnter();
+		_stillHasTarget = shootWithTarget;
 	}
 	
 	public override void onUpdate()
