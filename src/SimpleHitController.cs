@@ -59,7 +59,11 @@ public class SimpleHitController : MonoBehaviour
 		}
 		if (this._critical_beam_emmiter != null)
 		{
-			this._hit_beam_emmiter.transform.parent.position = (this._critical_beam_emmiter.transform.parent.position = position);
+			this._critical_beam_emmiter.transform.parent.position = position;
+			if (this._hit_beam_emmiter != null)
+			{
+				this._hit_beam_emmiter.transform.parent.position = position;
+			}
 			this._critical_beam_emmiter.particleSystem.Emit(8);
 		}
 		if (this._critical_flash_emmiter != null)
