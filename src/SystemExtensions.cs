@@ -176,7 +176,7 @@ public static class SystemExtensions
 				EvtDelegate onEvent = null;
 				onEvent = delegate {
 					// when we receive response with time stamp, lets invoke method again with registerEvent = false;
-					InvokeNoMoreOftenThan (action, key, oftenThan, registerEvent: false, invokeFirstTime: true);
+					InvokeNoMoreOftenThan (action, key, oftenThan, registerEvent: false, invokeFirstTime: invokeFirstTime);
 					Evt.Unregister ("timeStampSync", onEvent);
 				};
 				Evt.Register ("timeStampSync", onEvent);
@@ -242,7 +242,7 @@ public static class SystemExtensions
 				EvtDelegate onEvent = null;
 				onEvent = delegate {
 					// when we receive response with time stamp, lets invoke method again with registerEvent = false;
-					InvokeDaily (action, key, registerEvent: false, invokeFirstTime: true);
+					InvokeDaily (action, key, registerEvent: false, invokeFirstTime: invokeFirstTime);
 					Evt.Unregister ("timeStampSync", onEvent);
 				};
 				Evt.Register ("timeStampSync", onEvent);
