@@ -63,9 +63,12 @@ public class TaskKill : TaskWithAmount
 		}
 
 		if (playerWeapon == null) {
-			// The error is only logged. The weaponType checks below still dereference playerWeapon
-			// whenever data is not null or barrel is true.
+			// The error is logged. The weaponType checks below need playerWeapon,
+			// so tasks bound to a primary or secondary weapon stop here.
 			TestFlightUnity.PassCheckpointWithLogError("playerWeapon is null. task = " + this.name);
+			if (weaponType != TaskKillWeaponType.both) {
+				return;
+			}
 		}
 
 		if (enemy.isHostage || 
