@@ -180,14 +180,14 @@ public class TaskManager : MonoSingleton<TaskManager>
         OnExitCurrentMission();
         var name = DataBase.CurrentMission();
 
-        // No saved mission means a fresh start: index -1 steps to 0.
-        if (string.IsNullOrEmpty(name))
+        // No saved mission, or one no longer in the set, means a fresh start: index -1 steps to 0.
+        if (string.IsNullOrEmpty(name) || !missions.dict.ContainsKey(name))
         {
             NextMission();
         }
         else
         {
-            // A saved name missing from the dict throws KeyNotFoundException here.
+            // The saved name is known to be in the dict here.
             CurrentMission = missions.dict[name];
             currentMissionIndex = System.Array.IndexOf(missions.array, CurrentMission);
             OnEnterCurrentMission();

@@ -137,6 +137,12 @@ public class TaskTests : EngineTest
 		Assert.Equal(1, manager.CurrentMission.tasks[0].GetAmount());
 		Kill(Prefab<Enemy>("soldier"));
 		Assert.True(manager.CurrentMission.tasks[0].IsDone());
+
+		// A saved mission that the set no longer holds, as after an update, starts the set from its first mission.
+		Restart();
+		StartScoreManager();
+		StartPlayer();
+		Assert.Equal("new1", StartTaskManager(TaskSet("new", true), null).CurrentMission.name);
 	}
 
 	[Fact]
