@@ -50,7 +50,7 @@ public class UIBattlePopLogic : MonoBehaviour {
                 {
                     popUI.alpha = alpha;
                 }
-                timer += Time.fixedDeltaTime;
+                timer += Time.deltaTime;
             }
             else
             {
@@ -67,7 +67,7 @@ public class UIBattlePopLogic : MonoBehaviour {
         {
             if (timer < showTime)
             {
-                timer += Time.fixedDeltaTime;
+                timer += Time.deltaTime;
             }
             else
             {
@@ -84,7 +84,7 @@ public class UIBattlePopLogic : MonoBehaviour {
                 {
                     popUI.alpha = alpha;
                 }
-                timer += Time.fixedDeltaTime;
+                timer += Time.deltaTime;
             }
             else
             {
