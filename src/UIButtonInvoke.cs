@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Calls a public method named methodName on target by reflection when the trigger fires, passing
-/// parameter unless it is null.
+/// parameter unless it is null or the method takes none.
 /// </summary>
 [AddComponentMenu("NGUI/Interaction/Button Invoke")]
 public class UIButtonInvoke<T> : MonoBehaviour
@@ -23,8 +23,8 @@ public class UIButtonInvoke<T> : MonoBehaviour
 	public Trigger trigger = Trigger.OnClick;
 
 	/// <summary>
-	/// With a value type T parameter is never null, so the method always receives it and must
-	/// accept one argument.
+	/// With a value type T parameter is never null, so a method that takes an argument always
+	/// receives it; a method with no parameters is called without it.
 	/// </summary>
 	public T parameter = default(T);
 
@@ -79,7 +79,7 @@ public class UIButtonInvoke<T> : MonoBehaviour
     void SendForObject(Component obj)
     {
         System.Reflection.MethodInfo mi = obj.GetType().GetMethod(methodName);
-        if (parameter == null)
+        if (parameter == null || mi.GetParameters().Length == 0)
         {
             mi.Invoke(obj, null);
         }
