@@ -77,9 +77,9 @@ public class UIFloatAnchor : UIAnchor
 			flag = true;
 			this.mRect = this.uiCamera.pixelRect;
 		}
-		// Note that the factor multiplies min+max rather than width. For a centred panel rect from
-		// -480 to 480 the sum is 0, so only relativeOffset moves the position.
-		Vector3 position = new Vector3((this.mRect.xMin + this.mRect.xMax) * (this.anchor.x * this.anchorScale.x + this.anchorBase.x) + this.relativeOffset.x * this.mRect.width, (this.mRect.yMin + this.mRect.yMax) * (this.anchor.y * this.anchorScale.y + this.anchorBase.y) + this.relativeOffset.y * this.mRect.height, 0f);
+		// The factor is a fraction of the rect's width and height, measured from its min corner.
+		// For a centred panel rect from -480 to 480 a factor of 0.5 gives 0.
+		Vector3 position = new Vector3(this.mRect.xMin + this.mRect.width * (this.anchor.x * this.anchorScale.x + this.anchorBase.x) + this.relativeOffset.x * this.mRect.width, this.mRect.yMin + this.mRect.height * (this.anchor.y * this.anchorScale.y + this.anchorBase.y) + this.relativeOffset.y * this.mRect.height, 0f);
 		if (flag)
 		{
 			if (this.uiCamera.orthographic)
