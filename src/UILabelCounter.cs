@@ -75,11 +75,15 @@ public class UILabelCounter : MonoBehaviour
 
 	private void CountOnEvent(float fromValue, float toValue, float duration, float interval)
 	{
-		// A zero duration writes the final value through UIText at once. This throws if there is
+		// A zero duration writes the final value through UIText at once. This is skipped if there is
 		// no UIText. Counting still starts afterwards.
 		if (duration == 0f)
 		{
-			this._text.text = Mathf.RoundToInt(toValue).ToString();
+			this._text = base.GetComponent<UIText>();
+			if (this._text != null)
+			{
+				this._text.text = Mathf.RoundToInt(toValue).ToString();
+			}
 		}
 		if (this.conditionalObject == null || this.conditionalObject.activeSelf)
 		{
@@ -97,6 +101,10 @@ public class UILabelCounter : MonoBehaviour
 		this._interval = interval;
 		this._startValue = fromValue;
 		this._destValue = toValue;
+		if (this._counting)
+		{
+			base.transform.localScale = this.originalLocalScale;
+		}
 		this._counting = true;
 		// Before Start, only the counting request is remembered. Start copies needToCount into
 		// _counting.

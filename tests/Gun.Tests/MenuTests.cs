@@ -161,6 +161,11 @@ public class MenuUiTests : EngineTest
 		Assert.InRange(midway, 0, 999);
 		EngineLoop.Frames(12);
 		Assert.Equal("250", label.text);
+
+		// A count with no duration, as the level summary sends for an empty stage, shows its end value.
+		Evt<float, float, float, float>.Dispatch("GlobalCoinsCount", 250f, 400f, 0f, 0f);
+		EngineLoop.Frames(2);
+		Assert.Equal("400", label.text);
 	}
 }
 
