@@ -35,8 +35,8 @@ public class UISpriteImpact : MonoBehaviour
     void OnEnable()
     {
         Start();
-        // The scale is captured before it is zeroed below. Disabling this object while delayed at
-        // zero would make the next enable capture zero.
+        // The scale is captured before it is zeroed below. OnDisable puts it back, so the next
+        // enable captures the original scale.
         originalLocalScale = transform.localScale;
         if(onEnable)
         {
@@ -54,6 +54,15 @@ public class UISpriteImpact : MonoBehaviour
                 Impact();
             }
         }
+    }
+
+    void OnDisable()
+    {
+        // Actions keep stepping while the object is inactive, so a pop that the next enable starts
+        // again is stopped here before the scale is put back.
+        if(onEnable)
+            UnityHelpers.ActionManager.AbortTarget(gameObject);
+        transform.localScale = originalLocalScale;
     }
 
     public void Impact()
