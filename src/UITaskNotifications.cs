@@ -95,7 +95,7 @@ public class UITaskNotifications : MonoBehaviour
 		{
 			// index is 1-based, so it will be lessened by 1 when sent to process
 			bool done = false;
-			// Stays 0 when no mission is given. The entry then has index 0 and taskIndex -1, so it
+			// Stays 0 when no mission is given. The entry then gets index -1 and taskIndex -1, so it
 			// matches no case and nothing is shown.
 			int taskIndex = 0;
 
@@ -137,7 +137,7 @@ public class UITaskNotifications : MonoBehaviour
 			}
 
 			// otherwise send down the 1-based task index
-			AddTaskToQueue(taskIndex, taskIndex - 1);
+			AddTaskToQueue(mission != null ? taskIndex : -1, taskIndex - 1);
 		}
 	}
 
@@ -278,7 +278,7 @@ public class UITaskNotifications : MonoBehaviour
 		// the slot above it is done. For example, with task 0 done and task 1 not done, slot 1
 		// sits at y = 0 and slot 2 at y = -85.
 		taskPreview1.transform.localPosition = new Vector3(t1 ? 512 : 0, t0 ? 0 : -85, 0);
-		taskPreview2.transform.localPosition = new Vector3(t2 ? 512 : 0, taskPreview1.transform.localPosition.y - 85, 0);
+		taskPreview2.transform.localPosition = new Vector3(t2 ? 512 : 0, taskPreview1.transform.localPosition.y - (t1 ? 0 : 85), 0);
 	}
 
 	// 1 - task done on view mission (send index 1+)
@@ -352,6 +352,7 @@ public class UITaskNotifications : MonoBehaviour
 
 					sequence.Start(taskToMoveOut);
 					sequenceT.Start(go);
+					animating = true;
 
 					// after entire animation for task done/mission done reset the position of next rank label
 					Delayed.Call(4.5f, delegate
@@ -574,8 +575,9 @@ public class UITaskNotifications : MonoBehaviour
 		}
 		else
 		{
-			// Cleared here so ProcessQueue cannot start a second hide while the panel slides out,
-			// reloads its content and slides back in.
+			// Cleared here, with currentAction held until the panel is back, so ProcessQueue cannot
+			// start a second hide or a notice while the panel slides out, reloads its content and
+			// slides back in.
 			hidePreviewAction = null;
 
 			var go = taskPreview;
@@ -602,6 +604,8 @@ public class UITaskNotifications : MonoBehaviour
 					// The new hide is stored only after the panel is back in view, which keeps the
 					// same pending-hide state ProcessQueue expects.
 					hidePreviewAction = sequence;
+					currentAction = null;
+					ProcessQueue();
 				}
 			);
 
@@ -617,6 +621,7 @@ public class UITaskNotifications : MonoBehaviour
 
 			var rEaseIn = new Sequence(easeOut, reset, easeIn, finish);
 
+			currentAction = rEaseIn;
 			rEaseIn.Start(go);
 		}
 	}
