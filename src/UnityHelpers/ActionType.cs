@@ -336,6 +336,8 @@ namespace UnityHelpers
                 return;
             }
 
+            cachedWidget = null;
+            cachedPanel = null;
             if (cachedWidget == null)
             {
                 cachedWidget = target.GetComponent<UIWidget>();
