@@ -24,6 +24,7 @@ namespace UnityHelpers {
 		{
 			base.Step(dt);
 			if( !CheckIntegrity() ) return;
+			previousInterval = innerAction.interval;
 			innerAction.Step(dt);
 			while( innerAction.isDone )
 			{
@@ -36,10 +37,10 @@ namespace UnityHelpers {
 				// if we've hit our quota, don't do any more updates; leave innerAction finished
 				if (count >= amount) break;
 				innerAction.OnEnter(target);
-				if( dt > 0.0f) innerAction.Step( dt );
 				// Record the restarted action's interval so the next overflow calculation measures
 				// from this repetition's start.
 				previousInterval = innerAction.interval;
+				if( dt > 0.0f) innerAction.Step( dt );
 			}
 		}
 		
