@@ -33,14 +33,15 @@ namespace UnityHelpers {
 		{
 			if( !CheckIntegrity() ) return;
 			if( pause ) return;
+			previousInterval = innerAction.interval;
 			innerAction.Step(dt);
 			while( innerAction.isDone )
 			{
 				dt -= innerAction.interval - previousInterval;
 				innerAction.OnExit();
 				innerAction.OnEnter(target);
-				if( dt > 0.0f) innerAction.Step(dt);
 				previousInterval = innerAction.interval;
+				if( dt > 0.0f) innerAction.Step(dt);
 			}
 		}
 		

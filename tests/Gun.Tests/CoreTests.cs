@@ -129,6 +129,10 @@ public class CoreTests : EngineTest
 		new Speed(new UpdateValue(0f, 10f, 2f, v => fast = v), 2f).Start(null);
 		int scheduled = 0;
 		new Schedule(new UpdateValue(0f, 1f, 100f, v => scheduled++)).Start(null);
+		// Repeats shorter than a frame go on from where the last one ended, several in one frame.
+		int counted = 0, beats = 0;
+		new Repeat(new Sequence(new DelayTime(0.05f), new Call(() => counted++)), 100).Start(null);
+		new RepeatForever(new Sequence(new DelayTime(0.01f), new Call(() => beats++))).Start(null);
 
 		EngineLoop.Frames(15);
 		Assert.Equal(1.5f, box.transform.localScale.x, 2);
@@ -142,6 +146,8 @@ public class CoreTests : EngineTest
 		Assert.Equal(1f, repeated, 2);
 		Assert.Equal(10f, fast, 2);
 		Assert.True(scheduled >= 64);
+		Assert.InRange(counted, 42, 44);
+		Assert.InRange(beats, 215, 218);
 	}
 
 	[Fact]
