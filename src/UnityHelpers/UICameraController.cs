@@ -83,8 +83,8 @@ namespace UnityHelpers
                             targetScale = screenHeight / targetedSize.y;
                             break;
                         case sizes.diagonal:
-                            targetScale = (screenWidth * screenWidth + screenHeight * screenHeight) / 
-                                (targetedSize.x * targetedSize.x + targetedSize.y * targetedSize.y); 
+                            targetScale = Mathf.Sqrt((screenWidth * screenWidth + screenHeight * screenHeight) / 
+                                (targetedSize.x * targetedSize.x + targetedSize.y * targetedSize.y)); 
                             break;
                         // Fits the axis closer to the target size. Target 800x480 on 1280x720:
                         // width differs by 480 and height by 240, so the scale is 720/480 = 1.5.
