@@ -88,7 +88,7 @@ public class CSVInfo
         //get valueFloat
 	public float getFloatValue(string key,string param)
 	{
-		return float.Parse(getStringValue(key,param));
+		return float.Parse(getStringValue(key,param), System.Globalization.CultureInfo.InvariantCulture);
 	}
 	
 	//valueBool

@@ -559,7 +559,7 @@ public class LevelCMgr
     }
 
     /// <summary>
-    /// Same rules as getMiscIntValue. float.Parse uses the current culture's decimal separator.
+    /// Same rules as getMiscIntValue. The value is read with a dot as the decimal separator.
     /// </summary>
     public float getMiscFloatValue(string key)
     {
@@ -567,7 +567,7 @@ public class LevelCMgr
         if (value.Equals(string.Empty))
             return 0;
 
-        return float.Parse(value);
+        return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
