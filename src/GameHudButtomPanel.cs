@@ -30,6 +30,7 @@ public class GameHudButtomPanel : MonoBehaviour
 
 	public GameObject secondaryPanel;
 	private bool showed = false;
+	private bool wantShown = false;
 	private GameObject wait;
 	private UnityHelpers.Action waitAnim = null;
 
@@ -208,8 +209,9 @@ public class GameHudButtomPanel : MonoBehaviour
 
 	private void Show()
 	{
-		// A call made while a slide is still running is ignored. So a show or hide asked for
-		// mid-animation is lost, and the next event has to ask again.
+		// A show or hide asked for while a slide is still running is kept and applied when the
+		// slide ends.
+		wantShown = true;
 		if (showed || currentAction != null) return;
 		currentAction = new UnityHelpers.Sequence(
 			new UnityHelpers.EaseExponentialOut(new UnityHelpers.MoveLocalTo(originalLocalPosition, showDuration)),
@@ -219,6 +221,7 @@ public class GameHudButtomPanel : MonoBehaviour
 				// currentAction set and block every later Show and Hide.
 				currentAction = null;
 				showed = true;
+				if (!wantShown) Hide();
 			})
 		);
 		currentAction.Start(gameObject);
@@ -226,6 +229,7 @@ public class GameHudButtomPanel : MonoBehaviour
 
 	private void Hide()
 	{
+		wantShown = false;
 		if (!showed || currentAction != null) return;
 		currentAction = new UnityHelpers.Sequence(
 			new UnityHelpers.EaseExponentialIn(new UnityHelpers.MoveLocalTo(originalLocalPosition + offset, hideDuration)),
@@ -233,6 +237,7 @@ public class GameHudButtomPanel : MonoBehaviour
 			{
 				currentAction = null;
 				showed = false;
+				if (wantShown) Show();
 			})
 		);
 		currentAction.Start(gameObject);
