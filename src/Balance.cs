@@ -21,14 +21,13 @@ public class Balance : ScriptableObject
 		FieldInfo[] fields = GetType().GetFields();
 		// Finds fields with "prop_" in their name by reflection and makes sure each holds a list.
 		properties = Enumerable.ToArray(Enumerable.Where(Array.ConvertAll(fields, (FieldInfo field) => field.Name), (string name) => name.Contains("prop_")));
-		string[] array = properties;
-		foreach (string name in array)
+		foreach (string name in properties)
 		{
-			List<BalanceProperty> value = SystemExtensions.GetValue<List<BalanceProperty>>(this, name);
-			if (value == null)
+			List<BalanceProperty> steps = SystemExtensions.GetValue<List<BalanceProperty>>(this, name);
+			if (steps == null)
 			{
-				value = new List<BalanceProperty>();
-				SystemExtensions.SetValue(this, name, value);
+				steps = new List<BalanceProperty>();
+				SystemExtensions.SetValue(this, name, steps);
 			}
 		}
 	}
@@ -40,13 +39,13 @@ public class Balance : ScriptableObject
 
 	public float Get(string propName, float def)
 	{
-		int num = UnityHelpers.MonoSingleton<PlayerManager>.instance.CurrentModuleIndex();
+		int moduleIndex = UnityHelpers.MonoSingleton<PlayerManager>.instance.CurrentModuleIndex();
 		// int.MaxValue from CurrentModuleIndex means no module, so the default is used.
-		if (num == int.MaxValue)
+		if (moduleIndex == int.MaxValue)
 		{
 			return def;
 		}
-		return GetPropValue(propName, num, def);
+		return GetPropValue(propName, moduleIndex, def);
 	}
 
 	private float GetPropValue(string prop, int moduleIndex, float def)
@@ -56,8 +55,8 @@ public class Balance : ScriptableObject
 			Batch();
 		}
 		// Properties are looked up without the "prop_" prefix; an unknown name throws.
-		float[] array = batch[prop];
-		if (array == null)
+		float[] values = batch[prop];
+		if (values == null)
 		{
 			return def;
 		}
@@ -65,50 +64,49 @@ public class Balance : ScriptableObject
 		{
 			moduleIndex = 1;
 		}
-		int num = moduleIndex - 1;
+		int index = moduleIndex - 1;
 		// Modules below 1 read the first entry; those beyond the table reuse the last entry.
-		if (num >= array.Length)
+		if (index >= values.Length)
 		{
-			return array[array.Length - 1];
+			return values[values.Length - 1];
 		}
-		return array[num];
+		return values[index];
 	}
 
 	private void Batch()
 	{
 		batch = new Dictionary<string, float[]>();
-		string[] array = properties;
-		foreach (string text in array)
+		foreach (string fieldName in properties)
 		{
-			List<BalanceProperty> value = SystemExtensions.GetValue<List<BalanceProperty>>(this, text);
-			if (value == null)
+			List<BalanceProperty> steps = SystemExtensions.GetValue<List<BalanceProperty>>(this, fieldName);
+			if (steps == null)
 			{
 				continue;
 			}
 			// The array length is the last step's _from, so steps must be ascending by _from.
-			int num = ((value.Count <= 0) ? 0 : Enumerable.Last(value)._from);
-			float[] array2 = ((num <= 0) ? null : new float[num]);
-			for (int j = 0; j < num; j++)
+			int length = ((steps.Count <= 0) ? 0 : Enumerable.Last(steps)._from);
+			float[] values = ((length <= 0) ? null : new float[length]);
+			for (int j = 0; j < length; j++)
 			{
-				array2[j] = 0f;
+				values[j] = 0f;
 			}
-			for (int k = 0; k < value.Count - 1; k++)
+			for (int k = 0; k < steps.Count - 1; k++)
 			{
-				BalanceProperty balanceProperty = value[k];
-				BalanceProperty balanceProperty2 = value[k + 1];
+				BalanceProperty step = steps[k];
+				BalanceProperty nextStep = steps[k + 1];
 				// Each step fills from its own _from to the slot before the next step. For
 				// example, steps (1,5),(3,8) give [5,5,8].
-				for (int l = balanceProperty._from - 1; l <= balanceProperty2._from - 2; l++)
+				for (int l = step._from - 1; l <= nextStep._from - 2; l++)
 				{
-					array2[l] = balanceProperty._value;
+					values[l] = step._value;
 				}
 			}
-			if (array2 != null)
+			if (values != null)
 			{
-				array2[num - 1] = Enumerable.Last(value)._value;
+				values[length - 1] = Enumerable.Last(steps)._value;
 			}
 			// An empty list maps to null, so lookups return the caller's default.
-			batch.Add(text.Replace("prop_", string.Empty), array2);
+			batch.Add(fieldName.Replace("prop_", string.Empty), values);
 		}
 	}
 }
