@@ -796,9 +796,9 @@ public class GearCategory : MonoBehaviour
 
 		if (locked && item is WeaponItem)
 		{
-			WeaponItem item2 = item as WeaponItem;
+			WeaponItem weapon = item as WeaponItem;
 			if (newItem != null)
-				newItem.SetActive(item2.newItem);
+				newItem.SetActive(weapon.newItem);
 
 			// After a successful purchase, the weapon is also equipped at once.
 			var buttonDelegate = unlockButton.SafeComponent<UIButtonDelegate>();
