@@ -44,54 +44,54 @@ public class InstructMgr
 		try
 		{
 			xmlDocument.LoadXml(textAsset.text);
-			XmlNode xmlNode = xmlDocument.SelectSingleNode("InstructGroup");
-			if (xmlNode == null)
+			XmlNode rootNode = xmlDocument.SelectSingleNode("InstructGroup");
+			if (rootNode == null)
 			{
 				Debug.Log("instruct cfg.init level, root element not found!");
 				return false;
 			}
-			foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
+			foreach (XmlNode groupNode in rootNode.ChildNodes)
 			{
-				XmlNode xmlNode3 = xmlNode2.Attributes.GetNamedItem("key");
-				if (xmlNode3 == null)
+				XmlNode keyAttr = groupNode.Attributes.GetNamedItem("key");
+				if (keyAttr == null)
 				{
 					continue;
 				}
-				string value = xmlNode3.Value;
+				string key = keyAttr.Value;
 				// A repeated key replaces the earlier group's list.
-				this.instructInfoTable[value] = new List<InstructCfgInfo>();
-				foreach (XmlNode xmlNode4 in xmlNode2.ChildNodes)
+				this.instructInfoTable[key] = new List<InstructCfgInfo>();
+				foreach (XmlNode entryNode in groupNode.ChildNodes)
 				{
-					XmlNode xmlNode5 = xmlNode4.Attributes.GetNamedItem("title");
-					XmlNode xmlNode6 = xmlNode4.Attributes.GetNamedItem("info");
+					XmlNode titleAttr = entryNode.Attributes.GetNamedItem("title");
+					XmlNode infoAttr = entryNode.Attributes.GetNamedItem("info");
 					// Entries without both a title and an info are skipped.
-					if (xmlNode5 == null || xmlNode6 == null)
+					if (titleAttr == null || infoAttr == null)
 					{
 						continue;
 					}
 					InstructCfgInfo instructCfgInfo = new InstructCfgInfo();
-					instructCfgInfo.title = xmlNode5.Value;
-					instructCfgInfo.info = xmlNode6.Value;
-					foreach (XmlNode xmlNode7 in xmlNode4.ChildNodes)
+					instructCfgInfo.title = titleAttr.Value;
+					instructCfgInfo.info = infoAttr.Value;
+					foreach (XmlNode headNode in entryNode.ChildNodes)
 					{
-						XmlNode xmlNode8 = xmlNode7.Attributes.GetNamedItem("atlas");
-						XmlNode xmlNode9 = xmlNode7.Attributes.GetNamedItem("sprite");
-						XmlNode xmlNode10 = xmlNode7.Attributes.GetNamedItem("center");
-						XmlNode xmlNode11 = xmlNode7.Attributes.GetNamedItem("scale");
+						XmlNode atlasAttr = headNode.Attributes.GetNamedItem("atlas");
+						XmlNode spriteAttr = headNode.Attributes.GetNamedItem("sprite");
+						XmlNode centerAttr = headNode.Attributes.GetNamedItem("center");
+						XmlNode scaleAttr = headNode.Attributes.GetNamedItem("scale");
 						// A head is added only when all four attributes are present.
-						if (xmlNode8 != null && xmlNode9 != null && xmlNode10 != null && xmlNode11 != null)
+						if (atlasAttr != null && spriteAttr != null && centerAttr != null && scaleAttr != null)
 						{
 							InstructHeadInfo instructHeadInfo = new InstructHeadInfo();
-							instructHeadInfo.atlas = xmlNode8.Value;
-							instructHeadInfo.head = xmlNode9.Value;
+							instructHeadInfo.atlas = atlasAttr.Value;
+							instructHeadInfo.head = spriteAttr.Value;
 							// center holds three numbers split on spaces, e.g. "10 -5 0". Any
 							// other count leaves it at zero.
-							this.getVector3FromString(xmlNode10.Value, " ", out instructHeadInfo.center);
-							instructHeadInfo.scale = float.Parse(xmlNode11.Value, CultureInfo.InvariantCulture);
+							this.getVector3FromString(centerAttr.Value, " ", out instructHeadInfo.center);
+							instructHeadInfo.scale = float.Parse(scaleAttr.Value, CultureInfo.InvariantCulture);
 							instructCfgInfo.headList.Add(instructHeadInfo);
 						}
 					}
-					this.instructInfoTable[value].Add(instructCfgInfo);
+					this.instructInfoTable[key].Add(instructCfgInfo);
 				}
 			}
 		}
@@ -110,12 +110,12 @@ public class InstructMgr
 	{
 		if (this._currentInstructList != null)
 		{
-			int num = this._index + 1;
-			if (num >= this._currentInstructList.Count)
+			int nextIndex = this._index + 1;
+			if (nextIndex >= this._currentInstructList.Count)
 			{
 				return false;
 			}
-			this._index = num;
+			this._index = nextIndex;
 			return true;
 		}
 		return false;
@@ -139,12 +139,12 @@ public class InstructMgr
 		outValue = Vector3.zero;
 		// Every character in flag is a separator. Doubled separators give empty parts, so the
 		// count is no longer 3.
-		string[] array = val.Split(flag.ToCharArray());
-		if (array.Length == 3)
+		string[] parts = val.Split(flag.ToCharArray());
+		if (parts.Length == 3)
 		{
-			outValue.x = float.Parse(array[0], CultureInfo.InvariantCulture);
-			outValue.y = float.Parse(array[1], CultureInfo.InvariantCulture);
-			outValue.z = float.Parse(array[2], CultureInfo.InvariantCulture);
+			outValue.x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+			outValue.y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+			outValue.z = float.Parse(parts[2], CultureInfo.InvariantCulture);
 		}
 	}
 
