@@ -37,30 +37,30 @@ public class LevelModuleTable
 		try
 		{
 			xmlDocument.LoadXml(textAsset.text);
-			XmlNode xmlNode = xmlDocument.SelectSingleNode("levels");
-			if (xmlNode == null)
+			XmlNode levelsNode = xmlDocument.SelectSingleNode("levels");
+			if (levelsNode == null)
 			{
 				Debug.Log("LevelCMgr.init level, root element not found!");
 				return false;
 			}
-			foreach (XmlNode xmlNode2 in xmlNode.ChildNodes)
+			foreach (XmlNode levelNode in levelsNode.ChildNodes)
 			{
-				XmlNode xmlNode3 = xmlNode2.Attributes.GetNamedItem("name");
-				if (xmlNode3 != null)
+				XmlNode levelNameAttr = levelNode.Attributes.GetNamedItem("name");
+				if (levelNameAttr != null)
 				{
 					LevelModulesInfo levelModulesInfo = new LevelModulesInfo();
-					foreach (XmlNode xmlNode4 in xmlNode2)
+					foreach (XmlNode moduleNode in levelNode)
 					{
-						if (xmlNode4 != null)
+						if (moduleNode != null)
 						{
-							XmlNode xmlNode5 = xmlNode4.Attributes.GetNamedItem("name");
-							if (xmlNode5 != null)
+							XmlNode moduleNameAttr = moduleNode.Attributes.GetNamedItem("name");
+							if (moduleNameAttr != null)
 							{
-								levelModulesInfo.moduleNames.Add(xmlNode5.Value);
+								levelModulesInfo.moduleNames.Add(moduleNameAttr.Value);
 							}
 						}
 					}
-					this.levelModuleInfoList[xmlNode3.Value] = levelModulesInfo;
+					this.levelModuleInfoList[levelNameAttr.Value] = levelModulesInfo;
 				}
 			}
 		}
