@@ -16,14 +16,14 @@ public class LevelResMgr : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		int num = 0;
-		foreach (string current in this.keyList)
+		int index = 0;
+		foreach (string key in this.keyList)
 		{
-			if (num < this.atlas.Count)
+			if (index < this.atlas.Count)
 			{
-				this.Key2AtlasTable[current] = this.atlas[num];
+				this.Key2AtlasTable[key] = this.atlas[index];
 			}
-			num++;
+			index++;
 		}
 	}
 
