@@ -21,9 +21,9 @@ public class LowRamPopup : MonoBehaviour
 	private void Awake()
 	{
 		base.gameObject.SetActive(false);
-		foreach (Transform transform in base.gameObject.transform)
+		foreach (Transform child in base.gameObject.transform)
 		{
-			transform.gameObject.SetActive(true);
+			child.gameObject.SetActive(true);
 		}
 		this.panel = base.GetComponent<UIPanel>();
 		this.okButton.SafeComponent<UIButtonDelegate>().onClickHandler = new UIButtonDelegate.UIDelegate(this.OnClickExit);
@@ -33,10 +33,10 @@ public class LowRamPopup : MonoBehaviour
 	{
 		// Adds system and graphics memory in MB and shows the warning below 1024, e.g. 768 + 128 =
 		// 896.
-		int num = SystemInfo.systemMemorySize + SystemInfo.graphicsMemorySize;
-		this.message1.text = string.Format(Localization.Get("MEMORY NOT ENOUGH"), num);
+		int totalMemory = SystemInfo.systemMemorySize + SystemInfo.graphicsMemorySize;
+		this.message1.text = string.Format(Localization.Get("MEMORY NOT ENOUGH"), totalMemory);
 		this.message2.text = Localization.Get("MEMORY RECOMMEND");
-		if (num < 1024)
+		if (totalMemory < 1024)
 		{
 			this.Show();
 		}
@@ -53,8 +53,8 @@ public class LowRamPopup : MonoBehaviour
 		if (this.panel)
 		{
 			this.panel.alpha = 0f;
-			UnityHelpers.FadeUIPanelTo action = new UnityHelpers.FadeUIPanelTo(1f, 0.25f);
-			action.Start(base.gameObject);
+			UnityHelpers.FadeUIPanelTo fadeIn = new UnityHelpers.FadeUIPanelTo(1f, 0.25f);
+			fadeIn.Start(base.gameObject);
 		}
 		UIKeyboardCtrlManager.selectDefaultButton(0.1f);
 	}
@@ -64,16 +64,16 @@ public class LowRamPopup : MonoBehaviour
 		if (this.panel)
 		{
 			this.panel.alpha = 1f;
-			UnityHelpers.FadeUIPanelTo action = new UnityHelpers.FadeUIPanelTo(0f, 0.25f);
+			UnityHelpers.FadeUIPanelTo fadeOut = new UnityHelpers.FadeUIPanelTo(0f, 0.25f);
 			// Deactivates only after the 0.25 s fade finishes.
-			UnityHelpers.Call action2 = new UnityHelpers.Call(delegate()
+			UnityHelpers.Call deactivate = new UnityHelpers.Call(delegate()
 			{
 				base.gameObject.SetActive(false);
 			});
 			UnityHelpers.Sequence sequence = new UnityHelpers.Sequence(new UnityHelpers.FiniteTimeAction[]
 			{
-				action,
-				action2
+				fadeOut,
+				deactivate
 			});
 			sequence.Start(base.gameObject);
 		}
