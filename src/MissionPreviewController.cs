@@ -30,16 +30,16 @@ public class MissionPreviewController : MonoBehaviour
 	private void Start()
 	{
 		this.currentMission = TaskManager.instance.CurrentMission;
-		UnityHelpers.Call action = new UnityHelpers.Call(delegate()
+		UnityHelpers.Call updateCall = new UnityHelpers.Call(delegate()
 		{
 			this.UpdateTasks();
 		});
-		UnityHelpers.Sequence action2 = new UnityHelpers.Sequence(new UnityHelpers.FiniteTimeAction[]
+		UnityHelpers.Sequence delayThenUpdate = new UnityHelpers.Sequence(new UnityHelpers.FiniteTimeAction[]
 		{
 			new UnityHelpers.DelayTime(1f),
-			action
+			updateCall
 		});
-		UnityHelpers.RepeatForever repeatForever = new UnityHelpers.RepeatForever(action2);
+		UnityHelpers.RepeatForever repeatForever = new UnityHelpers.RepeatForever(delayThenUpdate);
 		repeatForever.Start(base.gameObject);
 	}
 
@@ -64,41 +64,41 @@ public class MissionPreviewController : MonoBehaviour
 		// a run, otherwise the closest of the rest.
 		if (this.forceTaskIndex == -1)
 		{
-			float num = -1f;
-			TaskWithAmount taskWithAmount = null;
-			float num2 = -1f;
-			TaskWithAmount taskWithAmount2 = null;
-			foreach (TaskWithAmount taskWithAmount3 in this.currentMission.tasks)
+			float bestProgress = -1f;
+			TaskWithAmount bestTask = null;
+			float bestOutOfGameProgress = -1f;
+			TaskWithAmount bestOutOfGameTask = null;
+			foreach (TaskWithAmount task in this.currentMission.tasks)
 			{
-				if (taskWithAmount3 != null && !taskWithAmount3.IsDone())
+				if (task != null && !task.IsDone())
 				{
 					// Progress ratio, e.g. 3 of 10 gives 0.3. On a tie the earlier task is kept.
-					float num3 = (float)taskWithAmount3.GetAmount() / (float)taskWithAmount3.amount;
-					if (taskWithAmount3.cannotDoInGame)
+					float progress = (float)task.GetAmount() / task.amount;
+					if (task.cannotDoInGame)
 					{
-						if (num3 > num2)
+						if (progress > bestOutOfGameProgress)
 						{
-							num2 = num3;
-							taskWithAmount2 = taskWithAmount3;
+							bestOutOfGameProgress = progress;
+							bestOutOfGameTask = task;
 						}
 					}
-					else if ((double)num3 > (double)num)
+					else if (progress > bestProgress)
 					{
-						num = num3;
-						taskWithAmount = taskWithAmount3;
+						bestProgress = progress;
+						bestTask = task;
 					}
 				}
 			}
-			if (taskWithAmount == null && taskWithAmount2 != null)
+			if (bestTask == null && bestOutOfGameTask != null)
 			{
-				taskWithAmount = taskWithAmount2;
+				bestTask = bestOutOfGameTask;
 			}
 			// Switching tasks freezes the text here. Within this class only OnEnable clears
 			// dontUpdate again.
-			if (taskWithAmount != this.displayedTask)
+			if (bestTask != this.displayedTask)
 			{
 				this.dontUpdate = true;
-				this.displayedTask = taskWithAmount;
+				this.displayedTask = bestTask;
 				Evt.Dispatch("ForceTaskPreviewUpdate");
 			}
 		}
