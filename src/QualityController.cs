@@ -103,16 +103,16 @@ public class QualityController : UnityEngine.MonoBehaviour
 			this.antialiasingCheckbox.value = this.antialiasing;
 			EventDelegate.Add(this.antialiasingCheckbox.onChange, new EventDelegate.Callback(this.SwitchAntialiasing));
 		}
-		int num = 0;
+		int levelIndex = 0;
 		string[] names = UnityEngine.QualitySettings.names;
 		for (int i = 0; i < names.Length; i++)
 		{
-			string text = names[i];
-			if (text == this.startingQualityLevel)
+			string levelName = names[i];
+			if (levelName == this.startingQualityLevel)
 			{
-				this.startingQualityNumber = num;
+				this.startingQualityNumber = levelIndex;
 			}
-			num++;
+			levelIndex++;
 		}
 
 		this.quality = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("QUALITY_SETTING", 0);
@@ -173,10 +173,10 @@ public class QualityController : UnityEngine.MonoBehaviour
 				this.qualityName.text = Localization.Get(this.qualityNames[3 - this.quality - 1]);
 			}
 
-			bool flag = this.fullResForName[this.quality];
-			if (flag != this.fullRes)
+			bool wantFullRes = this.fullResForName[this.quality];
+			if (wantFullRes != this.fullRes)
 			{
-				this.fullRes = flag;
+				this.fullRes = wantFullRes;
 				this.SetResQuality();
 			}
 			this.SetSkyboxQuality();
@@ -212,28 +212,28 @@ public class QualityController : UnityEngine.MonoBehaviour
 
 	private void SetSkyboxQuality()
 	{
-		bool flag = this.highSkyboxForLevel[this.quality];
+		bool useHighSkybox = this.highSkyboxForLevel[this.quality];
 		if (this.skyboxHigh != null)
 		{
-			GameObject[] array = this.skyboxHigh;
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] highSkyboxes = this.skyboxHigh;
+			for (int i = 0; i < highSkyboxes.Length; i++)
 			{
-				GameObject gameObject = array[i];
-				if (gameObject != null)
+				GameObject highSkybox = highSkyboxes[i];
+				if (highSkybox != null)
 				{
-					gameObject.SetActive(flag);
+					highSkybox.SetActive(useHighSkybox);
 				}
 			}
 		}
 		if (this.skyboxLow != null)
 		{
-			GameObject[] array2 = this.skyboxLow;
-			for (int j = 0; j < array2.Length; j++)
+			GameObject[] lowSkyboxes = this.skyboxLow;
+			for (int j = 0; j < lowSkyboxes.Length; j++)
 			{
-				GameObject gameObject2 = array2[j];
-				if (gameObject2 != null)
+				GameObject lowSkybox = lowSkyboxes[j];
+				if (lowSkybox != null)
 				{
-					gameObject2.SetActive(!flag);
+					lowSkybox.SetActive(!useHighSkybox);
 				}
 			}
 		}
@@ -252,10 +252,10 @@ public class QualityController : UnityEngine.MonoBehaviour
 		QualityManager.instance.SetHighCameraFar(this.cameraFarForLevel[this.quality]);
 		if (this.camerasToUpdate != null)
 		{
-			CameraQualitySetter[] array = this.camerasToUpdate;
-			for (int i = 0; i < array.Length; i++)
+			CameraQualitySetter[] cameraSetters = this.camerasToUpdate;
+			for (int i = 0; i < cameraSetters.Length; i++)
 			{
-				CameraQualitySetter cameraQualitySetter = array[i];
+				CameraQualitySetter cameraQualitySetter = cameraSetters[i];
 				cameraQualitySetter.Refresh();
 			}
 		}
