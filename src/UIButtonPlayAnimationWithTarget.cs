@@ -26,26 +26,26 @@ public class UIButtonPlayAnimationWithTarget : UIPlayAnimation
 		{
 			Component component = this.invocationTarget.GetComponent(this.componentName);
 			MethodInfo method = component.GetType().GetMethod(this.invocationName);
-			GameObject gameObject = (!param) ? ((GameObject)method.Invoke(component, null)) : ((GameObject)method.Invoke(component, new object[]
+			GameObject animatedObject = (!param) ? ((GameObject)method.Invoke(component, null)) : ((GameObject)method.Invoke(component, new object[]
 			{
 				param
 			}));
-			if (gameObject != null)
+			if (animatedObject != null)
 			{
-				Animation component2 = gameObject.GetComponent<Animation>();
-				if (component2 != null)
+				Animation objectAnimation = animatedObject.GetComponent<Animation>();
+				if (objectAnimation != null)
 				{
 					// Swaps the animation target only for the base call and then restores it, so
 					// the configured target is kept for later plays.
 					Animation target = this.target;
-					this.target = component2;
+					this.target = objectAnimation;
 					base.Play(forward, onlyIfDifferent);
 					this.target = target;
 				}
 				else
 				{
 					// A returned object without an Animation is just activated and not animated.
-					gameObject.SetActive(true);
+					animatedObject.SetActive(true);
 				}
 			}
 			else
