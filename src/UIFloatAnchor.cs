@@ -26,47 +26,47 @@ public class UIFloatAnchor : UIAnchor
 		{
 			return;
 		}
-		bool flag = false;
-		UIPanel component = base.gameObject.GetComponent<UIPanel>();
-		UIWidget component2 = base.gameObject.GetComponent<UIWidget>();
-		if (component != null)
+		bool useCamera = false;
+		UIPanel panel = base.gameObject.GetComponent<UIPanel>();
+		UIWidget widget = base.gameObject.GetComponent<UIWidget>();
+		if (panel != null)
 		{
-			if (component.clipping == UIDrawCall.Clipping.None)
+			if (panel.clipping == UIDrawCall.Clipping.None)
 			{
 				// Sizes the rect in root-scaled units. For example, activeHeight 720 on a
-				// 1440px-high screen gives num 0.25, so a 1920-wide screen spans x from -480 to
+				// 1440px-high screen gives scale 0.25, so a 1920-wide screen spans x from -480 to
 				// 480.
-				float num = (!(this.mRoot != null)) ? 0.5f : ((float)this.mRoot.activeHeight / (float)Screen.height * 0.5f);
-				this.mRect.xMin = (float)(-(float)Screen.width) * num;
-				this.mRect.yMin = (float)(-(float)Screen.height) * num;
+				float scale = (!(this.mRoot != null)) ? 0.5f : ((float)this.mRoot.activeHeight / Screen.height * 0.5f);
+				this.mRect.xMin = -(float)Screen.width * scale;
+				this.mRect.yMin = -(float)Screen.height * scale;
 				this.mRect.xMax = -this.mRect.xMin;
 				this.mRect.yMax = -this.mRect.yMin;
 			}
 			else
 			{
-				Vector4 clipRange = component.clipRange;
+				Vector4 clipRange = panel.clipRange;
 				this.mRect.x = clipRange.x - clipRange.z * 0.5f;
 				this.mRect.y = clipRange.y - clipRange.w * 0.5f;
 				this.mRect.width = clipRange.z;
 				this.mRect.height = clipRange.w;
 			}
 		}
-		else if (component2 != null)
+		else if (widget != null)
 		{
-			Transform cachedTransform = component2.cachedTransform;
+			Transform cachedTransform = widget.cachedTransform;
 			Vector3 localScale = cachedTransform.localScale;
 			Vector3 localPosition = cachedTransform.localPosition;
-			Vector3 vector = component2.relativeSize;
-			Vector3 vector2 = component2.pivotOffset;
+			Vector3 size = widget.relativeSize;
+			Vector3 offset = widget.pivotOffset;
 			// Shifts the pivot by one on y so the rect's y becomes its bottom edge, matching
 			// NGUI's pivot offsets.
-			vector2.y -= 1f;
-			vector2.x *= component2.relativeSize.x * localScale.x;
-			vector2.y *= component2.relativeSize.y * localScale.y;
-			this.mRect.x = localPosition.x + vector2.x;
-			this.mRect.y = localPosition.y + vector2.y;
-			this.mRect.width = vector.x * localScale.x;
-			this.mRect.height = vector.y * localScale.y;
+			offset.y -= 1f;
+			offset.x *= widget.relativeSize.x * localScale.x;
+			offset.y *= widget.relativeSize.y * localScale.y;
+			this.mRect.x = localPosition.x + offset.x;
+			this.mRect.y = localPosition.y + offset.y;
+			this.mRect.width = size.x * localScale.x;
+			this.mRect.height = size.y * localScale.y;
 		}
 		else
 		{
@@ -74,13 +74,13 @@ public class UIFloatAnchor : UIAnchor
 			{
 				return;
 			}
-			flag = true;
+			useCamera = true;
 			this.mRect = this.uiCamera.pixelRect;
 		}
 		// The factor is a fraction of the rect's width and height, measured from its min corner.
 		// For a centred panel rect from -480 to 480 a factor of 0.5 gives 0.
 		Vector3 position = new Vector3(this.mRect.xMin + this.mRect.width * (this.anchor.x * this.anchorScale.x + this.anchorBase.x) + this.relativeOffset.x * this.mRect.width, this.mRect.yMin + this.mRect.height * (this.anchor.y * this.anchorScale.y + this.anchorBase.y) + this.relativeOffset.y * this.mRect.height, 0f);
-		if (flag)
+		if (useCamera)
 		{
 			if (this.uiCamera.orthographic)
 			{
@@ -96,13 +96,13 @@ public class UIFloatAnchor : UIAnchor
 		{
 			position.x = Mathf.Round(position.x);
 			position.y = Mathf.Round(position.y);
-			if (component != null)
+			if (panel != null)
 			{
-				position = component.cachedTransform.TransformPoint(position);
+				position = panel.cachedTransform.TransformPoint(position);
 			}
-			else if (component2 != null)
+			else if (widget != null)
 			{
-				Transform parent = component2.cachedTransform.parent;
+				Transform parent = widget.cachedTransform.parent;
 				if (parent != null)
 				{
 					position = parent.TransformPoint(position);
