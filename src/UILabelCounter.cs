@@ -120,9 +120,9 @@ public class UILabelCounter : MonoBehaviour
 		// Scale grows by equal steps over floor(duration/interval) ticks. For example, duration 1,
 		// interval 0.02 and scale 1.2 gives 50 steps of 0.004×scale each. A duration shorter than
 		// the interval gives 0 steps and an infinite offset.
-		int num = Mathf.FloorToInt(this._duration / this._interval);
-		float num2 = 1f / (float)num;
-		this.scaleOffset = this.originalLocalScale * (this.scaleDuringCountingBy - 1f) * num2;
+		int steps = Mathf.FloorToInt(this._duration / this._interval);
+		float stepFraction = 1f / steps;
+		this.scaleOffset = this.originalLocalScale * (this.scaleDuringCountingBy - 1f) * stepFraction;
 	}
 
 	public void Update()
@@ -136,12 +136,12 @@ public class UILabelCounter : MonoBehaviour
 			this._timer += Time.deltaTime;
 			if (this._timer < this._duration)
 			{
-				int num = Mathf.FloorToInt(this._timer / this._interval);
+				int intervalsElapsed = Mathf.FloorToInt(this._timer / this._interval);
 				// The label updates only when a new interval boundary is crossed, not on every
 				// frame.
-				if (num > this._numCounts)
+				if (intervalsElapsed > this._numCounts)
 				{
-					this._numCounts = num;
+					this._numCounts = intervalsElapsed;
 					this.UpdateLabel(this._timer / this._duration);
 					if (this.scaleDuringCountingBy != 1f)
 					{
@@ -159,16 +159,16 @@ public class UILabelCounter : MonoBehaviour
 				if (this.scaleDuringCountingBy != 1f)
 				{
 					ScaleTo scaleTo = new ScaleTo(this.originalLocalScale, 0.3f, true);
-					EaseExponentialOut one = new EaseExponentialOut(scaleTo);
-					Call two = new Call(delegate
+					EaseExponentialOut easeBack = new EaseExponentialOut(scaleTo);
+					Call onEaseBackDone = new Call(delegate
 					{
 						this.currentAction = null;
 						NGUIHelpers.RefreshPanelForGameObject(base.gameObject);
 					});
 					this.currentAction = new Sequence(new FiniteTimeAction[]
 					{
-						one,
-						two
+						easeBack,
+						onEaseBackDone
 					});
 					// If the ease-back is aborted, for example by a new count, the scale is
 					// snapped back to the original.
@@ -188,55 +188,54 @@ public class UILabelCounter : MonoBehaviour
 		{
 			return;
 		}
-		int num2;
+		int valueToDisplay;
 		if (timeRate == 1f)
 		{
-			int num;
-			this.prevValue = (num = Mathf.RoundToInt(this._destValue));
-			num2 = num;
+			int shownValue;
+			this.prevValue = (shownValue = Mathf.RoundToInt(this._destValue));
+			valueToDisplay = shownValue;
 		}
 		else if (timeRate == 0f)
 		{
-			int num;
-			this.prevValue = (num = Mathf.RoundToInt(this._startValue));
-			num2 = num;
+			int shownValue;
+			this.prevValue = (shownValue = Mathf.RoundToInt(this._startValue));
+			valueToDisplay = shownValue;
 		}
 		else
 		{
-			float num3 = Mathf.Lerp(this._startValue, this._destValue, timeRate);
-			int num4 = Mathf.RoundToInt(num3);
-			int num;
+			float lerpedValue = Mathf.Lerp(this._startValue, this._destValue, timeRate);
+			int roundedValue = Mathf.RoundToInt(lerpedValue);
+			int shownValue;
 			// When the rounded value has not changed since the last tick, random digits of the
 			// same length are shown instead. For example, 42 could show as 07. The random digits
 			// are not stored in prevValue.
-			if (this.prevValue == num4)
+			if (this.prevValue == roundedValue)
 			{
-				int length = num4.ToString().Length;
-				string text = string.Empty;
+				int length = roundedValue.ToString().Length;
+				string randomDigits = string.Empty;
 				for (int i = 0; i < length; i++)
 				{
-					string text2 = text;
-					int num5 = UnityEngine.Random.Range(0, 10);
-					text = text2 + num5.ToString();
+					int digit = UnityEngine.Random.Range(0, 10);
+					randomDigits = randomDigits + digit.ToString();
 				}
-				num = int.Parse(text);
+				shownValue = int.Parse(randomDigits);
 			}
 			else
 			{
-				this.prevValue = (num = num4);
+				this.prevValue = (shownValue = roundedValue);
 			}
-			num2 = num;
+			valueToDisplay = shownValue;
 		}
-		this.prevValueToDisplay = num2;
-		string text3 = num2.ToString();
+		this.prevValueToDisplay = valueToDisplay;
+		string displayText = valueToDisplay.ToString();
 		if (this._label != null)
 		{
-			this._label.text = text3;
+			this._label.text = displayText;
 			this._label.MarkAsChanged();
 		}
 		if (this._text != null)
 		{
-			this._text.text = text3;
+			this._text.text = displayText;
 		}
 	}
 }
