@@ -53,14 +53,13 @@ public class UILabelExt : UILabel
 		{
 			return (!upper) ? value.ToLower() : value.ToUpper();
 		}
-		string text = string.Empty;
-		char[] array = value.ToCharArray();
-		foreach (char c in array)
+		string result = string.Empty;
+		foreach (char c in value.ToCharArray())
 		{
 			// In strict mode, any character not already in the requested case becomes a space. For
 			// example, upper on "Ab1" gives "A  ".
-			text += ((!upper) ? ((!char.IsLower(c)) ? ' ' : c) : ((!char.IsUpper(c)) ? ' ' : c));
+			result += ((!upper) ? ((!char.IsLower(c)) ? ' ' : c) : ((!char.IsUpper(c)) ? ' ' : c));
 		}
-		return text;
+		return result;
 	}
 }
