@@ -111,18 +111,18 @@ public class UIText : MonoBehaviour
 			this._text = value;
 			if (this.autoFormatInt)
 			{
-				string text = value;
+				string formatted = value;
 				try
 				{
 					// Only FormatException falls back to raw text. A value that overflows a long,
 					// or a null value, throws from here.
-					text = UIText.FormatIntM(long.Parse(value));
+					formatted = UIText.FormatIntM(long.Parse(value));
 				}
 				catch (FormatException)
 				{
-					text = value;
+					formatted = value;
 				}
-				value = text;
+				value = formatted;
 			}
 			if (this.labels == null || this.labels.Length == 0)
 			{
@@ -154,14 +154,14 @@ public class UIText : MonoBehaviour
 	/// </summary>
 	public static string FormatIntM(long value)
 	{
-		long num = value / 1000000L;
-		if (num > 0L)
+		long millions = value / 1000000L;
+		if (millions > 0L)
 		{
-			long num2 = value % 1000000L;
-			return num.ToString() + ((num2 >= 10000L) ? ("." + (num2 / 10000L).ToString("D2")) : string.Empty) + "M";
+			long belowMillion = value % 1000000L;
+			return millions.ToString() + ((belowMillion >= 10000L) ? ("." + (belowMillion / 10000L).ToString("D2")) : string.Empty) + "M";
 		}
-		long num3 = value / 1000L;
-		long num4 = value % 1000L;
-		return (num3 <= 9L) ? value.ToString() : (num3.ToString() + " " + num4.ToString("D3"));
+		long thousands = value / 1000L;
+		long belowThousand = value % 1000L;
+		return (thousands <= 9L) ? value.ToString() : (thousands.ToString() + " " + belowThousand.ToString("D3"));
 	}
 }
