@@ -199,32 +199,32 @@ public class UI_EverdayAchieve : MonoBehaviour {
     /// Maps 0-6 to the numerals one to seven. Any other value returns an empty string.
     /// </summary>
     private string ReturnChineseNum(int number) {
-        string num = string.Empty;
+        string numeral = string.Empty;
         switch (number) {
             case 0:
-                num = "一";
+                numeral = "一";
                 break;
             case 1:
-                num = "二";
+                numeral = "二";
                 break; 
             case 2:
-                num = "三";
+                numeral = "三";
                 break;
             case 3:
-                num = "四";
+                numeral = "四";
                 break;
             case 4:
-                num = "五";
+                numeral = "五";
                 break;
             case 5:
-                num = "六";
+                numeral = "六";
                 break;
             case 6:
-                num = "七";
+                numeral = "七";
                 break;
             default: break;
         }
-        return num;
+        return numeral;
     }
 
     void OnEnable() {
