@@ -56,7 +56,7 @@ public class GameHudButtomPanel : MonoBehaviour
 		// in Update is written to that label as well.
 		secondaryClipAmount = gameObject.FindGameObjectWithNameInChilds("secondaryClipAmount").FindGameObjectWithNameInChilds("label");
 		primaryClipAmount = gameObject.FindGameObjectWithNameInChilds("primaryClipAmount");
-		secondaryBulletsAmount = gameObject.FindGameObjectWithNameInChilds("secondaryClipAmount").FindGameObjectWithNameInChilds("label");
+		secondaryBulletsAmount = secondaryClipAmount;
 		// Child lookups return null when a name is missing, and the calls after them would then
 		// throw; the prefab must contain every child named here.
 		wait.SetActive(false);
