@@ -8,7 +8,7 @@ public class Action2012 : ActionTemplate<Request2012Pack, Response2012Pack>
 
 	public override void SetTVCode(ActionParam actionParam)
 	{
-		Request2012Pack request2012Pack = (Request2012Pack)((object)actionParam.GetValue());
+		Request2012Pack request2012Pack = (Request2012Pack)actionParam.GetValue();
 		request2012Pack.TCode = Global.Instance.GameTCode;
 		request2012Pack.VCode = Global.Instance.GameVCode;
 	}
