@@ -38,8 +38,7 @@ public class BadassMessages : MonoBehaviour
 
 	private void Start()
 	{
-		MessageLink[] array = events;
-		foreach (MessageLink link in array)
+		foreach (MessageLink link in events)
 		{
 			// A per-iteration copy so that each delegate captures its own link.
 			MessageLink _link = link;
@@ -55,10 +54,9 @@ public class BadassMessages : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		MessageLink[] array = events;
-		foreach (MessageLink key in array)
+		foreach (MessageLink link in events)
 		{
-			EvtBase<EvtDelegate>.Unregister(key.eventName, delegates[key]);
+			EvtBase<EvtDelegate>.Unregister(link.eventName, delegates[link]);
 		}
 		delegates = null;
 	}
