@@ -67,13 +67,12 @@ public class Fx_MuzzleFlash : MonoBehaviour
 		{
 			componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
 		}
-		Transform[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			Transform transform = array[i];
-			if (transform.gameObject.name == name)
+			Transform child = componentsInChildren[i];
+			if (child.gameObject.name == name)
 			{
-				return transform.gameObject;
+				return child.gameObject;
 			}
 		}
 		this._isActivate = false;
