@@ -129,7 +129,8 @@ public class EnemyShooting : MonoBehaviour {
 			} else if (bazookaThrower) {
 				return Get("bulletVelocityRPG");
 			} else {
-				return Get("bulletVelocity");
+				// The balance table has no plain bulletVelocity entry, so the inspector value is used.
+				return bulletVelocity;
 			}
 		}
 	}
@@ -614,8 +615,10 @@ public class EnemyShooting : MonoBehaviour {
 		currentShootingActionDuration -= Time.deltaTime;
 		totalTimeLapsed += Time.deltaTime;
 		// The prediction is decreased every frame between action changes and recomputed only when
-		// an action is applied.
-		predictedHitTime = predictedHitTime - Time.deltaTime;
+		// an action is applied. -1 (no hit queued) stays as it is.
+		if (predictedHitTime != -1) {
+			predictedHitTime = predictedHitTime - Time.deltaTime;
+		}
 		RefreshText();	
 	}
 	private static Transform dynamicNode = null;
@@ -642,10 +645,10 @@ public class EnemyShooting : MonoBehaviour {
 			Vector3 shiftVector = lengthVector;
 			shiftVector.Normalize();
 			shiftVector.Scale(Vector3.one * 3f);
-			// The flight time is the straight-line distance divided by bulletVelocity. For
-			// example, 20 units at 40 per second gives 0.5 seconds. Grenades reuse this time for
-			// their arc.
-			float time = lengthVector.magnitude / bulletVelocity;
+			// The flight time is the straight-line distance divided by BulletVelocity, the
+			// thrower's own velocity for grenades and rockets. For example, 20 units at 40 per
+			// second gives 0.5 seconds. Grenades reuse this time for their arc.
+			float time = lengthVector.magnitude / BulletVelocity;
 
 			float damageToApply = shouldHit ? Damage : 0;
 
