@@ -152,6 +152,57 @@ public class RunTests : EngineTest
 	}
 
 	[Fact]
+	public void EnemyCounterStaysBlankWhileNoHitIsQueued()
+	{
+		RunScene scene = new RunScene();
+		scene.Play();
+		// It shoots for a quarter of a second, too short to reach its first hit at 1 s.
+		GameObject path = RunScene.ShootingPath(new Vector3(0, 0, 10));
+		EnemyCommandDelay burst = ScriptableObject.CreateInstance<EnemyCommandDelay>();
+		burst.duration = 0.25f;
+		path.GetComponent<EnemyPath>()._points[0].command.commands.InsertRange(2, new EnemyCommand[] { burst, ScriptableObject.CreateInstance<EnemyCommandStopShooting>() });
+		GameObject prefab = RunScene.EnemyPrefab(4);
+		GameObject counter = new GameObject("Counter");
+		counter.transform.parent = prefab.transform;
+		counter.AddComponent<UILabel>();
+		prefab.GetComponent<EnemyShooting>().counterObject = counter;
+		EnemyWave wave = RunScene.Wave(prefab, path);
+		wave.Start();
+		Assert.True(RunScene.RunUntil(() => wave.spawns[0].enemy != null, 5));
+		UILabel label = wave.spawns[0].enemy.GetComponent<EnemyShooting>().counterObject.GetComponent<UILabel>();
+		EngineLoop.Frames(60);
+		Assert.Equal("", label.text);
+		Assert.Equal(30, scene.health.Health);
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
+	public void GrenadeFliesAtTheVelocityItsBalanceGives()
+	{
+		RunScene scene = new RunScene();
+		scene.player.AddComponent<Fx_GrenadeHit>();
+		scene.Play();
+		GameObject prefab = RunScene.EnemyPrefab(4);
+		EnemyShooting shooting = prefab.GetComponent<EnemyShooting>();
+		shooting.grenadeThrower = true;
+		shooting.grenadeAngle = 0;
+		shooting.bullet.AddComponent<GrenadeExplosion>();
+		// The endless run's balance slows its grenades from 40 to 2 units a second.
+		BalanceEnemy balance = ScriptableObject.CreateInstance<BalanceEnemy>();
+		balance.CreateInit();
+		balance.prop_bulletVelocityGrenade.Add(new BalanceProperty { _from = 1, _value = 2 });
+		prefab.GetComponent<Enemy>().balance = balance;
+		EnemyWave wave = RunScene.Wave(prefab, RunScene.ShootingPath(new Vector3(0, 0, 10)));
+		wave.Start();
+		// Once thrown, it flies about 10 units for about 5 seconds.
+		Assert.True(RunScene.RunUntil(() => GameObject.Find("enemy_bullet(Clone)") != null, 120));
+		EngineLoop.Frames(120);
+		Assert.Equal(30, scene.health.Health);
+		Assert.True(RunScene.RunUntil(() => scene.health.Health < 30, 60));
+		Assert.Empty(scene.errors);
+	}
+
+	[Fact]
 	public void EnemyOfALevelHitsForItsBalanceTablesHurt()
 	{
 		RunScene scene = new RunScene(null, 1);
