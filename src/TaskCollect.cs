@@ -94,9 +94,8 @@ public class TaskCollect : TaskWithAmount
 
 	void DeserializeList() {
 		if (different) {
-			// All TaskCollect instances share one prefs key, so their lists of distinct items
-			// overlap.
-			var str = ObscuredPrefs.GetString("TaskCollect_collectedItems", string.Empty);
+			// Each task keeps its own list of distinct items, under its own key.
+			var str = ObscuredPrefs.GetString("TaskCollect_collectedItems:" + key, string.Empty);
 			if (string.IsNullOrEmpty(str)) {
 				collectedItems = new List<string>();
 			} else {
@@ -115,7 +114,7 @@ public class TaskCollect : TaskWithAmount
 		// An empty list is never written, so a cleared list leaves the old stored value in place.
 		if (different && collectedItems != null && collectedItems.Count > 0) {
 			var result = Json.Serialize(collectedItems);
-			ObscuredPrefs.SetString("TaskCollect_collectedItems", result);
+			ObscuredPrefs.SetString("TaskCollect_collectedItems:" + key, result);
 			ObscuredPrefs.Save();
 		}
 	}

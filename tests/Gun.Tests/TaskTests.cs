@@ -120,6 +120,36 @@ public class TaskTests : EngineTest
 	}
 
 	[Fact]
+	public void EachCollectTaskCountsItsOwnDifferentItems()
+	{
+		StartScoreManager();
+		StartPlayer();
+		DroppedItem coin = Prefab<DroppedItem>("drop_coin"), gem = Prefab<DroppedItem>("drop_gem");
+		TaskCollect[] collects = new TaskCollect[2];
+		for (int i = 0; i < 2; i++)
+		{
+			collects[i] = MakeTask<TaskCollect>("collect", true);
+			collects[i].different = true;
+			collects[i].itemPrefabs = new[] { coin, gem };
+		}
+		Mission first = MakeMission("diff1", (collects[0], 2), (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskUseWeapon>("use"), 1));
+		Mission second = MakeMission("diff2", (collects[1], 1), (MakeTask<TaskPerfect>("perfect"), 1), (MakeTask<TaskUseWeapon>("use"), 1));
+		TaskManager manager = StartTaskManager(MakeMissions(first, second), null);
+
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Assert.Equal(1, manager.CurrentMission.tasks[0].GetAmount());
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_gem(Clone)");
+		Evt.Dispatch("TaskPerfectEvent");
+		Evt<string>.Dispatch("switchToSecondary", "shotgun");
+
+		// The next mission's collect task starts with nothing collected.
+		Assert.Equal("diff2", manager.CurrentMission.name);
+		Evt<string>.Dispatch("TaskCollectEvent", "drop_coin(Clone)");
+		Assert.True(manager.CurrentMission.tasks[0].IsDone());
+	}
+
+	[Fact]
 	public void TaskProgressSurvivesRestart()
 	{
 		StartScoreManager();
