@@ -118,10 +118,14 @@ public class UIButtonMessageParam : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(this.componentName))
 		{
-			// With componentName set, the method is found by reflection and called directly, with
-			// no receiver check. A missing component or method throws here instead of being
-			// skipped as SendMessage would.
+			// With componentName set, the method is found by reflection and called directly.
+			// Objects without the component are skipped, as SendMessage skips those without the
+			// method; a missing method on the component still throws.
 			Component component = go.GetComponent(this.componentName);
+			if (component == null)
+			{
+				return;
+			}
 			if (this.ParamGameObject == null)
 			{
 				component.GetType().GetMethod(this.functionName).Invoke(component, null);

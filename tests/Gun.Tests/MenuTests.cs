@@ -32,6 +32,17 @@ public class MenuUiTests : EngineTest
 		open.gameObject.SendMessage("OnClick");
 		logic.DeactivateCurrentPanel();
 		Assert.False(panel.activeSelf);
+		// Sent to the menu's objects by component, the objects without it are passed over.
+		GameObject shop = new GameObject("PanelShop");
+		GameObject root = new GameObject("UI Root");
+		menu.transform.parent = root.transform;
+		open.target = root;
+		open.includeChildren = true;
+		open.componentName = "MainMenuLogic";
+		open.ParamGameObject = shop;
+		open.gameObject.SendMessage("OnClick");
+		logic.DeactivateCurrentPanel();
+		Assert.False(shop.activeSelf);
 
 		UIButtonInvokeString play = new GameObject("BtnPlay").AddComponent<UIButtonInvokeString>();
 		play.target = logic;
