@@ -1460,8 +1460,8 @@ public class CameraController : MonoBehaviour
           {
             TraceCol = FindTargetToAimOnEnemy(enemy, hit.collider);
             AimNearestCol = AimNearestCol || TraceCol != null; // Do not overwrite AimNearestCol as true
-            hitTarget = true;
           }
+          hitTarget = true;
         }
       }
       // DroppedItem
