@@ -127,12 +127,12 @@ public sealed class EnemyCommandCustom : EnemyCommand
 	}
 
 	/// <summary>
-	/// Adds child estimates onto estimatedDuration without resetting it, so calling this twice
-	/// counts the children twice. Shooting start and stop times are reported to the foe as absolute
-	/// offsets.
+	/// Sums the child estimates into estimatedDuration, starting again from zero on each call.
+	/// Shooting start and stop times are reported to the foe as absolute offsets.
 	/// </summary>
 	public override float EstimateDuration(Enemy enemy, int pointOffset, float accumulatedDuration)
 	{
+		estimatedDuration = 0;
 		foreach(EnemyCommand cmd in commands)
 		{
 			EnemyCommandStartShooting sh = cmd as EnemyCommandStartShooting;
